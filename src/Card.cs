@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using SydaTia.Game;
 
 /// <summary>
 /// Every Card instance polls input itself in Update; each one raycasts and claims the touch only

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
+using SydaTia.Game;
 
 public class GameManager : MonoBehaviour
 {
@@ -2911,7 +2912,7 @@ public class GameManager : MonoBehaviour
             // Guards against starting two timers. The ID -1 means no timer is running.
             if (m_nGameTimer == -1)
             {
-				m_nGameTimer = TMonoSingleton<Timer>.S.Post2Scale(RefreshOneSecTime, 1f);
+				m_nGameTimer = TMonoSingleton<Timer>.S.Post2Scale(RefreshOneSecTime, 1f, 0);
             }
         }
         else

@@ -1,0 +1,8 @@
+/// <summary>
+/// The kind of deal: a normal game or the daily challenge.
+/// </summary>
+public enum DealType
+{
+    Play,
+    Challenge,
+}
