@@ -7,7 +7,17 @@ namespace Ixberex
     /// </summary>
     public abstract class MonoSingleton : MonoBehaviour
     {
-        static bool m_bApplicationQuitting = false;
+        static bool m_bApplicationQuit = false;
+        static int m_nQuitFrame;
+
+        /// <summary>
+        /// The application tears its objects down in the frame it quits in; a world that runs
+        /// frames again afterwards (a fresh one) is no longer quitting.
+        /// </summary>
+        static bool IsApplicationQuitting
+        {
+            get { return m_bApplicationQuit && Time.frameCount == m_nQuitFrame; }
+        }
 
         /// <summary>
         /// Returns the instance of K in the scene if there is one, otherwise a new object kept
@@ -16,12 +26,13 @@ namespace Ixberex
         /// </summary>
         public static K CreateMonoSingleton<K>() where K : MonoBehaviour, ISingleton
         {
-            if (m_bApplicationQuitting)
+            if (IsApplicationQuitting)
             {
                 return null;
             }
 
-            K instance = Object.FindObjectOfType<K>();
+            K[] scene = Object.FindObjectsOfType<K>();
+            K instance = scene.Length > 0 ? scene[0] : null;
             if (instance == null)
             {
                 GameObject goSingleton = new GameObject(typeof(K).Name);
@@ -34,7 +45,8 @@ namespace Ixberex
 
         protected virtual void OnApplicationQuit()
         {
-            m_bApplicationQuitting = true;
+            m_bApplicationQuit = true;
+            m_nQuitFrame = Time.frameCount;
         }
     }
 }
