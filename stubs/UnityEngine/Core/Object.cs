@@ -1,0 +1,198 @@
+// Stand-in for the Unity engine: UnityEngine.Object (null semantics, Destroy, Instantiate).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        private static int s_nNextId;
+
+        [NonSerialized] internal bool m_bDestroyed;
+        [NonSerialized] private int m_nId = ++s_nNextId;
+        [NonSerialized] private string m_strName = string.Empty;
+
+        public string name
+        {
+            get { return GetName(); }
+            set { SetName(value); }
+        }
+
+        internal virtual string GetName() { return m_strName; }
+        internal virtual void SetName(string value) { m_strName = value ?? string.Empty; }
+
+        public int GetInstanceID() { return m_nId; }
+
+        /// <summary>A copy of an asset (not a GameObject or Component) with its own identity.</summary>
+        internal Object CloneAsset()
+        {
+            Object obj = (Object)MemberwiseClone();
+            obj.m_nId = ++s_nNextId;
+            obj.m_strName = m_strName + "(Clone)";
+            return obj;
+        }
+
+        internal static bool IsNull(Object obj)
+        {
+            return (object)obj == null || obj.m_bDestroyed;
+        }
+
+        public static implicit operator bool(Object exists)
+        {
+            return !IsNull(exists);
+        }
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool bXNull = IsNull(x);
+            bool bYNull = IsNull(y);
+            if (bXNull || bYNull)
+            {
+                return bXNull && bYNull;
+            }
+            return ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(Object x, Object y)
+        {
+            return !(x == y);
+        }
+
+        public override bool Equals(object other)
+        {
+            Object obj = other as Object;
+            if (other != null && (object)obj == null)
+            {
+                return false;
+            }
+            return this == obj;
+        }
+
+        public override int GetHashCode() { return m_nId; }
+
+        public override string ToString()
+        {
+            return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
+        }
+
+        public static void Destroy(Object obj)
+        {
+            Destroy(obj, 0f);
+        }
+
+        /// <summary>Destroys at the end of this frame, or once t seconds of scaled time have passed.</summary>
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj))
+            {
+                return;
+            }
+            World.ScheduleDestroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            if (IsNull(obj))
+            {
+                return;
+            }
+            World.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject;
+            if ((object)go == null && target is Component)
+            {
+                go = ((Component)target).gameObject;
+            }
+            if ((object)go != null)
+            {
+                go.transform.root.gameObject.m_bDontDestroyOnLoad = true;
+            }
+        }
+
+        public static Object Instantiate(Object original)
+        {
+            return Cloner.Clone(original, null, false, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static Object Instantiate(Object original, Transform parent)
+        {
+            return Cloner.Clone(original, parent, false, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+        {
+            return Cloner.Clone(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Cloner.Clone(original, null, false, true, position, rotation);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        {
+            return Cloner.Clone(original, parent, false, true, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Instantiate((Object)original);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Instantiate((Object)original, parent);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+        {
+            return (T)Instantiate((Object)original, parent, worldPositionStays);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Instantiate((Object)original, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            return (T)Instantiate((Object)original, position, rotation, parent);
+        }
+
+        /// <summary>The first live, active scene component of type T.</summary>
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            T[] found = FindObjectsOfType<T>();
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (GameObject go in World.SceneObjects())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                if (typeof(T) == typeof(GameObject))
+                {
+                    list.Add(go as T);
+                    continue;
+                }
+                foreach (Component c in go.m_listComponents)
+                {
+                    T t = c as T;
+                    if ((object)t != null && (!(c is Behaviour) || ((Behaviour)c).enabled))
+                    {
+                        list.Add(t);
+                    }
+                }
+            }
+            return list.ToArray();
+        }
+    }
+}

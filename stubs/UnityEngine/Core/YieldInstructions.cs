@@ -1,0 +1,88 @@
+// Stand-in for the Unity engine: what a coroutine may yield.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float m_fSeconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            m_fSeconds = seconds;
+        }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current { get { return null; } }
+
+        public bool MoveNext() { return keepWaiting; }
+
+        public void Reset() { }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        private float m_fWaitUntil = -1f;
+
+        public WaitForSecondsRealtime(float time)
+        {
+            waitTime = time;
+        }
+
+        public float waitTime { get; set; }
+
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (m_fWaitUntil < 0f)
+                {
+                    m_fWaitUntil = Time.realtimeSinceStartup + waitTime;
+                }
+                bool bWait = Time.realtimeSinceStartup < m_fWaitUntil;
+                if (!bWait)
+                {
+                    m_fWaitUntil = -1f;
+                }
+                return bWait;
+            }
+        }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        private readonly Func<bool> m_predicate;
+
+        public WaitUntil(Func<bool> predicate)
+        {
+            m_predicate = predicate;
+        }
+
+        public override bool keepWaiting { get { return !m_predicate(); } }
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        private readonly Func<bool> m_predicate;
+
+        public WaitWhile(Func<bool> predicate)
+        {
+            m_predicate = predicate;
+        }
+
+        public override bool keepWaiting { get { return m_predicate(); } }
+    }
+}

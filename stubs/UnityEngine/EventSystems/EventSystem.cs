@@ -1,0 +1,108 @@
+// Stand-in for the Unity engine: UnityEngine.EventSystems.EventSystem, input modules and ExecuteEvents.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : UIBehaviour
+    {
+        private static readonly List<EventSystem> s_listSystems = new List<EventSystem>();
+
+        /// <summary>The last enabled event system.</summary>
+        public static EventSystem current
+        {
+            get { return s_listSystems.Count > 0 ? s_listSystems[s_listSystems.Count - 1] : null; }
+        }
+
+        public GameObject currentSelectedGameObject { get; private set; }
+
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            currentSelectedGameObject = selected;
+        }
+
+        internal override void EngineOnEnable()
+        {
+            s_listSystems.Add(this);
+        }
+
+        internal override void EngineOnDisable()
+        {
+            s_listSystems.Remove(this);
+        }
+    }
+
+    public abstract class BaseInputModule : UIBehaviour
+    {
+        protected EventSystem eventSystem { get { return GetComponent<EventSystem>(); } }
+
+        public abstract void Process();
+    }
+
+    public abstract class PointerInputModule : BaseInputModule
+    {
+    }
+
+    /// <summary>Sends an event to the handlers of one object (the components implementing the handler interface).</summary>
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+
+        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, e) => h.OnPointerClick((PointerEventData)e);
+        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, e) => h.OnPointerDown((PointerEventData)e);
+        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, e) => h.OnPointerUp((PointerEventData)e);
+        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, e) => h.OnPointerEnter((PointerEventData)e);
+        public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, e) => h.OnPointerExit((PointerEventData)e);
+        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, e) => h.OnBeginDrag((PointerEventData)e);
+        public static EventFunction<IDragHandler> dragHandler { get; } = (h, e) => h.OnDrag((PointerEventData)e);
+        public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, e) => h.OnEndDrag((PointerEventData)e);
+        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, e) => h.OnSubmit(e);
+
+        /// <summary>Calls the handlers on the object that are enabled and active; true if one took it.</summary>
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            if (target == null || !target.activeInHierarchy)
+            {
+                return false;
+            }
+            bool bHandled = false;
+            foreach (T handler in target.GetComponents<T>())
+            {
+                Behaviour b = handler as Behaviour;
+                if (b != null && !b.isActiveAndEnabled)
+                {
+                    continue;
+                }
+                functor(handler, eventData);
+                bHandled = true;
+            }
+            return bHandled;
+        }
+
+        /// <summary>The nearest object from the target up its parents that has an enabled handler of T.</summary>
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (Transform t = root == null ? null : root.transform; t != null; t = t.parent)
+            {
+                foreach (T handler in t.GetComponents<T>())
+                {
+                    Behaviour b = handler as Behaviour;
+                    if (b == null || b.isActiveAndEnabled)
+                    {
+                        return t.gameObject;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        {
+            GameObject go = GetEventHandler<T>(root);
+            if (go != null)
+            {
+                Execute(go, eventData, callbackFunction);
+            }
+            return go;
+        }
+    }
+}

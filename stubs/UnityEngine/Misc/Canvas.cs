@@ -1,0 +1,50 @@
+// Stand-in for the Unity engine: Canvas and CanvasGroup (sorting and group flags are kept; nothing is drawn).
+namespace UnityEngine
+{
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay = 0,
+        ScreenSpaceCamera = 1,
+        WorldSpace = 2
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public sealed class Canvas : Behaviour
+    {
+        public int sortingOrder { get; set; }
+        public bool overrideSorting { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
+        public Camera worldCamera { get; set; }
+
+        public bool isRootCanvas
+        {
+            get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
+        }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+        public bool ignoreParentGroups { get; set; }
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>The screen point on the plane of the rect: pixels for an overlay (no camera), else through the camera.</summary>
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            float fZ = rect.position.z;
+            if (cam == null)
+            {
+                worldPoint = new Vector3(screenPoint.x, screenPoint.y, fZ);
+                return true;
+            }
+            Vector3 v = cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0f));
+            worldPoint = new Vector3(v.x, v.y, fZ);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,164 @@
+// Stand-in for the Unity engine: 2D colliders and Physics2D queries against their world bounds.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Collider2D : Behaviour
+    {
+        public Vector2 offset { get; set; }
+
+        /// <summary>The world-space box of the collider.</summary>
+        public virtual Bounds bounds
+        {
+            get { return new Bounds(transform.TransformPoint(offset), Vector3.zero); }
+        }
+
+        public bool OverlapPoint(Vector2 point)
+        {
+            Bounds b = bounds;
+            Vector3 vMin = b.min;
+            Vector3 vMax = b.max;
+            return point.x >= vMin.x && point.x <= vMax.x && point.y >= vMin.y && point.y <= vMax.y;
+        }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+
+        /// <summary>The box (size around offset) through the transform chain; the axis-aligned box of its corners.</summary>
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector2 vHalf = size * 0.5f;
+                Bounds b = new Bounds(transform.TransformPoint(offset), Vector3.zero);
+                for (int i = 0; i < 4; i++)
+                {
+                    Vector2 vCorner = offset + new Vector2((i & 1) == 0 ? -vHalf.x : vHalf.x, (i & 2) == 0 ? -vHalf.y : vHalf.y);
+                    b.Encapsulate(transform.TransformPoint(vCorner));
+                }
+                Vector3 vSize = b.size;
+                vSize.z = 0f;
+                b.size = vSize;
+                return b;
+            }
+        }
+    }
+
+    public class Collider : Component
+    {
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Vector2 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+
+        public static implicit operator bool(RaycastHit2D hit)
+        {
+            return hit.collider != null;
+        }
+    }
+
+    public static class Physics2D
+    {
+        /// <summary>Enabled colliders of running objects, nearest to the camera (smallest z) first.</summary>
+        private static List<Collider2D> Colliders()
+        {
+            List<Collider2D> list = new List<Collider2D>();
+            foreach (GameObject go in World.SceneObjects())
+            {
+                if (!go.IsRunning)
+                {
+                    continue;
+                }
+                foreach (Collider2D c in go.GetComponents<Collider2D>())
+                {
+                    if (c.enabled)
+                    {
+                        list.Add(c);
+                    }
+                }
+            }
+            List<Collider2D> listSorted = new List<Collider2D>(list);
+            listSorted.Sort((a, b) =>
+            {
+                int n = a.transform.position.z.CompareTo(b.transform.position.z);
+                return n != 0 ? n : list.IndexOf(b).CompareTo(list.IndexOf(a));
+            });
+            return listSorted;
+        }
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
+        {
+            return Raycast(origin, direction, float.PositiveInfinity);
+        }
+
+        /// <summary>The first collider hit along the ray; a zero direction tests the point itself.</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
+        {
+            RaycastHit2D best = new RaycastHit2D();
+            float fBest = float.PositiveInfinity;
+            Vector2 vDir = direction.normalized;
+            foreach (Collider2D c in Colliders())
+            {
+                float fHit;
+                if (!HitDistance(c.bounds, origin, vDir, out fHit) || fHit > distance || fHit >= fBest)
+                {
+                    continue;
+                }
+                fBest = fHit;
+                best.collider = c;
+                best.distance = fHit;
+                best.point = origin + vDir * fHit;
+            }
+            return best;
+        }
+
+        public static Collider2D OverlapPoint(Vector2 point)
+        {
+            foreach (Collider2D c in Colliders())
+            {
+                if (c.OverlapPoint(point))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Slab test of a ray against a 2D box.</summary>
+        private static bool HitDistance(Bounds b, Vector2 origin, Vector2 dir, out float fHit)
+        {
+            float fMin = 0f;
+            float fMax = float.PositiveInfinity;
+            fHit = 0f;
+            for (int i = 0; i < 2; i++)
+            {
+                float lo = b.min[i];
+                float hi = b.max[i];
+                if (Mathf.Abs(dir[i]) < 1E-09f)
+                {
+                    if (origin[i] < lo || origin[i] > hi)
+                    {
+                        return false;
+                    }
+                    continue;
+                }
+                float t1 = (lo - origin[i]) / dir[i];
+                float t2 = (hi - origin[i]) / dir[i];
+                fMin = Mathf.Max(fMin, Mathf.Min(t1, t2));
+                fMax = Mathf.Min(fMax, Mathf.Max(t1, t2));
+                if (fMin > fMax)
+                {
+                    return false;
+                }
+            }
+            fHit = fMin;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,53 @@
+// Stand-in for the Unity engine: UnityEngine.UI.Graphic and MaskableGraphic (nothing is drawn).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        internal Color m_color = Color.white;
+        internal Material m_material;
+        internal bool m_bRaycastTarget = true;
+
+        public virtual Color color
+        {
+            get { return m_color; }
+            set { m_color = value; }
+        }
+
+        public virtual Material material
+        {
+            get { return m_material; }
+            set { m_material = value; }
+        }
+
+        public virtual bool raycastTarget
+        {
+            get { return m_bRaycastTarget; }
+            set { m_bRaycastTarget = value; }
+        }
+
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+
+        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
+
+        public virtual void SetAllDirty() { }
+        public virtual void SetVerticesDirty() { }
+        public virtual void SetMaterialDirty() { }
+        public virtual void SetLayoutDirty() { }
+
+        /// <summary>Nothing is drawn: the fade ends at once.</summary>
+        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            Color c = m_color;
+            c.a = alpha;
+            color = c;
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+}

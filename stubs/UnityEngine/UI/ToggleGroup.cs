@@ -1,0 +1,80 @@
+// Stand-in for the Unity engine: UnityEngine.UI.ToggleGroup (at most one toggle on).
+using System;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class ToggleGroup : UIBehaviour
+    {
+        internal bool m_bAllowSwitchOff;
+        [NonSerialized] private List<Toggle> m_listToggles = new List<Toggle>();
+
+        public bool allowSwitchOff
+        {
+            get { return m_bAllowSwitchOff; }
+            set { m_bAllowSwitchOff = value; }
+        }
+
+        /// <summary>Turns the group's other toggles off.</summary>
+        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        {
+            foreach (Toggle t in m_listToggles.ToArray())
+            {
+                if (t == toggle)
+                {
+                    continue;
+                }
+                if (sendCallback)
+                {
+                    t.isOn = false;
+                }
+                else
+                {
+                    t.SetIsOnWithoutNotify(false);
+                }
+            }
+        }
+
+        public void RegisterToggle(Toggle toggle)
+        {
+            if (!m_listToggles.Contains(toggle))
+            {
+                m_listToggles.Add(toggle);
+            }
+        }
+
+        public void UnregisterToggle(Toggle toggle)
+        {
+            m_listToggles.Remove(toggle);
+        }
+
+        public bool AnyTogglesOn()
+        {
+            return m_listToggles.Exists(t => t.isOn);
+        }
+
+        public IEnumerable<Toggle> ActiveToggles()
+        {
+            return m_listToggles.FindAll(t => t.isOn);
+        }
+
+        public void SetAllTogglesOff(bool sendCallback = true)
+        {
+            bool bOld = m_bAllowSwitchOff;
+            m_bAllowSwitchOff = true;
+            foreach (Toggle t in m_listToggles.ToArray())
+            {
+                if (sendCallback)
+                {
+                    t.isOn = false;
+                }
+                else
+                {
+                    t.SetIsOnWithoutNotify(false);
+                }
+            }
+            m_bAllowSwitchOff = bOld;
+        }
+    }
+}
