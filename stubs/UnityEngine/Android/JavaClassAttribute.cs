@@ -8,6 +8,7 @@ namespace UnityEngine
     /// calls its public static methods (CallStatic, by method name and argument count) and reads its
     /// public static fields or properties (GetStatic). An instance that such a call returns is wrapped
     /// in an AndroidJavaObject whose Call reaches the instance's public methods the same way.
+    /// Several classes may carry the same Java name; their members are searched in turn.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class JavaClassAttribute : Attribute

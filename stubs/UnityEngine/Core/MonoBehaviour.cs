@@ -66,10 +66,5 @@ namespace UnityEngine
         {
             return Invokes.IsInvoking(this, methodName);
         }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 }

@@ -216,7 +216,7 @@ namespace UnityEngine
         {
             if ((object)m_parent != null)
             {
-                m_parent.m_listChildren.Remove(this);
+                Refs.Remove(m_parent.m_listChildren, this);
                 m_parent = null;
             }
             else
@@ -245,13 +245,13 @@ namespace UnityEngine
 
         public int GetSiblingIndex()
         {
-            return Siblings().IndexOf(this);
+            return Refs.IndexOf(Siblings(), this);
         }
 
         public void SetSiblingIndex(int index)
         {
             List<Transform> list = Siblings();
-            list.Remove(this);
+            Refs.Remove(list, this);
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
 

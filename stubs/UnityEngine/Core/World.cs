@@ -38,7 +38,7 @@ namespace UnityEngine
 
         internal static void RemoveRoot(GameObject go)
         {
-            s_listRoots.Remove(go.m_transform);
+            Refs.Remove(s_listRoots, go.m_transform);
         }
 
         internal static List<Transform> RootTransforms()
@@ -109,7 +109,7 @@ namespace UnityEngine
             tNew.CopyFrom(tOld);
             tNew.m_parent = tOld.m_parent;
             List<Transform> siblings = (object)tOld.m_parent != null ? tOld.m_parent.m_listChildren : s_listRoots;
-            int nIndex = siblings.IndexOf(tOld);
+            int nIndex = Refs.IndexOf(siblings, tOld);
             if (nIndex >= 0)
             {
                 siblings[nIndex] = tNew;
@@ -119,7 +119,7 @@ namespace UnityEngine
                 child.m_parent = tNew;
                 tNew.m_listChildren.Add(child);
             }
-            go.m_listComponents[go.m_listComponents.IndexOf(tOld)] = tNew;
+            go.m_listComponents[Refs.IndexOf(go.m_listComponents, (Component)tOld)] = tNew;
             go.m_transform = tNew;
             tOld.m_bDestroyed = true;
         }
@@ -249,7 +249,7 @@ namespace UnityEngine
                     Disable(b);
                 }
                 DestroyComponent(c);
-                c.m_gameObject.m_listComponents.Remove(c);
+                Refs.Remove(c.m_gameObject.m_listComponents, c);
             }
             else
             {
@@ -303,7 +303,7 @@ namespace UnityEngine
             c.m_bDestroyed = true;
             if (mb != null)
             {
-                s_listScripts.Remove(mb);
+                Refs.Remove(s_listScripts, mb);
                 Coroutines.StopAll(mb);
                 Invokes.Cancel(mb, null);
             }

@@ -27,7 +27,7 @@ namespace UnityEngine.EventSystems
 
         internal override void EngineOnDisable()
         {
-            s_listSystems.Remove(this);
+            Refs.Remove(s_listSystems, this);
         }
     }
 

@@ -81,7 +81,7 @@ namespace UnityEngine
 
         internal override void EngineOnDisable()
         {
-            s_listPlaying.Remove(this);
+            Refs.Remove(s_listPlaying, this);
             if (!m_gameObject.activeInHierarchy)
             {
                 m_strState = null;

@@ -83,13 +83,14 @@ namespace UnityEngine
                     }
                 }
             }
-            List<Collider2D> listSorted = new List<Collider2D>(list);
-            listSorted.Sort((a, b) =>
+            // Nearest first; among equals the later one (drawn over the earlier) first.
+            List<KeyValuePair<float, int>> listKeys = new List<KeyValuePair<float, int>>();
+            for (int i = 0; i < list.Count; i++)
             {
-                int n = a.transform.position.z.CompareTo(b.transform.position.z);
-                return n != 0 ? n : list.IndexOf(b).CompareTo(list.IndexOf(a));
-            });
-            return listSorted;
+                listKeys.Add(new KeyValuePair<float, int>(list[i].transform.position.z, i));
+            }
+            listKeys.Sort((a, b) => a.Key != b.Key ? a.Key.CompareTo(b.Key) : b.Value.CompareTo(a.Value));
+            return listKeys.ConvertAll(k => list[k.Value]);
         }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)

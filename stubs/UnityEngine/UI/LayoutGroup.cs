@@ -34,7 +34,7 @@ namespace UnityEngine.UI
 
         internal override void EngineOnDisable()
         {
-            s_listEnabled.Remove(this);
+            Refs.Remove(s_listEnabled, this);
         }
 
         /// <summary>Places the children of every enabled layout group (as the engine does before drawing).</summary>

@@ -38,7 +38,7 @@ namespace UnityEngine.UI
 
         public void RegisterToggle(Toggle toggle)
         {
-            if (!m_listToggles.Contains(toggle))
+            if (Refs.IndexOf(m_listToggles, toggle) < 0)
             {
                 m_listToggles.Add(toggle);
             }
@@ -46,7 +46,7 @@ namespace UnityEngine.UI
 
         public void UnregisterToggle(Toggle toggle)
         {
-            m_listToggles.Remove(toggle);
+            Refs.Remove(m_listToggles, toggle);
         }
 
         public bool AnyTogglesOn()
