@@ -35,9 +35,11 @@ namespace UnityEngine
     /// <item>AddPersistentListener(unityEvent, target, method, argument = null): a listener as a prefab wires
     /// it (a Button's onClick calling a script's method); Instantiate points its clone at the cloned target.</item>
     /// <item>SetAnimatorClip(animator, state, length, eventMethod = null, isDefault = false): the placeholder clip
-    /// of a state: once the state has played for length seconds (scaled time × speed), eventMethod is sent
-    /// to the animator's object (SendMessage); the default state plays when the animator is enabled.
-    /// CurrentState(animator): the state it plays.</item>
+    /// of a state: once the state has played for length seconds (scaled time × Animator.speed), eventMethod
+    /// is sent to the animator's object (SendMessage); the default state plays when the animator is enabled.
+    /// AddAnimationEvent(animator, state, time, method, argument = null): one more event of that clip, at a
+    /// time, with an optional argument (ScaleNumberCallBack(4), ...). Play(state) restarts the clip;
+    /// events do not repeat. CurrentState(animator): the state it plays.</item>
     /// </list>
     /// </summary>
     public static class EngineLoop
@@ -208,7 +210,16 @@ namespace UnityEngine
 
         public static void SetAnimatorClip(Animator animator, string state, float length, string eventMethod = null, bool isDefault = false)
         {
-            animator.SetClip(state, length, eventMethod, isDefault);
+            animator.SetClip(state, length, isDefault);
+            if (eventMethod != null)
+            {
+                animator.AddEvent(state, length, eventMethod, null);
+            }
+        }
+
+        public static void AddAnimationEvent(Animator animator, string state, float time, string method, object argument = null)
+        {
+            animator.AddEvent(state, time, method, argument);
         }
 
         public static string CurrentState(Animator animator)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator (states kept; a placeholder clip per state may call an animation event).
+// Stand-in for the Unity engine: Animator (states kept; a placeholder clip per state may call animation events).
 using System;
 using System.Collections.Generic;
 
@@ -6,13 +6,22 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        /// <summary>The host's placeholder clip of a state: its length and the method its event calls at the end.</summary>
+        /// <summary>An animation event: at a time of its clip, a method of the object is called (with an optional argument).</summary>
+        [Serializable]
+        internal sealed class ClipEvent
+        {
+            internal float m_fTime;
+            internal string m_strMethod;
+            internal object m_argument;
+        }
+
+        /// <summary>The host's placeholder clip of a state: its length and its events in time order.</summary>
         [Serializable]
         internal sealed class StateClip
         {
             internal string m_strState;
             internal float m_fLength;
-            internal string m_strEventMethod;
+            internal List<ClipEvent> m_listEvents = new List<ClipEvent>();
         }
 
         private static List<Animator> s_listPlaying = new List<Animator>();
@@ -21,7 +30,7 @@ namespace UnityEngine
         internal string m_strDefaultState;
         [NonSerialized] private string m_strState;
         [NonSerialized] private float m_fStateTime;
-        [NonSerialized] private bool m_bEventSent;
+        [NonSerialized] private int m_nNextEvent;
 
         public float speed { get; set; } = 1f;
 
@@ -32,18 +41,36 @@ namespace UnityEngine
             s_listPlaying = new List<Animator>();
         }
 
-        internal void SetClip(string strState, float fLength, string strEventMethod, bool bDefault)
+        internal void SetClip(string strState, float fLength, bool bDefault)
         {
-            m_listClips.RemoveAll(c => c.m_strState == strState);
-            StateClip clip = new StateClip();
-            clip.m_strState = strState;
+            StateClip clip = Clip(strState);
+            if (clip == null)
+            {
+                clip = new StateClip();
+                clip.m_strState = strState;
+                m_listClips.Add(clip);
+            }
             clip.m_fLength = fLength;
-            clip.m_strEventMethod = strEventMethod;
-            m_listClips.Add(clip);
             if (bDefault)
             {
                 m_strDefaultState = strState;
             }
+        }
+
+        internal void AddEvent(string strState, float fTime, string strMethod, object argument)
+        {
+            StateClip clip = Clip(strState);
+            if (clip == null)
+            {
+                SetClip(strState, fTime, false);
+                clip = Clip(strState);
+            }
+            ClipEvent e = new ClipEvent();
+            e.m_fTime = fTime;
+            e.m_strMethod = strMethod;
+            e.m_argument = argument;
+            int i = clip.m_listEvents.FindLastIndex(x => x.m_fTime <= fTime);
+            clip.m_listEvents.Insert(i + 1, e);
         }
 
         public void Play(string stateName)
@@ -56,13 +83,17 @@ namespace UnityEngine
             Play(stateName, layer, 0f);
         }
 
-        /// <summary>Enters the state at a normalized time (0 = its start).</summary>
+        /// <summary>Enters the state at a normalized time (0 = its start); events before that time are skipped.</summary>
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_strState = stateName;
             StateClip clip = Clip(stateName);
             m_fStateTime = clip == null ? 0f : Mathf.Max(0f, normalizedTime) * clip.m_fLength;
-            m_bEventSent = false;
+            m_nNextEvent = 0;
+            while (clip != null && m_nNextEvent < clip.m_listEvents.Count && clip.m_listEvents[m_nNextEvent].m_fTime < m_fStateTime)
+            {
+                m_nNextEvent++;
+            }
         }
 
         private StateClip Clip(string strState)
@@ -88,25 +119,34 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Advances the states; a clip that has played its length calls its event once (SendMessage).</summary>
+        /// <summary>Advances the states; the events whose time has come are sent to the object (SendMessage).</summary>
         internal static void Tick()
         {
             foreach (Animator a in s_listPlaying.ToArray())
             {
-                if (a.m_bDestroyed || a.m_strState == null)
+                if (!a.m_bDestroyed && a.m_strState != null)
                 {
-                    continue;
+                    a.Advance(Time.deltaTime * a.speed);
                 }
-                a.m_fStateTime += Time.deltaTime * a.speed;
-                StateClip clip = a.Clip(a.m_strState);
-                if (clip == null || a.m_bEventSent || a.m_fStateTime < clip.m_fLength)
+            }
+        }
+
+        private void Advance(float dt)
+        {
+            string strState = m_strState;
+            m_fStateTime += dt;
+            StateClip clip = Clip(strState);
+            while (clip != null && m_strState == strState && m_nNextEvent < clip.m_listEvents.Count
+                && clip.m_listEvents[m_nNextEvent].m_fTime <= m_fStateTime && !m_bDestroyed)
+            {
+                ClipEvent e = clip.m_listEvents[m_nNextEvent++];
+                if (e.m_argument == null)
                 {
-                    continue;
+                    m_gameObject.SendMessage(e.m_strMethod, SendMessageOptions.DontRequireReceiver);
                 }
-                a.m_bEventSent = true;
-                if (!string.IsNullOrEmpty(clip.m_strEventMethod))
+                else
                 {
-                    a.m_gameObject.SendMessage(clip.m_strEventMethod, SendMessageOptions.DontRequireReceiver);
+                    m_gameObject.SendMessage(e.m_strMethod, e.m_argument, SendMessageOptions.DontRequireReceiver);
                 }
             }
         }
