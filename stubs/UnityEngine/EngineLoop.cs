@@ -170,7 +170,6 @@ namespace UnityEngine
             Touch t = new Touch();
             t.position = new Vector2(x, y);
             t.phase = phase;
-            t.tapCount = 1;
             Input.s_listNextTouches.Add(t);
         }
 

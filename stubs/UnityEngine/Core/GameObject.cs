@@ -229,20 +229,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = m_transform; (object)t != null; t = t.m_parent)
-            {
-                GameObject go = t.m_gameObject;
-                if (includeInactive || go.activeInHierarchy)
-                {
-                    go.CollectComponents(list);
-                }
-            }
-            return list.ToArray();
-        }
-
         public void SendMessage(string methodName)
         {
             Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver);
@@ -304,18 +290,6 @@ namespace UnityEngine
                 if ((object)t != null && t.m_gameObject.activeInHierarchy)
                 {
                     return t.m_gameObject;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in World.SceneObjects())
-            {
-                if (go.m_strTag == tag && go.activeInHierarchy)
-                {
-                    return go;
                 }
             }
             return null;

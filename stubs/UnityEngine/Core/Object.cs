@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.Object (null semantics, Destroy, Instantiate).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -160,39 +159,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation, parent);
-        }
-
-        /// <summary>The first live, active scene component of type T.</summary>
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] found = FindObjectsOfType<T>();
-            return found.Length > 0 ? found[0] : null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (GameObject go in World.SceneObjects())
-            {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
-                if (typeof(T) == typeof(GameObject))
-                {
-                    list.Add(go as T);
-                    continue;
-                }
-                foreach (Component c in go.m_listComponents)
-                {
-                    T t = c as T;
-                    if ((object)t != null && (!(c is Behaviour) || ((Behaviour)c).enabled))
-                    {
-                        list.Add(t);
-                    }
-                }
-            }
-            return list.ToArray();
         }
     }
 }

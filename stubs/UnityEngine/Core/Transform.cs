@@ -61,8 +61,6 @@ namespace UnityEngine
             get { return (object)m_parent == null ? m_vLocalScale : Vector3.Scale(m_parent.lossyScale, m_vLocalScale); }
         }
 
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 position)
@@ -76,11 +74,6 @@ namespace UnityEngine
             Vector3 v = (object)m_parent == null ? position : m_parent.InverseTransformPoint(position);
             v = Quaternion.Inverse(m_qLocalRotation) * (v - m_vLocalPosition);
             return new Vector3(SafeDivide(v.x, m_vLocalScale.x), SafeDivide(v.y, m_vLocalScale.y), SafeDivide(v.z, m_vLocalScale.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
         }
 
         private static float SafeDivide(float a, float b)
@@ -99,14 +92,10 @@ namespace UnityEngine
             Translate(new Vector3(x, y, z));
         }
 
+        /// <summary>Turns about the object's own axes (Space.Self).</summary>
         public void Rotate(Vector3 eulers)
         {
             localRotation = m_qLocalRotation * Quaternion.Euler(eulers);
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle));
         }
 
         public Transform parent
@@ -133,18 +122,6 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             return m_listChildren[index];
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; (object)t != null; t = t.m_parent)
-            {
-                if (t == parent)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         /// <summary>A child (active or not) by name, or a descendant by path "a/b".</summary>
@@ -263,14 +240,6 @@ namespace UnityEngine
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_listChildren.ToArray())
-            {
-                child.SetParent(null, true);
-            }
         }
 
         public IEnumerator GetEnumerator()

@@ -1,20 +1,10 @@
 // Stand-in for the Unity engine: UnityEngine.EventSystems event data and handler interfaces.
-using System.Collections.Generic;
-
 namespace UnityEngine.EventSystems
 {
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem)
         {
-        }
-
-        public GameObject selectedObject { get; set; }
-        public bool used { get; private set; }
-
-        public void Use()
-        {
-            used = true;
         }
     }
 
@@ -33,16 +23,9 @@ namespace UnityEngine.EventSystems
 
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public int pointerId { get; set; }
-        public int clickCount { get; set; }
         public InputButton button { get; set; }
         public Camera pressEventCamera { get; set; }
-        public Camera enterEventCamera { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public bool dragging { get; set; }
     }
 
     public interface IEventSystemHandler
@@ -52,16 +35,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler
     {
         void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IPointerDownHandler : IEventSystemHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    public interface IPointerUpHandler : IEventSystemHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
     }
 
     public interface IPointerEnterHandler : IEventSystemHandler

@@ -7,17 +7,10 @@ namespace UnityEngine.EventSystems
     {
         private static readonly List<EventSystem> s_listSystems = new List<EventSystem>();
 
-        /// <summary>The last enabled event system.</summary>
+        /// <summary>The last enabled event system (null when the scene has none).</summary>
         public static EventSystem current
         {
             get { return s_listSystems.Count > 0 ? s_listSystems[s_listSystems.Count - 1] : null; }
-        }
-
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            currentSelectedGameObject = selected;
         }
 
         internal override void EngineOnEnable()
@@ -31,6 +24,7 @@ namespace UnityEngine.EventSystems
         }
     }
 
+    /// <summary>Base of the input modules; nothing polls them (the host delivers taps and clicks itself).</summary>
     public abstract class BaseInputModule : UIBehaviour
     {
         protected EventSystem eventSystem { get { return GetComponent<EventSystem>(); } }
@@ -42,14 +36,12 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    /// <summary>Sends an event to the handlers of one object (the components implementing the handler interface).</summary>
+    /// <summary>Sends an event to the handlers of one object (its components implementing the handler interface).</summary>
     public static class ExecuteEvents
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, e) => h.OnPointerClick((PointerEventData)e);
-        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, e) => h.OnPointerDown((PointerEventData)e);
-        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, e) => h.OnPointerUp((PointerEventData)e);
         public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, e) => h.OnPointerEnter((PointerEventData)e);
         public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, e) => h.OnPointerExit((PointerEventData)e);
         public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, e) => h.OnBeginDrag((PointerEventData)e);
@@ -57,7 +49,7 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, e) => h.OnEndDrag((PointerEventData)e);
         public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, e) => h.OnSubmit(e);
 
-        /// <summary>Calls the handlers on the object that are enabled and active; true if one took it.</summary>
+        /// <summary>Calls the handlers of an active object that are enabled; true if one took the event.</summary>
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             if (target == null || !target.activeInHierarchy)
@@ -76,33 +68,6 @@ namespace UnityEngine.EventSystems
                 bHandled = true;
             }
             return bHandled;
-        }
-
-        /// <summary>The nearest object from the target up its parents that has an enabled handler of T.</summary>
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            for (Transform t = root == null ? null : root.transform; t != null; t = t.parent)
-            {
-                foreach (T handler in t.GetComponents<T>())
-                {
-                    Behaviour b = handler as Behaviour;
-                    if (b == null || b.isActiveAndEnabled)
-                    {
-                        return t.gameObject;
-                    }
-                }
-            }
-            return null;
-        }
-
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            GameObject go = GetEventHandler<T>(root);
-            if (go != null)
-            {
-                Execute(go, eventData, callbackFunction);
-            }
-            return go;
         }
     }
 }

@@ -61,11 +61,6 @@ namespace UnityEngine.Events
                 }
             }
         }
-
-        public int GetPersistentEventCount()
-        {
-            return m_listPersistent.Count;
-        }
     }
 
     [Serializable]

@@ -6,37 +6,17 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool mute { get; set; }
-        public bool loop { get; set; }
 
         [System.NonSerialized] private bool m_bPlaying;
-        [System.NonSerialized] private float m_fPlayedAt;
+        [System.NonSerialized] private AudioClip m_lastClip;
 
-        /// <summary>Playing from Play until Stop, or until the clip's length has passed (unless it loops).</summary>
-        public bool isPlaying
-        {
-            get
-            {
-                if (!m_bPlaying || clip == null)
-                {
-                    return false;
-                }
-                return loop || Time.unscaledTime - m_fPlayedAt < clip.length;
-            }
-        }
-
-        /// <summary>The last clip started by Play or PlayOneShot.</summary>
-        [System.NonSerialized] internal AudioClip m_lastClip;
+        /// <summary>Since Play (a one-shot does not count, as in the engine).</summary>
+        public bool isPlaying { get { return m_bPlaying && clip != null && isActiveAndEnabled; } }
 
         public void Play()
         {
             m_bPlaying = true;
-            m_fPlayedAt = Time.unscaledTime;
             m_lastClip = clip;
-        }
-
-        public void Stop()
-        {
-            m_bPlaying = false;
         }
 
         public void PlayOneShot(AudioClip clip)

@@ -6,9 +6,8 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
-        /// <summary>The enabled camera tagged MainCamera, else the first enabled camera, of the running scene.</summary>
+        /// <summary>The enabled camera tagged MainCamera, else the first enabled camera, of the scene.</summary>
         public static Camera main
         {
             get
@@ -40,9 +39,6 @@ namespace UnityEngine
 
         public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
 
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
-
         /// <summary>Screen pixels to world units; z is the distance in front of the camera.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
@@ -53,6 +49,7 @@ namespace UnityEngine
             return transform.position + transform.rotation * new Vector3(fX, fY, position.z);
         }
 
+        /// <summary>World to (0..1, 0..1) across the view; z is the distance in front of the camera.</summary>
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 v = Quaternion.Inverse(transform.rotation) * (position - transform.position);
@@ -65,16 +62,6 @@ namespace UnityEngine
         {
             Vector3 v = WorldToViewportPoint(position);
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return new Vector3(position.x / Math.Max(1, Screen.width), position.y / Math.Max(1, Screen.height), position.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
         }
     }
 }

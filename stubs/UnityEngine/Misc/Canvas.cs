@@ -1,26 +1,12 @@
 // Stand-in for the Unity engine: Canvas and CanvasGroup (sorting and group flags are kept; nothing is drawn).
 namespace UnityEngine
 {
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
-    }
-
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
-        public Camera worldCamera { get; set; }
-
-        public bool isRootCanvas
-        {
-            get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
-        }
     }
 
     public sealed class CanvasGroup : Behaviour

@@ -68,11 +68,6 @@ namespace UnityEngine
             return s_arrTouches[index];
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return s_setKeys.Contains(key);
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return s_setKeys.Contains(key) && !s_setKeysBefore.Contains(key);
@@ -86,11 +81,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum TouchPhase

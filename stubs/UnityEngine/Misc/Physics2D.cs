@@ -12,14 +12,6 @@ namespace UnityEngine
         {
             get { return new Bounds(transform.TransformPoint(offset), Vector3.zero); }
         }
-
-        public bool OverlapPoint(Vector2 point)
-        {
-            Bounds b = bounds;
-            Vector3 vMin = b.min;
-            Vector3 vMax = b.max;
-            return point.x >= vMin.x && point.x <= vMax.x && point.y >= vMin.y && point.y <= vMax.y;
-        }
     }
 
     public class BoxCollider2D : Collider2D
@@ -93,11 +85,6 @@ namespace UnityEngine
             return listKeys.ConvertAll(k => list[k.Value]);
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-        {
-            return Raycast(origin, direction, float.PositiveInfinity);
-        }
-
         /// <summary>The first collider hit along the ray; a zero direction tests the point itself.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
         {
@@ -117,18 +104,6 @@ namespace UnityEngine
                 best.point = origin + vDir * fHit;
             }
             return best;
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            foreach (Collider2D c in Colliders())
-            {
-                if (c.OverlapPoint(point))
-                {
-                    return c;
-                }
-            }
-            return null;
         }
 
         /// <summary>Slab test of a ray against a 2D box.</summary>

@@ -12,7 +12,6 @@ namespace UnityEngine
         }
 
         public Material material { get; set; }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
 
@@ -50,7 +49,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
 
         /// <summary>The sprite's box (100 pixels a unit) through the transform.</summary>
         public override Bounds bounds
@@ -66,10 +64,6 @@ namespace UnityEngine
         internal override bool HasSomethingToDraw() { return sprite != null; }
     }
 
-    public class MeshRenderer : Renderer
-    {
-    }
-
     public class TextMesh : Component
     {
         public string text { get; set; } = string.Empty;
@@ -78,18 +72,5 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        [System.NonSerialized] private bool m_bPlaying;
-
-        public bool isPlaying { get { return m_bPlaying && gameObject.activeInHierarchy; } }
-
-        public void Play()
-        {
-            m_bPlaying = true;
-        }
-
-        public void Stop()
-        {
-            m_bPlaying = false;
-        }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     {
         internal Color m_color = Color.white;
         internal Material m_material;
-        internal bool m_bRaycastTarget = true;
 
         public virtual Color color
         {
@@ -22,20 +21,9 @@ namespace UnityEngine.UI
             set { m_material = value; }
         }
 
-        public virtual bool raycastTarget
-        {
-            get { return m_bRaycastTarget; }
-            set { m_bRaycastTarget = value; }
-        }
-
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
-        public virtual void SetLayoutDirty() { }
 
         /// <summary>Nothing is drawn: the fade ends at once.</summary>
         public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
@@ -48,6 +36,5 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 }

@@ -47,17 +47,6 @@ namespace UnityEngine.UI
             set { Set(value, true); }
         }
 
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(m_fMinValue, m_fMaxValue) ? 0f : Mathf.InverseLerp(m_fMinValue, m_fMaxValue, value); }
-            set { this.value = Mathf.Lerp(m_fMinValue, m_fMaxValue, value); }
-        }
-
-        public void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
         /// <summary>Clamped to the range (rounded for whole numbers); a change raises onValueChanged.</summary>
         private void Set(float input, bool bSendCallback)
         {

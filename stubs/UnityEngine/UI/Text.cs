@@ -8,8 +8,6 @@ namespace UnityEngine.UI
         [SerializeField] protected string m_Text = string.Empty;
         internal Font m_font;
         internal int m_nFontSize = 14;
-        internal TextAnchor m_alignment = TextAnchor.UpperLeft;
-        internal bool m_bRichText = true;
 
         public virtual string text
         {
@@ -29,24 +27,12 @@ namespace UnityEngine.UI
             set { m_nFontSize = value; }
         }
 
-        public TextAnchor alignment
-        {
-            get { return m_alignment; }
-            set { m_alignment = value; }
-        }
-
-        public bool supportRichText
-        {
-            get { return m_bRichText; }
-            set { m_bRichText = value; }
-        }
-
-        /// <summary>An estimate: half the font size for each visible character of the longest line.</summary>
+        /// <summary>An estimate: half the font size for each visible character (rich-text tags left out) of the longest line.</summary>
         public virtual float preferredWidth
         {
             get
             {
-                string s = m_bRichText ? Regex.Replace(m_Text, "<[^>]*>", string.Empty) : m_Text;
+                string s = Regex.Replace(m_Text, "<[^>]*>", string.Empty);
                 int nLongest = 0;
                 foreach (string strLine in s.Split('\n'))
                 {
@@ -54,11 +40,6 @@ namespace UnityEngine.UI
                 }
                 return nLongest * m_nFontSize * 0.5f;
             }
-        }
-
-        public virtual float preferredHeight
-        {
-            get { return m_Text.Split('\n').Length * m_nFontSize * 1.15f; }
         }
     }
 }

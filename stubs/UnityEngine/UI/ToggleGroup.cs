@@ -53,28 +53,5 @@ namespace UnityEngine.UI
         {
             return m_listToggles.Exists(t => t.isOn);
         }
-
-        public IEnumerable<Toggle> ActiveToggles()
-        {
-            return m_listToggles.FindAll(t => t.isOn);
-        }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool bOld = m_bAllowSwitchOff;
-            m_bAllowSwitchOff = true;
-            foreach (Toggle t in m_listToggles.ToArray())
-            {
-                if (sendCallback)
-                {
-                    t.isOn = false;
-                }
-                else
-                {
-                    t.SetIsOnWithoutNotify(false);
-                }
-            }
-            m_bAllowSwitchOff = bOld;
-        }
     }
 }
