@@ -21,7 +21,7 @@ namespace UnityEngine
     /// first, then the rest in hierarchy order: Awake then OnEnable for each active component; Start comes in
     /// the next Step. Null strings, arrays, lists and serializable objects of scripts are made empty first,
     /// as a scene load leaves them. Objects that scripts create (new GameObject, AddComponent,
-    /// Instantiate) wake at once.</item>
+    /// Instantiate) wake at once; objects the host creates later sleep until WakeScene is called again.</item>
     /// <item>Step(dt): one frame of dt seconds: time advances (scaled by Time.timeScale), the input set for the
     /// frame applies, queued UnitySendMessage calls are delivered, then Start, Update, coroutines, Invoke,
     /// Animator, LateUpdate, layout groups, Destroy, end-of-frame coroutines; and the quit if
@@ -40,6 +40,8 @@ namespace UnityEngine
     /// AddAnimationEvent(animator, state, time, method, argument = null): one more event of that clip, at a
     /// time, with an optional argument (ScaleNumberCallBack(4), ...). Play(state) restarts the clip;
     /// events do not repeat. CurrentState(animator): the state it plays.</item>
+    /// <item>Java side: AndroidJavaClass/AndroidJavaObject reach C# classes marked [JavaClass("java.class.Name")]
+    /// (see JavaClassAttribute); UnityPlayer.UnitySendMessage(object, method, text) is delivered in the next Step.</item>
     /// </list>
     /// </summary>
     public static class EngineLoop

@@ -78,17 +78,26 @@ namespace UnityEngine.UI
 
         internal abstract bool IsVertical { get; }
 
-        /// <summary>Children in sibling order along the axis at their own size, aligned across it by childAlignment.</summary>
+        /// <summary>Children in sibling order along the axis at their own size; childAlignment places the block along the axis and each child across it.</summary>
         internal override void Layout()
         {
             Rect r = rectTransform.rect;
             int nAxis = IsVertical ? 1 : 0;
             int nAcross = 1 - nAxis;
+            int nAlongAlign = IsVertical ? (int)m_childAlignment / 3 : (int)m_childAlignment % 3;
             int nAlign = IsVertical ? (int)m_childAlignment % 3 : (int)m_childAlignment / 3;
-            float fPos = IsVertical ? m_padding.top : m_padding.left;
+            List<RectTransform> listChildren = LayoutChildren();
+            float fTotal = 0f;
+            foreach (RectTransform child in listChildren)
+            {
+                fTotal += child.sizeDelta[nAxis];
+            }
+            fTotal += m_fSpacing * Mathf.Max(0, listChildren.Count - 1);
+            float fAlongSpace = IsVertical ? r.height - m_padding.vertical : r.width - m_padding.horizontal;
+            float fPos = (IsVertical ? m_padding.top : m_padding.left) + (fAlongSpace - fTotal) * nAlongAlign * 0.5f;
             float fAcrossStart = IsVertical ? m_padding.left : m_padding.top;
-            float fAcrossSpace = (IsVertical ? r.width - m_padding.horizontal : r.height - m_padding.vertical);
-            foreach (RectTransform child in LayoutChildren())
+            float fAcrossSpace = IsVertical ? r.width - m_padding.horizontal : r.height - m_padding.vertical;
+            foreach (RectTransform child in listChildren)
             {
                 Vector2 vSize = child.sizeDelta;
                 child.anchorMin = new Vector2(0f, 1f);
