@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.Object (null semantics, Destroy, Instantiate).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -159,6 +160,37 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation, parent);
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            T[] found = FindObjectsOfType<T>();
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        /// <summary>The objects of type T (game objects or components) on active scene objects, in hierarchy order.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (GameObject go in World.SceneObjects())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                if (go is T)
+                {
+                    list.Add(go as T);
+                }
+                foreach (Component c in go.m_listComponents)
+                {
+                    if (c is T && !c.m_bDestroyed)
+                    {
+                        list.Add(c as T);
+                    }
+                }
+            }
+            return list.ToArray();
         }
     }
 }

@@ -26,6 +26,7 @@ namespace UnityEngine.EventSystems
         public int pointerId { get; set; }
         public InputButton button { get; set; }
         public Camera pressEventCamera { get; set; }
+        public GameObject pointerEnter { get; set; }
     }
 
     public interface IEventSystemHandler

@@ -1,12 +1,39 @@
 // Stand-in for the Unity engine: Canvas and CanvasGroup (sorting and group flags are kept; nothing is drawn).
 namespace UnityEngine
 {
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay = 0,
+        ScreenSpaceCamera = 1,
+        WorldSpace = 2
+    }
+
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
         public string sortingLayerName { get; set; } = "Default";
+        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
+        public Camera worldCamera { get; set; }
+
+        /// <summary>The topmost canvas above this one (itself when none is).</summary>
+        public Canvas rootCanvas
+        {
+            get
+            {
+                Canvas root = this;
+                for (Transform t = transform.parent; t != null; t = t.parent)
+                {
+                    Canvas c = t.GetComponent<Canvas>();
+                    if (c != null)
+                    {
+                        root = c;
+                    }
+                }
+                return root;
+            }
+        }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -19,6 +46,17 @@ namespace UnityEngine
 
     public static class RectTransformUtility
     {
+        /// <summary>World to screen pixels: through the camera, or as they are for an overlay (no camera).</summary>
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            if (cam == null)
+            {
+                return new Vector2(worldPoint.x, worldPoint.y);
+            }
+            Vector3 v = cam.WorldToScreenPoint(worldPoint);
+            return new Vector2(v.x, v.y);
+        }
+
         /// <summary>The screen point on the plane of the rect: pixels for an overlay (no camera), else through the camera.</summary>
         public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
         {
