@@ -7,6 +7,9 @@ namespace UnityEngine
     {
         public float orthographicSize = 5f;
 
+        /// <summary>Only orthographic projection is done.</summary>
+        public bool orthographic = true;
+
         /// <summary>The enabled camera tagged MainCamera, else the first enabled camera, of the scene.</summary>
         public static Camera main
         {
