@@ -1,0 +1,27 @@
+// Stand-in for DOTween's UI module (DG.Tweening): tweens on UI images and sliders.
+using DG.Tweening.Core;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+    public static class DOTweenModuleUI
+    {
+        /// <summary>Fades the image's alpha to endValue.</summary>
+        public static Tweener DOFade(this Image target, float endValue, float duration)
+        {
+            DOSetter<float> setter = a =>
+            {
+                Color color = target.color;
+                color.a = a;
+                target.color = color;
+            };
+            return DOTween.Play(new TweenerCore<float>(() => target.color.a, setter, endValue, endValue, duration, TweenLerp.Float), target);
+        }
+
+        public static Tweener DOValue(this Slider target, float endValue, float duration, bool snapping = false)
+        {
+            return DOTween.Play(new TweenerCore<float>(() => target.value, x => target.value = x, endValue, endValue, duration, snapping ? TweenLerp.SnappedFloat : TweenLerp.Float), target);
+        }
+    }
+}
