@@ -42,7 +42,7 @@ public class UITableView : MonoBehaviour
 
     void Awake()
     {
-        ScrollRect scrollRect = GetScrollRect();
+        ScrollRect scrollRect = getScrollRect();
         scrollRect.onValueChanged.AddListener(onScrollRectChanged);
     }
 
@@ -62,7 +62,7 @@ public class UITableView : MonoBehaviour
             reloadData();
         }
         m_fOffset = clampOffset(offset.y);
-        RectTransform rtContent = GetScrollRect().content;
+        RectTransform rtContent = getScrollRect().content;
         if (rtContent != null)
         {
             rtContent.anchoredPosition = new Vector2(rtContent.anchoredPosition.x, m_fOffset);
@@ -105,7 +105,7 @@ public class UITableView : MonoBehaviour
             m_listRowTops.Add(m_fContentHeight);
             m_fContentHeight += m_delegate != null ? Mathf.Max(0f, m_delegate.HeightForIndex(this, i)) : 0f;
         }
-        RectTransform rtContent = GetScrollRect().content;
+        RectTransform rtContent = getScrollRect().content;
         if (rtContent != null)
         {
             rtContent.sizeDelta = new Vector2(rtContent.sizeDelta.x, m_fContentHeight);
@@ -124,7 +124,7 @@ public class UITableView : MonoBehaviour
         {
             return;
         }
-        RectTransform rtContent = GetScrollRect().content;
+        RectTransform rtContent = getScrollRect().content;
         if (rtContent != null)
         {
             m_fOffset = clampOffset(rtContent.anchoredPosition.y);
@@ -183,7 +183,7 @@ public class UITableView : MonoBehaviour
     /// <summary>Puts the cell in the content at its row: full width, the row's height, its top at the row's top.</summary>
     private void placeCell(UITableViewCell cell, int nRow)
     {
-        RectTransform rtContent = GetScrollRect().content;
+        RectTransform rtContent = getScrollRect().content;
         Transform tfParent = rtContent != null ? rtContent : transform;
         float fTop = m_listRowTops[nRow];
         float fBottom = nRow + 1 < m_listRowTops.Count ? m_listRowTops[nRow + 1] : m_fContentHeight;
@@ -236,12 +236,12 @@ public class UITableView : MonoBehaviour
 
     private float getViewHeight()
     {
-        ScrollRect scrollRect = GetScrollRect();
+        ScrollRect scrollRect = getScrollRect();
         RectTransform rtView = scrollRect.viewport != null ? scrollRect.viewport : transform as RectTransform;
         return rtView != null ? rtView.rect.height : 0f;
     }
 
-    private ScrollRect GetScrollRect()
+    private ScrollRect getScrollRect()
     {
         if (m_scrollRect == null)
         {
