@@ -108,7 +108,11 @@ public class UITableView : MonoBehaviour
         RectTransform rtContent = getScrollRect().content;
         if (rtContent != null)
         {
-            rtContent.sizeDelta = new Vector2(rtContent.sizeDelta.x, m_fContentHeight);
+            // The content hangs from the top of the view: its anchored y is the scroll offset.
+            rtContent.anchorMin = new Vector2(0f, 1f);
+            rtContent.anchorMax = new Vector2(1f, 1f);
+            rtContent.pivot = new Vector2(0.5f, 1f);
+            rtContent.sizeDelta = new Vector2(0f, m_fContentHeight);
             m_fOffset = clampOffset(rtContent.anchoredPosition.y);
         }
         else
