@@ -150,7 +150,7 @@ namespace DG.Tweening
             catch (Exception e)
             {
                 // As DOTween's safe mode does: the error is logged and the tweens go on.
-                UnityEngine.Debug.LogError("DOTween callback error: " + e);
+                UnityEngine.Debug.LogException(e);
             }
         }
     }

@@ -37,7 +37,7 @@ namespace DG.Tweening.Core
             }
             catch (Exception e)
             {
-                UnityEngine.Debug.LogError("DOTween getter error: " + e);
+                UnityEngine.Debug.LogException(e);
                 KillTween(false);
             }
         }
@@ -55,7 +55,7 @@ namespace DG.Tweening.Core
             catch (Exception e)
             {
                 // As DOTween's safe mode does: a tween whose setter fails is logged and killed.
-                UnityEngine.Debug.LogError("DOTween setter error: " + e);
+                UnityEngine.Debug.LogException(e);
                 KillTween(false);
             }
         }
