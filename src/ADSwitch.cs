@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class ADSwitch : MonoBehaviour {
-	private DDBannerData bannerData=null;
+	private DDBannerData bannerData;
 
 	/// <summary>
 	/// While this object is enabled, a visible banner is hidden; disabling it shows the banner

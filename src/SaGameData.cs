@@ -361,7 +361,7 @@ public class SaGameData : SaIJson {
 
     public void Share(string title, string content, string image, string link)
     {
-        Platform.UnityMessenger.eventPlatformShare += OnShare;
+        UnityMessenger.eventPlatformShare += OnShare;
         account.Share(title, content, image, link);
     }
 
@@ -591,7 +591,7 @@ public class SaGameData : SaIJson {
 
     void OnShare(string result)
     {
-        Platform.UnityMessenger.eventPlatformShare -= OnShare;
+        UnityMessenger.eventPlatformShare -= OnShare;
 
         if (eventShare != null)
         {

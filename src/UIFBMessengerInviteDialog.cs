@@ -8,7 +8,6 @@ using DG.Tweening;
 using Ixberex;
 using System;
 using LitJson;
-using Platform;
 
 /// <summary>
 /// Messenger share prompt granting 50 coins on a successful share.

@@ -128,7 +128,7 @@ public class UIFlyBox : MonoBehaviour
         // low, not on cooldown.
         if (bNoadShow) {
             int victories = TSingleton<PlayerStorageMgr>.S.totalWinCount + 1;
-            int token = DGSta.GetToken(vid, victories);
+            string token = DGSta.GetToken(vid, victories);
             DGSta.OnAdPresent(token, DGSta.AdType.Rewardedvideo, false);
         }
         if( !bNoadShow && adType != ADMgr.AdType.CoolDownTime ){

@@ -6,7 +6,6 @@ using Ixberex;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using Platform;
 
 /// <summary>
 /// Screen manager: panels slide in from the right and are tracked as a stack, while dialogs are

@@ -1,0 +1,11 @@
+/// <summary>
+/// Local notification ids. SaPush schedules the idle reminder as ReminderWakeUp and the daily bonus
+/// reminders as 11000 + i * 100 + ReminderDailyBonus; its CheckRetain looks for 11002 and for
+/// 11000 + i * 10 + 3, which these values meet.
+/// </summary>
+public enum Noti
+{
+    ReminderDailyBonus = 3,
+    ReminderChallenge = SaConst.challengeNotifyID,
+    ReminderWakeUp = SaPush.kPushNotificationBaseId + 2,
+}

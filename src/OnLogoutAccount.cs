@@ -1,0 +1,4 @@
+/// <summary>
+/// The account logged out.
+/// </summary>
+public delegate void OnLogoutAccount();

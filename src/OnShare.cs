@@ -1,0 +1,4 @@
+/// <summary>
+/// A share ended.
+/// </summary>
+public delegate void OnShare(bool success);

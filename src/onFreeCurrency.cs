@@ -1,0 +1,4 @@
+/// <summary>
+/// Coins earned on the offer wall.
+/// </summary>
+public delegate void onFreeCurrency(int amount);
