@@ -54,22 +54,19 @@ public class SaAccountFB : SaAccount, SaIJson
     }
 
     /// <summary>
-    /// Logged in once the account is known here and the Facebook session is live.
+    /// Whether the Facebook session is live.
     /// </summary>
     public bool IsLogin()
     {
-        return !string.IsNullOrEmpty(uid) && DGFacebook.IsLogin();
+        return DGFacebook.IsLogin();
     }
 
     /// <summary>
-    /// The login JSON of the live session: {"userID", "tokenString"}, as the login answer gives it.
+    /// The live session's login JSON, {"userID", "tokenString"}, as the login answer gives it.
     /// </summary>
     public string GetToken()
     {
-        JsonData data = new JsonData();
-        data["userID"] = PlatformUid;
-        data["tokenString"] = DGFacebook.GetToken();
-        return data.ToJson();
+        return DGFacebook.GetToken();
     }
 
     public void Login()
@@ -180,11 +177,11 @@ public class SaAccountFB : SaAccount, SaIJson
 
     public void SetJsonData(JsonData data)
     {
-        uid = GetString(data, "uid");
-        name = GetString(data, "name");
-        picture = GetString(data, "picture");
-        key = GetString(data, "key");
-        timestamp = SaGameConfig.ToDouble(data.ContainsKey("timestamp") ? data["timestamp"] : null, 0);
+        uid = JsonHelper.GetString(data, "uid");
+        name = JsonHelper.GetString(data, "name");
+        picture = JsonHelper.GetString(data, "picture");
+        key = JsonHelper.GetString(data, "key");
+        timestamp = JsonHelper.GetDouble(data, "timestamp", 0);
         friends = null;
         if (data.ContainsKey("friends") && data["friends"] != null && data["friends"].IsArray)
         {
@@ -193,9 +190,9 @@ public class SaAccountFB : SaAccount, SaIJson
             for (int i = 0; i < node.Count; i++)
             {
                 SaAccount friend = new SaAccount();
-                friend.uid = GetString(node[i], "uid");
-                friend.name = GetString(node[i], "name");
-                friend.picture = GetString(node[i], "picture");
+                friend.uid = JsonHelper.GetString(node[i], "uid");
+                friend.name = JsonHelper.GetString(node[i], "name");
+                friend.picture = JsonHelper.GetString(node[i], "picture");
                 friends[i] = friend;
             }
         }
@@ -224,14 +221,5 @@ public class SaAccountFB : SaAccount, SaIJson
             data["friends"] = node;
         }
         return data;
-    }
-
-    private static string GetString(JsonData data, string strKey)
-    {
-        if (data == null || !data.IsObject || !data.ContainsKey(strKey) || data[strKey] == null || !data[strKey].IsString)
-        {
-            return null;
-        }
-        return (string)data[strKey];
     }
 }

@@ -17,11 +17,11 @@ public class SaMail : SaIJson
 
     public void SetJsonData(JsonData data)
     {
-        id = ReadString(data, "id");
-        from = ReadString(data, "from");
-        type = ReadString(data, "type");
-        coins = SaGameConfig.ToInt(data.ContainsKey("coins") ? data["coins"] : null, 0);
-        time = SaGameConfig.ToDouble(data.ContainsKey("time") ? data["time"] : null, 0);
+        id = JsonHelper.GetString(data, "id");
+        from = JsonHelper.GetString(data, "from");
+        type = JsonHelper.GetString(data, "type");
+        coins = JsonHelper.GetInt(data, "coins", 0);
+        time = JsonHelper.GetDouble(data, "time", 0);
     }
 
     public JsonData ToJsonData()
@@ -33,14 +33,5 @@ public class SaMail : SaIJson
         data["coins"] = coins;
         data["time"] = time;
         return data;
-    }
-
-    private static string ReadString(JsonData data, string key)
-    {
-        if (!data.ContainsKey(key) || data[key] == null)
-        {
-            return null;
-        }
-        return data[key].IsString ? (string)data[key] : data[key].ToJson();
     }
 }
