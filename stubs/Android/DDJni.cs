@@ -1,7 +1,7 @@
 // Stand-in for the Java class com.cocos2d.fendetec.template.DDJni (ads, notifications, device facts, app tools).
 using System;
 using System.Collections.Generic;
-using com.unity3d.player;
+using UnityEngine;
 
 namespace com.cocos2d.fendetec.template
 {
@@ -12,6 +12,7 @@ namespace com.cocos2d.fendetec.template
     /// shown state, which tests read through the static properties below. Device facts and the test
     /// switches come from the settings (environment variables).
     /// </summary>
+    [JavaClass("com.cocos2d.fendetec.template.DDJni")]
     public static class DDJni
     {
         private const string kMessenger = "UnityMessenger";

@@ -1,5 +1,6 @@
 // Stand-in for the Java class com.mivorio.diguogameshow.FendetecGameShow (the server clock).
 using System;
+using UnityEngine;
 
 namespace com.mivorio.diguogameshow
 {
@@ -7,6 +8,7 @@ namespace com.mivorio.diguogameshow
     /// The clock that DDJni_Android reads. The stand-in has no time server: the local clock is the
     /// server time, so it is always available.
     /// </summary>
+    [JavaClass("com.mivorio.diguogameshow.FendetecGameShow")]
     public static class FendetecGameShow
     {
         public static bool isTimeAvailable()

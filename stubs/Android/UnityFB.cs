@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
-using com.unity3d.player;
+using UnityEngine;
 
 namespace com.cocos2d.fendetec.template
 {
@@ -11,6 +11,7 @@ namespace com.cocos2d.fendetec.template
     /// the GAME_DEVICE_ID setting), who has no friends; dialogs (request, invite, share) complete at
     /// once. Every answer goes to the game's messenger object.
     /// </summary>
+    [JavaClass("com.cocos2d.fendetec.template.UnityFB")]
     public static class UnityFB
     {
         private const string kMessenger = "UnityMessenger";

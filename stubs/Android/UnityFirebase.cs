@@ -1,6 +1,7 @@
 // Stand-in for the Java class com.cocos2d.fendetec.template.UnityFirebase (dynamic links, analytics).
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace com.cocos2d.fendetec.template
 {
@@ -8,6 +9,7 @@ namespace com.cocos2d.fendetec.template
     /// Firebase without its servers: links are built in the long form (no shortening service), the
     /// game was never opened through a link, and analytics events are kept in a list.
     /// </summary>
+    [JavaClass("com.cocos2d.fendetec.template.UnityFirebase")]
     public static class UnityFirebase
     {
         private static readonly List<string> m_listLoggedEvents = new List<string>();

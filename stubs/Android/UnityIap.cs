@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
-using com.unity3d.player;
+using UnityEngine;
 
 namespace com.cocos2d.fendetec.template
 {
@@ -12,6 +12,7 @@ namespace com.cocos2d.fendetec.template
     /// store knows the prices that a test gives it with SetPrice and no others. Answers go to the
     /// game's messenger object.
     /// </summary>
+    [JavaClass("com.cocos2d.fendetec.template.UnityIap")]
     public static class UnityIap
     {
         private const string kMessenger = "UnityMessenger";
