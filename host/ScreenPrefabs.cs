@@ -1,0 +1,467 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// UIMgr's prefabs: one for each screen it registers, a blank UI object carrying the screen's
+/// component, plus the few things the scripts need set by hand: the arrays they index, the
+/// children they look up by name, the groups they show and hide, and the prefabs they clone.
+/// SerializedFields fills every other reference afterwards.
+/// </summary>
+public static class ScreenPrefabs
+{
+    private static readonly string[] SUITS = { "Heart", "Spade", "Diamond", "Club" };
+
+    public static void Build(UIMgr ui, Dictionary<string, GameObject> prefabs)
+    {
+        Register<Image>(ui, prefabs, "m_prefabBlockPanel");
+        Register<GiftMenuItem>(ui, prefabs, "m_prefabGiftMenuItem");
+        GiftPanel(Register<GiftPanel>(ui, prefabs, "m_prefabGiftPanel"));
+        SettingPanel(Register<SettingPanel>(ui, prefabs, "m_prefabSettingPanel"));
+        Register<BestScoreDialog>(ui, prefabs, "m_prefabBestScoreDialog");
+        LevelUpDialog(Register<LevelUpDialog>(ui, prefabs, "m_prefabLevelUpDialog"));
+        Register<AddExpDialog>(ui, prefabs, "m_prefabAddExpDialog");
+        DailyChallengePanel(Register<DailyChallengePanel>(ui, prefabs, "m_prefabDailyChallengePanel"));
+        DailyChallengeDialog(Register<DailyChallengeDialog>(ui, prefabs, "m_prefabDailyChallengeDialog"));
+        DailyChallengeSucceedDialog(Register<DailyChallengeSucceedDialog>(ui, prefabs, "m_prefabDailyChallengeSuccessDialog", typeof(Image)));
+        Register<DailyChallengeDateDialog>(ui, prefabs, "m_prefabDailyChallengeDateDialog");
+        DailyTaskDialog(Register<DailyTaskDialog>(ui, prefabs, "m_prefabDailyTaskDialog"));
+        Register<DailyTaskRewardDialog>(ui, prefabs, "m_prefabDailyTaskRewardDialog");
+        RateDialog(Register<RateDialog>(ui, prefabs, "m_prefabRatePanel"));
+        PausePanel(Register<PausePanel>(ui, prefabs, "m_prefabPausePanel"));
+        SerializedFields.Set(Register<MedalRoomDialog>(ui, prefabs, "m_prefabMedalRoomDialog"), "m_goMedalCell", CellPrefab("MedalCell", typeof(MedalCell)));
+        BottomPanel(Register<BottomPanel>(ui, prefabs, "m_prefabBottomPanel"));
+        TopPanel(Register<TopPanel>(ui, prefabs, "m_prefabTopPanel"));
+        NameDialog(Register<NameDialog>(ui, prefabs, "m_prefabNameDialog"));
+        BackDialog(Register<BackDialog>(ui, prefabs, "m_prefabBackDialog"));
+        DailySignDialog(Register<DailySignDialog>(ui, prefabs, "m_prefabDailySignDialog"));
+        DailySignDialog(Register<DailySignDialog>(ui, prefabs, "m_prefabDailySignDialogL"));
+        Register<CommonDialog>(ui, prefabs, "m_prefabCommonDialog");
+        NotifyDialog(Register<NotifyDialog>(ui, prefabs, "m_prefabNotifySetDialog"));
+        SerializedFields.Set(Register<TrophyPanel>(ui, prefabs, "m_prefabTrophyPanel"), "m_goTrophyCell", CellPrefab("TrophyCell", typeof(TrophyCell)));
+        BagPanel(Register<BagPanel>(ui, prefabs, "m_prefabBagPanel"));
+        ShopPanel(Register<ShopPanel>(ui, prefabs, "m_prefabShopPanel"));
+        Register<StarFlyToBoxDialog>(ui, prefabs, "m_prefabStarFlyToBoxDialog");
+        Register<StarNotEnoughDialog>(ui, prefabs, "m_prefabStarNotEnoughDialog");
+        Register<StarBoxRewardPanel>(ui, prefabs, "m_prefabStarBoxRewardPanel");
+        ResultDialog(Register<ResultDialog>(ui, prefabs, "m_prefabResultDialog"));
+        Register<ResultRewardDialog>(ui, prefabs, "m_prefabResultRewardDialog");
+        Register<GuideDialog>(ui, prefabs, "m_prefabGuideDialog", typeof(Image));
+        Register<CoinShopDialog>(ui, prefabs, "m_prefabCoinShopDialog");
+        StatisticsDialog(Register<StatisticsDialog>(ui, prefabs, "m_prefabStatisticsDialog"));
+        Register<GameRuleDialog>(ui, prefabs, "m_prefabGameRuleDialog");
+        Register<ScoreRuleDialog>(ui, prefabs, "m_prefabScoreRuleDialog");
+        LuckySpinPanel(Register<LuckySpinPanel>(ui, prefabs, "m_prefabLuckySpinPanel"));
+        Register<UIFlyBoxRewardDialog>(ui, prefabs, "m_prefabFlyBoxRewardDialog");
+        Register<UIFBMessengerInviteDialog>(ui, prefabs, "m_prefabFBMessengerInviteDialog");
+        InGameSettingDialog(Register<InGameSettingDialog>(ui, prefabs, "m_prefabInGameSettingDialog"));
+        BagPanel(Register<BagPanel>(ui, prefabs, "m_prefabInGameBagDialog"));
+        Register<MagicWandDialog>(ui, prefabs, "m_prefabMagicWandDialog");
+        SerializedFields.Set(Register<ShopCardFaceAnimation>(ui, prefabs, "m_cardFaceNewCommingPrefab"), "m_realShopCardPrefab", CellPrefab("ShopCardFace", typeof(ShopCardFace)));
+        Register<TestDialog>(ui, prefabs, "m_prefabTestDialog");
+
+        ui.prefabTestInterstitial = CellPrefab("TestInterstitial", typeof(TestInterstitial));
+        ui.precoinsAnimation = CellPrefab("FlyCoin", typeof(Image), typeof(IconFlyLinerAni));
+        ui.prefabTokenFlyAnimation = CellPrefab("TokensFly", typeof(TokensFlyBehaviour));
+        ui.prefabgrayPanel = CellPrefab("GrayPanel", typeof(Image));
+        ui.prefabTrophxBar = CellPrefab("MedalBar", typeof(MedalBar));
+        Elements(ui.prefabTrophxBar.GetComponent<MedalBar>(), "m_SpriteTrophx", 3);
+        Own(ui.prefabTrophxBar.GetComponent<MedalBar>(), "m_SpriteFillObj").gameObject.AddComponent<Slider>();
+    }
+
+    #region Helpers
+    /// <summary>
+    /// The screen prefab for one UIMgr field, named after the screen, carrying the screen's
+    /// component T (after any others it needs first).
+    /// </summary>
+    private static T Register<T>(UIMgr ui, Dictionary<string, GameObject> prefabs, string field, params Type[] before) where T : Component
+    {
+        string name = field.Replace("m_prefab", string.Empty).Replace("m_", string.Empty);
+        GameObject go = CellPrefab(name, before);
+        SerializedFields.Set(ui, field, go);
+        prefabs[field] = go;
+        return SceneBuilder.Add<T>(go);
+    }
+
+    private static GameObject CellPrefab(string name, params Type[] components)
+    {
+        GameObject go = EngineLoop.MakePrefab(name, typeof(RectTransform));
+        SceneBuilder.Adopt(go);
+        foreach (Type t in components)
+        {
+            SceneBuilder.Add(go, t);
+        }
+        return go;
+    }
+
+    private static T Add<T>(Transform parent, string name) where T : Component
+    {
+        return SceneBuilder.Add<T>(SceneBuilder.Child(parent, name));
+    }
+
+    /// <summary>
+    /// Makes now the blank child that SerializedFields would make for this field, so that the
+    /// children the code looks up can be put under it.
+    /// </summary>
+    private static Transform Own(Component owner, string field, Transform parent = null, params string[] children)
+    {
+        Type type = SerializedFields.FieldType(owner, field);
+        GameObject go = SceneBuilder.Child(parent ?? owner.transform, field);
+        object value = go;
+        if (type != typeof(GameObject))
+        {
+            value = type == typeof(Transform) ? (object)go.transform : SceneBuilder.Add(go, type);
+        }
+        SerializedFields.Set(owner, field, value);
+        Kids(go.transform, children);
+        return go.transform;
+    }
+
+    /// <summary>
+    /// Children looked up by name; "Name:Text" or "Name:Image" gives the child that component.
+    /// </summary>
+    private static void Kids(Transform parent, params string[] children)
+    {
+        foreach (string child in children)
+        {
+            string[] parts = child.Split(':');
+            GameObject go = SceneBuilder.Child(parent, parts[0]);
+            if (parts.Length > 1)
+            {
+                SceneBuilder.Add(go, parts[1] == "Text" ? typeof(Text) : typeof(Image));
+            }
+        }
+    }
+
+    /// <summary>
+    /// An array or list field with count entries: children "field0", "field1"... carrying the
+    /// element type (under parents[i] when given), or placeholder sprites.
+    /// </summary>
+    private static Transform[] Elements(Component owner, string field, int count, params Transform[] parents)
+    {
+        Type type = SerializedFields.FieldType(owner, field);
+        Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+        IList list = type.IsArray ? (IList)Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(type);
+        Transform[] made = new Transform[count];
+        for (int i = 0; i < count; i++)
+        {
+            object value;
+            if (element == typeof(Sprite))
+            {
+                value = Placeholders.Sprite(field.Replace("m_", string.Empty) + i);
+            }
+            else
+            {
+                GameObject go = SceneBuilder.Child(parents.Length > i ? parents[i] : owner.transform, field + i);
+                made[i] = go.transform;
+                value = element == typeof(GameObject) ? (object)go : SceneBuilder.Add(go, element);
+            }
+            if (type.IsArray)
+            {
+                list[i] = value;
+            }
+            else
+            {
+                list.Add(value);
+            }
+        }
+        SerializedFields.Set(owner, field, list);
+        return made;
+    }
+
+    /// <summary>
+    /// A list of option toggles in one group, as the settings screens have them.
+    /// </summary>
+    private static void ToggleGroup(Component owner, string field, int count)
+    {
+        ToggleGroup group = Add<ToggleGroup>(owner.transform, field + "Group");
+        foreach (Transform tf in Elements(owner, field, count, Repeat(group.transform, count)))
+        {
+            tf.GetComponent<Toggle>().group = group;
+        }
+    }
+
+    private static Transform[] Repeat(Transform tf, int count)
+    {
+        Transform[] all = new Transform[count];
+        for (int i = 0; i < count; i++)
+        {
+            all[i] = tf;
+        }
+        return all;
+    }
+
+    /// <summary>
+    /// Fields kept in pairs, index 0 in the layout without a banner and 1 in the one with it.
+    /// </summary>
+    private static void Pairs(Component owner, Transform noBanner, Transform hasBanner, params string[] fields)
+    {
+        foreach (string field in fields)
+        {
+            Elements(owner, field, 2, noBanner, hasBanner);
+        }
+    }
+    #endregion
+
+    #region Screens
+    private static void TopPanel(TopPanel top)
+    {
+        // The main bar, the sub bar shown over a panel, the side menu and the in-game bar.
+        Transform main = Own(top, "m_goMainMenu");
+        Transform sub = Own(top, "m_goSubMenu");
+        Transform other = Own(top, "m_goOtherMenu");
+        Transform inGame = Own(top, "m_goInGame");
+        Own(top, "m_buttonTrophy", main, "ImageBase:Image");
+        foreach (string field in new string[] { "m_textLevel", "m_textName", "m_buttonName", "m_sliderExpBar", "m_imageCoin", "m_buttonSetting" })
+        {
+            Own(top, field, main);
+        }
+        Elements(top, "m_textCoins", 2, main, sub);
+        Elements(top, "m_buttonCoinShop", 2, main, sub);
+        Own(top, "m_buttonClose", sub);
+        Own(top, "m_textOpenPanelTitle", sub);
+        foreach (string field in new string[] { "m_buttonStarBox", "m_textStarBoxTitle", "m_textStarBoxOpen", "m_goStarBox", "m_sliderStarBar", "m_textStarCount",
+            "m_buttonDailyTask", "m_imageDailyTaskRedHint", "m_buttonBag", "m_imageBagRedHint", "m_buttonTest", "m_textTest",
+            "m_buttonLuckySpin", "m_textLuckySpin", "m_textLuckySpinRemainTimes", "m_buttonFBMessenger", "m_textWatchVideoCD" })
+        {
+            Own(top, field, other);
+        }
+        // The remaining-times label sits in a badge on the video button; the code hides the badge.
+        Transform video = Own(top, "m_buttonWatchVideo", other);
+        Own(top, "m_textWatchVideoRemainTimes", SceneBuilder.Child(video, "RemainTimes").transform);
+        foreach (string field in new string[] { "m_imageRewardIcon", "m_textScore", "m_textTime", "m_textMove" })
+        {
+            Own(top, field, inGame);
+        }
+        Transform bag = Own(top, "m_goInGameBagContainer", inGame);
+        Own(top, "m_buttonInGameBag", bag);
+        Own(top, "m_imageInGameBagRedHint", bag);
+    }
+
+    private static void BottomPanel(BottomPanel bottom)
+    {
+        Transform menu = Own(bottom, "m_goShowInMenu");
+        Transform play = Own(bottom, "m_buttonPlay", menu);
+        Own(bottom, "m_textPicPlay", play);
+        foreach (string field in new string[] { "m_buttonShop", "m_imageShopRedHint", "m_buttonDailyChallenge", "m_imageDailyChallengeRedHint" })
+        {
+            Own(bottom, field, menu);
+        }
+        Transform inGame = Own(bottom, "m_goShowInGame");
+        foreach (string field in new string[] { "m_buttonSettings", "m_buttonHint", "m_buttonUndo", "m_buttonPause" })
+        {
+            Own(bottom, field, inGame);
+        }
+    }
+
+    private static void GiftPanel(GiftPanel panel)
+    {
+        GameObject done = Own(panel, "doneButtonGO").gameObject;
+        SceneBuilder.Add<Button>(done);
+        InspectorCall.Wire(done, panel, "OnDone");
+    }
+
+    private static void SettingPanel(SettingPanel panel)
+    {
+        foreach (string field in new string[] { "m_buttonSound", "m_buttonDraw", "m_buttonHand" })
+        {
+            Own(panel, field, null, "buttonBg:Image", "buttonOn", "buttonOff");
+        }
+        ToggleGroup(panel, "m_togglesCardSize", 2);
+        ToggleGroup(panel, "m_togglesAnimationSpeed", 3);
+    }
+
+    private static void InGameSettingDialog(InGameSettingDialog dialog)
+    {
+        foreach (string field in new string[] { "m_buttonSound", "m_buttonHand" })
+        {
+            Own(dialog, field, null, "buttonBg:Image", "buttonOn", "buttonOff");
+        }
+        ToggleGroup(dialog, "m_togglesCardSize", 2);
+        ToggleGroup(dialog, "m_togglesAnimationSpeed", 3);
+    }
+
+    private static void PausePanel(PausePanel panel)
+    {
+        Own(panel, "m_buttonSound", null, "ImageSwitchBG:Image", "ImageOn", "ImageOff");
+    }
+
+    private static void RateDialog(RateDialog dialog)
+    {
+        foreach (Transform star in Elements(dialog, "m_buttonStars", 5))
+        {
+            Kids(star, "Image:Image");
+        }
+        Own(dialog, "m_buttonDone", null, "Text:Text");
+    }
+
+    private static void ResultDialog(ResultDialog dialog)
+    {
+        Transform noBanner = Own(dialog, "m_goNoBbanner");
+        Transform hasBanner = Own(dialog, "m_goHasBbanner");
+        Pairs(dialog, noBanner, hasBanner, "m_textRewards", "m_textScores", "m_textTimes", "m_textMoves",
+            "m_textBestScores", "m_textBestTimes", "m_textBestMoves", "m_buttonDones");
+        foreach (Transform button in Elements(dialog, "m_buttonFreeCoins", 2, noBanner, hasBanner))
+        {
+            Kids(button, "ImageMultiples:Image");
+        }
+    }
+
+    private static void BackDialog(BackDialog dialog)
+    {
+        Transform noAd = Own(dialog, "m_goNoAD");
+        Transform hasAd = Own(dialog, "m_goHasAD");
+        Pairs(dialog, noAd, hasAd, "m_textBack", "m_buttonBacks", "m_buttonReplays", "m_buttonHomes");
+        SceneBuilder.Button(dialog.transform, "ButtonClose", dialog, "onClickClose");
+    }
+
+    private static void StatisticsDialog(StatisticsDialog dialog)
+    {
+        List<string> texts = new List<string>();
+        foreach (string stat in new string[] { "win", "play", "score", "move", "time", "totalTime" })
+        {
+            texts.Add(stat + "1:Text");
+            texts.Add(stat + "3:Text");
+        }
+        Own(dialog, "m_goInfoArea", null, texts.ToArray());
+    }
+
+    private static void LevelUpDialog(LevelUpDialog dialog)
+    {
+        Own(dialog, "m_imageLastTrophy", null, "ImageBase:Image");
+        Own(dialog, "m_imageCurrentTrophy", null, "ImageBase:Image");
+    }
+
+    private static void LuckySpinPanel(LuckySpinPanel panel)
+    {
+        Elements(panel, "m_allBonusTexts", 5);
+        Elements(panel, "m_allLampImages", 12);
+        // Unlit twice, then lit twice.
+        SerializedFields.Set(panel, "m_allLampSprites", Placeholders.Sprites("lampOff0", "lampOff1", "lampOn0", "lampOn1"));
+        Elements(panel, "m_allBonusIcon", 5);
+        Elements(panel, "m_allBonusText", 5);
+    }
+
+    /// <summary>
+    /// A calendar day: a button with its number and a crown.
+    /// </summary>
+    private static GameObject DayItem()
+    {
+        GameObject go = CellPrefab("DayItem", typeof(Button));
+        Kids(go.transform, "TextDay:Text", "ImageCrown:Image", "ImageSelected:Image");
+        return go;
+    }
+
+    private static void DailyChallengePanel(DailyChallengePanel panel)
+    {
+        SerializedFields.Set(panel, "m_goDayItem", DayItem());
+        Own(panel, "m_buttonNotify", null, "ImageOn", "ImageOff");
+        Own(panel, "m_buttonPlay", null, "Text:Text");
+        Elements(panel, "m_buttonPlayerBG", 2);
+        Elements(panel, "m_spriteCalendarCrowns", 3);
+        Elements(panel, "m_spriteCrowns", 2);
+    }
+
+    private static void DailyChallengeDialog(DailyChallengeDialog dialog)
+    {
+        SerializedFields.Set(dialog, "m_goDayItem", DayItem());
+        Elements(dialog, "m_spriteCrowns", 2);
+    }
+
+    private static void DailyChallengeSucceedDialog(DailyChallengeSucceedDialog dialog)
+    {
+        Own(dialog, "m_SpriteCrown").gameObject.AddComponent<Image>();
+        Own(dialog, "m_SprtieTrophxText").gameObject.AddComponent<Text>();
+        Elements(dialog, "m_ImageCrown", 2);
+        // The medal objects are named after the terms the dialog shows.
+        Transform[] medals = Elements(dialog, "m_SpriteShowTrophx", 3);
+        string[] terms = { "Bronze", "Sliver", "Gold" };
+        for (int i = 0; i < medals.Length; i++)
+        {
+            medals[i].name = terms[i];
+        }
+        DailyChallengeDialog(Own(dialog, "m_scriptChallengeDialog").GetComponent<DailyChallengeDialog>());
+    }
+
+    private static void DailyTaskDialog(DailyTaskDialog dialog)
+    {
+        GameObject cell = Own(dialog, "m_goTaskCell").gameObject;
+        SceneBuilder.Add(cell, typeof(DailyTaskCell));
+        cell.SetActive(false);
+        foreach (Transform box in Elements(dialog, "m_goRewardBoxs", 3))
+        {
+            Kids(box, "ImageBox:Image", "ImageBoxClose:Image", "ImageBoxOpen:Image", "ImageBoxCanOpen:Image");
+        }
+    }
+
+    private static void BagPanel(BagPanel panel)
+    {
+        ToggleGroup(panel, "m_topToggles", 4);
+        Elements(panel, "m_topNewTagObjs", 4);
+        SerializedFields.Set(panel, "m_backgroundCellPrefab", CellPrefab("BackgroundCell", typeof(ShopItemBackgroundCell)));
+        SerializedFields.Set(panel, "m_cardBackCellPrefab", CellPrefab("CardBackCell", typeof(ShopItemCardBackCell)));
+        SerializedFields.Set(panel, "m_cardFaceCellPrefab", CardFaceCell());
+        SerializedFields.Set(panel, "m_winAnimationCellPrefab", CellPrefab("WinAnimationCell", typeof(ShopItemWinAnimationCell)));
+        InspectorCall.Wire(Own(panel, "m_buttonTest").gameObject, panel, "Test");
+    }
+
+    private static void ShopPanel(ShopPanel panel)
+    {
+        ToggleGroup(panel, "m_topToggles", 2);
+        Elements(panel, "m_topNewTagObjs", 2);
+        SerializedFields.Set(panel, "m_cardFaceCellPrefab", CardFaceCell());
+        SerializedFields.Set(panel, "m_winAnimationCellPrefab", CellPrefab("WinAnimationCell", typeof(ShopItemWinAnimationCell)));
+    }
+
+    /// <summary>
+    /// The card-face cell holds a group of four sample cards.
+    /// </summary>
+    private static GameObject CardFaceCell()
+    {
+        GameObject go = CellPrefab("CardFaceCell", typeof(ShopItemCardFaceCell));
+        ShopCardFaceGroup group = Add<ShopCardFaceGroup>(go.transform, "group");
+        Elements(group, "m_shopCardFaces", 4);
+        return go;
+    }
+
+    private static void NameDialog(NameDialog dialog)
+    {
+        InspectorCall.Wire(Own(dialog, "m_inputFieldName").gameObject, dialog, "OnValueChanged");
+    }
+
+    private static void NotifyDialog(NotifyDialog dialog)
+    {
+        // The three wheels of the reminder time.
+        for (int i = 0; i < 3; i++)
+        {
+            TimePicker picker = Add<TimePicker>(dialog.transform, "TimePicker" + i);
+            picker.itemType = (TimePicker.ItemType)i;
+            Add<VerticalLayoutGroup>(picker.transform, "Content");
+            Kids(picker.transform.Find("Content"), "Text:Text");
+        }
+    }
+
+    /// <summary>
+    /// The seven days: each a paper with its day title and a tool row with a check mark.
+    /// </summary>
+    private static void DailySignDialog(DailySignDialog dialog)
+    {
+        Transform panel = Own(dialog, "transToolsImagePanel");
+        for (int day = 1; day <= 7; day++)
+        {
+            Transform tool = SceneBuilder.Child(panel, "ToolPanel" + day).transform;
+            // child(0).child(2).child(0) is the amount's Text.
+            Transform title = SceneBuilder.Child(tool, "DayTitlePanel").transform;
+            Add<DailySignPaperAnimation>(title, "DayImage" + day);
+            SceneBuilder.Child(title, "DayTitle");
+            Add<Text>(SceneBuilder.Child(title, "Amount").transform, "Text");
+            Transform bottom = SceneBuilder.Child(tool, "BottomPanel").transform;
+            Add<DailySignCheckerCtrl>(bottom, "duiGou");
+            Kids(bottom, "LightImage:Image", "Image" + day + ":Image");
+        }
+        Kids(SceneBuilder.Child(dialog.transform, "popBoxBg").transform, "nativead");
+    }
+    #endregion
+}
