@@ -28,9 +28,13 @@ public static class SceneBuilder
     private static readonly Vector2 CARD_SIZE = new Vector2(0.88f, 1.3f);
 
     /// <summary>
-    /// Grades of card art that ResMgr serves (grade n is m_cardGradeInfos[n-1]).
+    /// What ResMgr holds art for, as many as the shop's catalogue (Resources/ShopCatalogue) has:
+    /// card grades (grade n is m_cardGradeInfos[n-1]), backgrounds, card backs, win animations.
     /// </summary>
-    public const int CARD_GRADES = 5;
+    public const int CARD_GRADES = 4;
+    public const int BACKGROUNDS = 9;
+    public const int CARD_BACKS = 12;
+    public const int WIN_ANIMATIONS = 14;
     private static readonly string[] SUITS = { "Heart", "Spade", "Diamond", "Club" };
 
     private static List<GameObject> s_listRoots = new List<GameObject>();
@@ -216,6 +220,9 @@ public static class SceneBuilder
             grades[g - 1] = info;
         }
         SerializedFields.Set(res, "m_cardGradeInfos", grades);
+        SerializedFields.Set(res, "m_spriteBackgroundThumbnails", Placeholders.Sprites(BACKGROUNDS, i => "bgThumb" + i));
+        SerializedFields.Set(res, "m_spriteCardbackThumbnails", Placeholders.Sprites(CARD_BACKS, i => "cardbackThumb" + i));
+        SerializedFields.Set(res, "m_spriteWinAnimationThumbnails", Placeholders.Sprites(WIN_ANIMATIONS, i => "winAnimThumb" + i));
         SerializedFields.Set(res, "m_spriteMedalSmallIcon", Placeholders.Sprites(4, i => "medal" + i));
         SerializedFields.Set(res, "m_spriteStarBoxButton", Placeholders.Sprites("starbox", "starboxFull"));
         SerializedFields.Set(res, "m_spriteGameRewardIcons", Placeholders.Sprites("rewardPlay", "rewardChallenge", "rewardChallengeToday", "rewardExp"));
