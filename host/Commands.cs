@@ -23,9 +23,12 @@ public class Commands
         m_output = output;
     }
 
+    /// <summary>
+    /// After quit, or once the game itself quit (Application.Quit).
+    /// </summary>
     public bool HasQuit
     {
-        get { return m_bQuit; }
+        get { return m_bQuit || EngineLoop.HasQuit; }
     }
 
     /// <summary>
@@ -34,7 +37,7 @@ public class Commands
     public void RunAll(TextReader input)
     {
         string line;
-        while (!m_bQuit && (line = input.ReadLine()) != null)
+        while (!HasQuit && (line = input.ReadLine()) != null)
         {
             Run(line);
         }
@@ -47,7 +50,7 @@ public class Commands
     public void Run(string line)
     {
         string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#") || m_bQuit)
+        if (words.Length == 0 || words[0].StartsWith("#") || HasQuit)
         {
             return;
         }
@@ -117,7 +120,6 @@ public class Commands
     {
         Touch(TouchPhase.Began, pt);
         Touch(TouchPhase.Ended, pt);
-        EngineLoop.ClearInput();
         EngineLoop.Step(FRAME_TIME);
     }
 
@@ -129,13 +131,12 @@ public class Commands
             Touch(TouchPhase.Moved, Vector2.Lerp(from, to, (float)i / DRAG_FRAMES));
         }
         Touch(TouchPhase.Ended, to);
-        EngineLoop.ClearInput();
         EngineLoop.Step(FRAME_TIME);
     }
 
     private void Touch(TouchPhase phase, Vector2 pt)
     {
-        EngineLoop.SetTouch(phase, pt);
+        EngineLoop.SetTouch(pt.x, pt.y, phase);
         EngineLoop.Step(FRAME_TIME);
     }
 
@@ -168,7 +169,6 @@ public class Commands
         EngineLoop.Step(FRAME_TIME);
         EngineLoop.SetKey(KeyCode.Escape, false);
         EngineLoop.Step(FRAME_TIME);
-        EngineLoop.ClearInput();
     }
 
     public void Pause(bool bPause)
@@ -185,8 +185,10 @@ public class Commands
         if (!m_bQuit)
         {
             m_bQuit = true;
-            EngineLoop.Quit();
-            PlayerPrefs.Save();
+            if (!EngineLoop.HasQuit)
+            {
+                EngineLoop.Quit();
+            }
         }
     }
 

@@ -58,14 +58,7 @@ public static class SceneBuilder
         SerializedFields.Fill(s_listRoots);
 
         // Inits runs first (script execution order); the rest wake in scene order.
-        EngineLoop.Wake(scene.inits.gameObject);
-        foreach (GameObject go in s_listRoots)
-        {
-            if (go != scene.inits.gameObject && !EngineLoop.IsPrefab(go))
-            {
-                EngineLoop.Wake(go);
-            }
-        }
+        EngineLoop.WakeScene(scene.inits.gameObject);
         return scene;
     }
 
@@ -73,9 +66,9 @@ public static class SceneBuilder
     /// <summary>
     /// A scene object, not awake until Build wakes it.
     /// </summary>
-    public static GameObject Root(string name)
+    public static GameObject Root(string name, bool bRect = false)
     {
-        GameObject go = EngineLoop.MakeSceneObject(name);
+        GameObject go = EngineLoop.CreateObject(name, null, bRect);
         s_listRoots.Add(go);
         return go;
     }
@@ -85,7 +78,12 @@ public static class SceneBuilder
     /// </summary>
     public static GameObject Prefab(string name, params Type[] components)
     {
-        GameObject go = EngineLoop.MakePrefab(name);
+        return Prefab(name, false, components);
+    }
+
+    public static GameObject Prefab(string name, bool bRect, params Type[] components)
+    {
+        GameObject go = EngineLoop.CreatePrefab(name, bRect);
         s_listRoots.Add(go);
         foreach (Type t in components)
         {
@@ -95,22 +93,11 @@ public static class SceneBuilder
     }
 
     /// <summary>
-    /// Counts an object made elsewhere (a UI prefab) among the roots to fill.
-    /// </summary>
-    public static void Adopt(GameObject go)
-    {
-        s_listRoots.Add(go);
-    }
-
-    /// <summary>
     /// A child of a scene object or a prefab; a UI child gets a RectTransform.
     /// </summary>
     public static GameObject Child(Transform parent, string name, params Type[] components)
     {
-        GameObject go = parent is RectTransform
-            ? new GameObject(name, typeof(RectTransform))
-            : new GameObject(name);
-        go.transform.SetParent(parent, false);
+        GameObject go = EngineLoop.CreateObject(name, parent);
         foreach (Type t in components)
         {
             Add(go, t);
@@ -139,12 +126,12 @@ public static class SceneBuilder
     }
 
     /// <summary>
-    /// A Button child that calls a handler the prefab wires in the inspector.
+    /// A Button child that calls a handler wired in the inspector.
     /// </summary>
     public static Button Button(Transform parent, string name, Component target, string method)
     {
         Button button = Add<Button>(Child(parent, name));
-        InspectorCall.Wire(button.gameObject, target, method);
+        EngineLoop.AddPersistentListener(button.onClick, target, method);
         return button;
     }
     #endregion
@@ -190,8 +177,7 @@ public static class SceneBuilder
 
     private static GameObject BuildCanvas()
     {
-        GameObject go = EngineLoop.MakeSceneObject("Canvas", typeof(RectTransform));
-        Adopt(go);
+        GameObject go = Root("Canvas", true);
         Add<Canvas>(go).renderMode = RenderMode.ScreenSpaceOverlay;
         ((RectTransform)go.transform).sizeDelta = new Vector2(SCREEN_WIDTH, SCREEN_HEIGHT);
         Add<AudioSource>(go);
@@ -347,22 +333,25 @@ public static class SceneBuilder
         return Add<SpriteRenderer>(go);
     }
 
+    /// <summary>
+    /// The wand's clip sends two events, the knock and then its end: a placeholder clip each.
+    /// </summary>
     private static GameObject BuildMagicWandPrefab()
     {
-        GameObject go = EngineLoop.MakePrefab("MagicWand", typeof(RectTransform));
-        Adopt(go);
+        GameObject go = Prefab("MagicWand", true);
         GameObject goWand = Child(go.transform, "wand", typeof(MagicWandBehaviour));
-        EngineLoop.AddEventClip(Add<Animator>(goWand), "OnMagicWandKnock", "OnMagicWandOver");
+        EngineLoop.SetAnimatorClip(goWand.AddComponent<Animator>(), "knock", 0.6f, "OnMagicWandKnock", true);
+        EngineLoop.SetAnimatorClip(goWand.AddComponent<Animator>(), "over", 1.2f, "OnMagicWandOver", true);
         return go;
     }
 
     /// <summary>
-    /// A prefab whose animation calls these methods in turn as its clip plays out.
+    /// A prefab whose animation calls this method at the end of its clip.
     /// </summary>
-    public static GameObject EventPrefab(string name, Type component, params string[] events)
+    private static GameObject EventPrefab(string name, Type component, string method)
     {
         GameObject go = Prefab(name, component);
-        EngineLoop.AddEventClip(Add<Animator>(go), events);
+        EngineLoop.SetAnimatorClip(Add<Animator>(go), "play", 2f, method, true);
         return go;
     }
     #endregion

@@ -87,13 +87,7 @@ public static class ScreenPrefabs
 
     private static GameObject CellPrefab(string name, params Type[] components)
     {
-        GameObject go = EngineLoop.MakePrefab(name, typeof(RectTransform));
-        SceneBuilder.Adopt(go);
-        foreach (Type t in components)
-        {
-            SceneBuilder.Add(go, t);
-        }
-        return go;
+        return SceneBuilder.Prefab(name, true, components);
     }
 
     private static T Add<T>(Transform parent, string name) where T : Component
@@ -258,9 +252,8 @@ public static class ScreenPrefabs
 
     private static void GiftPanel(GiftPanel panel)
     {
-        GameObject done = Own(panel, "doneButtonGO").gameObject;
-        SceneBuilder.Add<Button>(done);
-        InspectorCall.Wire(done, panel, "OnDone");
+        Button done = SceneBuilder.Add<Button>(Own(panel, "doneButtonGO").gameObject);
+        EngineLoop.AddPersistentListener(done.onClick, panel, "OnDone");
     }
 
     private static void SettingPanel(SettingPanel panel)
@@ -404,7 +397,7 @@ public static class ScreenPrefabs
         SerializedFields.Set(panel, "m_cardBackCellPrefab", CellPrefab("CardBackCell", typeof(ShopItemCardBackCell)));
         SerializedFields.Set(panel, "m_cardFaceCellPrefab", CardFaceCell());
         SerializedFields.Set(panel, "m_winAnimationCellPrefab", CellPrefab("WinAnimationCell", typeof(ShopItemWinAnimationCell)));
-        InspectorCall.Wire(Own(panel, "m_buttonTest").gameObject, panel, "Test");
+        EngineLoop.AddPersistentListener(Own(panel, "m_buttonTest").GetComponent<Button>().onClick, panel, "Test");
     }
 
     private static void ShopPanel(ShopPanel panel)
@@ -428,7 +421,8 @@ public static class ScreenPrefabs
 
     private static void NameDialog(NameDialog dialog)
     {
-        InspectorCall.Wire(Own(dialog, "m_inputFieldName").gameObject, dialog, "OnValueChanged");
+        InputField input = Own(dialog, "m_inputFieldName").GetComponent<InputField>();
+        EngineLoop.AddPersistentListener(input.onValueChanged, dialog, "OnValueChanged");
     }
 
     private static void NotifyDialog(NotifyDialog dialog)
