@@ -31,7 +31,7 @@ public static class Placeholders
     {
         if (type == typeof(Material))
         {
-            Material mat = new Material(Shader.Find("Sprites/Default"));
+            Material mat = new Material();
             mat.name = name;
             return mat;
         }

@@ -171,7 +171,7 @@ public static class SerializedFields
                 return null;
             }
             // A game script already above this one would nest itself without end.
-            if (IsGameScript(type) && owner.GetComponentInParent(type, true) != null)
+            if (IsGameScript(type) && Above(owner.transform, type))
             {
                 return null;
             }
@@ -184,6 +184,18 @@ public static class SerializedFields
             return comp;
         }
         return Placeholders.Asset(name, type);
+    }
+
+    private static bool Above(Transform tf, Type type)
+    {
+        for (; tf != null; tf = tf.parent)
+        {
+            if (tf.GetComponent(type) != null)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     public static void Set(object owner, string fieldName, object value)
