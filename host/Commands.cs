@@ -193,19 +193,31 @@ public class Commands
     }
 
     /// <summary>
-    /// The name, or the end of the path, ignoring the "(Clone)" that Instantiate adds.
+    /// The object's name is the last part; the parts before it name its ancestors, in order but
+    /// not necessarily next to each other ("ResultDialog/m_buttonDones1"). The "(Clone)" that
+    /// Instantiate adds may be left out.
     /// </summary>
     private static bool Matches(Transform tf, string name)
     {
         string[] parts = name.Split('/');
-        for (int i = parts.Length - 1; i >= 0; i--, tf = tf.parent)
+        if (!SameName(tf, parts[parts.Length - 1]))
         {
-            if (tf == null || tf.name.Replace("(Clone)", string.Empty) != parts[i].Replace("(Clone)", string.Empty))
+            return false;
+        }
+        int i = parts.Length - 2;
+        for (Transform p = tf.parent; p != null && i >= 0; p = p.parent)
+        {
+            if (SameName(p, parts[i]))
             {
-                return false;
+                i--;
             }
         }
-        return true;
+        return i < 0;
+    }
+
+    private static bool SameName(Transform tf, string name)
+    {
+        return tf.name == name || tf.name == name + "(Clone)";
     }
 
     private static float Number(string[] words, int index)

@@ -243,7 +243,7 @@ public static class SceneBuilder
         for (int i = 0; i < gm.destTransforms.Length; i++)
         {
             gm.destTransforms[i] = Slot(tf, "Foundation" + i, new Vector2(COLUMN_X + COLUMN_GAP * i, TOP_ROW_Y), false).transform;
-            Child(gm.destTransforms[i], "particle", typeof(ParticleSystem)).SetActive(false);
+            Child(gm.destTransforms[i], "particle", typeof(ParticleSystem), typeof(Renderer)).SetActive(false);
         }
         gm.transTransforms = new Transform[3];
         for (int i = 0; i < gm.transTransforms.Length; i++)

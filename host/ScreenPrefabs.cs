@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -65,6 +66,11 @@ public static class ScreenPrefabs
         ui.prefabTestInterstitial = CellPrefab("TestInterstitial", typeof(TestInterstitial));
         ui.precoinsAnimation = CellPrefab("FlyCoin", typeof(Image), typeof(IconFlyLinerAni));
         ui.prefabTokenFlyAnimation = CellPrefab("TokensFly", typeof(TokensFlyBehaviour));
+        TokensFlyBehaviour tokens = ui.prefabTokenFlyAnimation.GetComponent<TokensFlyBehaviour>();
+        foreach (Transform token in Elements(tokens, "m_tokenObjs", 5, Repeat(Own(tokens, "m_contentObj"), 5)))
+        {
+            SceneBuilder.Add<Image>(token.gameObject);
+        }
         ui.prefabgrayPanel = CellPrefab("GrayPanel", typeof(Image));
         ui.prefabTrophxBar = CellPrefab("MedalBar", typeof(MedalBar));
         Elements(ui.prefabTrophxBar.GetComponent<MedalBar>(), "m_SpriteTrophx", 3);
@@ -111,6 +117,19 @@ public static class ScreenPrefabs
         SerializedFields.Set(owner, field, value);
         Kids(go.transform, children);
         return go.transform;
+    }
+
+    /// <summary>
+    /// A field's child under parent, with the fields that sit on it as its children.
+    /// </summary>
+    private static Transform Group(Component owner, Transform parent, string field, params string[] children)
+    {
+        Transform tf = Own(owner, field, parent);
+        foreach (string child in children)
+        {
+            Own(owner, child, tf);
+        }
+        return tf;
     }
 
     /// <summary>
@@ -202,58 +221,50 @@ public static class ScreenPrefabs
     #region Screens
     private static void TopPanel(TopPanel top)
     {
-        // The main bar, the sub bar shown over a panel, the side menu and the in-game bar.
+        // The main bar, the sub bar shown over a panel, the side menu and the in-game bar; labels
+        // and red dots sit on their buttons.
         Transform main = Own(top, "m_goMainMenu");
         Transform sub = Own(top, "m_goSubMenu");
         Transform other = Own(top, "m_goOtherMenu");
         Transform inGame = Own(top, "m_goInGame");
         Own(top, "m_buttonTrophy", main, "ImageBase:Image");
-        foreach (string field in new string[] { "m_textLevel", "m_textName", "m_buttonName", "m_sliderExpBar", "m_imageCoin", "m_buttonSetting" })
-        {
-            Own(top, field, main);
-        }
+        Own(top, "m_textLevel", main);
+        Group(top, main, "m_buttonName", "m_textName");
+        Own(top, "m_sliderExpBar", main);
+        Own(top, "m_imageCoin", main);
+        Own(top, "m_buttonSetting", main);
         Elements(top, "m_textCoins", 2, main, sub);
         Elements(top, "m_buttonCoinShop", 2, main, sub);
         Own(top, "m_buttonClose", sub);
         Own(top, "m_textOpenPanelTitle", sub);
-        foreach (string field in new string[] { "m_buttonStarBox", "m_textStarBoxTitle", "m_textStarBoxOpen", "m_goStarBox", "m_sliderStarBar", "m_textStarCount",
-            "m_buttonDailyTask", "m_imageDailyTaskRedHint", "m_buttonBag", "m_imageBagRedHint", "m_buttonTest", "m_textTest",
-            "m_buttonLuckySpin", "m_textLuckySpin", "m_textLuckySpinRemainTimes", "m_buttonFBMessenger", "m_textWatchVideoCD" })
-        {
-            Own(top, field, other);
-        }
+        Group(top, other, "m_buttonStarBox", "m_textStarBoxTitle", "m_textStarBoxOpen", "m_goStarBox", "m_sliderStarBar", "m_textStarCount");
+        Group(top, other, "m_buttonDailyTask", "m_imageDailyTaskRedHint");
+        Group(top, other, "m_buttonBag", "m_imageBagRedHint");
+        Group(top, other, "m_buttonTest", "m_textTest");
+        Group(top, other, "m_buttonLuckySpin", "m_textLuckySpin", "m_textLuckySpinRemainTimes");
+        Own(top, "m_buttonFBMessenger", other);
         // The remaining-times label sits in a badge on the video button; the code hides the badge.
-        Transform video = Own(top, "m_buttonWatchVideo", other);
+        Transform video = Group(top, other, "m_buttonWatchVideo", "m_textWatchVideoCD");
         Own(top, "m_textWatchVideoRemainTimes", SceneBuilder.Child(video, "RemainTimes").transform);
         foreach (string field in new string[] { "m_imageRewardIcon", "m_textScore", "m_textTime", "m_textMove" })
         {
             Own(top, field, inGame);
         }
         Transform bag = Own(top, "m_goInGameBagContainer", inGame);
-        Own(top, "m_buttonInGameBag", bag);
-        Own(top, "m_imageInGameBagRedHint", bag);
+        Group(top, bag, "m_buttonInGameBag", "m_imageInGameBagRedHint");
     }
 
     private static void BottomPanel(BottomPanel bottom)
     {
         Transform menu = Own(bottom, "m_goShowInMenu");
-        Transform play = Own(bottom, "m_buttonPlay", menu);
-        Own(bottom, "m_textPicPlay", play);
-        foreach (string field in new string[] { "m_buttonShop", "m_imageShopRedHint", "m_buttonDailyChallenge", "m_imageDailyChallengeRedHint" })
-        {
-            Own(bottom, field, menu);
-        }
+        Group(bottom, menu, "m_buttonShop", "m_imageShopRedHint");
+        Group(bottom, menu, "m_buttonPlay", "m_textPicPlay");
+        Group(bottom, menu, "m_buttonDailyChallenge", "m_imageDailyChallengeRedHint");
         Transform inGame = Own(bottom, "m_goShowInGame");
         foreach (string field in new string[] { "m_buttonSettings", "m_buttonHint", "m_buttonUndo", "m_buttonPause" })
         {
             Own(bottom, field, inGame);
         }
-    }
-
-    private static void GiftPanel(GiftPanel panel)
-    {
-        Button done = SceneBuilder.Add<Button>(Own(panel, "doneButtonGO").gameObject);
-        EngineLoop.AddPersistentListener(done.onClick, panel, "OnDone");
     }
 
     private static void SettingPanel(SettingPanel panel)
@@ -294,8 +305,15 @@ public static class ScreenPrefabs
     {
         Transform noBanner = Own(dialog, "m_goNoBbanner");
         Transform hasBanner = Own(dialog, "m_goHasBbanner");
-        Pairs(dialog, noBanner, hasBanner, "m_textRewards", "m_textScores", "m_textTimes", "m_textMoves",
-            "m_textBestScores", "m_textBestTimes", "m_textBestMoves", "m_buttonDones");
+        Pairs(dialog, noBanner, hasBanner, "m_textRewards", "m_textScores", "m_textTimes", "m_textMoves", "m_buttonDones");
+        // A best that this game equals pulses.
+        foreach (string field in new string[] { "m_textBestScores", "m_textBestTimes", "m_textBestMoves" })
+        {
+            foreach (Transform text in Elements(dialog, field, 2, noBanner, hasBanner))
+            {
+                SceneBuilder.Add<ScaleAction>(text.gameObject).enabled = false;
+            }
+        }
         foreach (Transform button in Elements(dialog, "m_buttonFreeCoins", 2, noBanner, hasBanner))
         {
             Kids(button, "ImageMultiples:Image");
@@ -442,6 +460,8 @@ public static class ScreenPrefabs
     /// </summary>
     private static void DailySignDialog(DailySignDialog dialog)
     {
+        SceneBuilder.Add<Button>(Own(dialog, "doneButton").gameObject);
+        SceneBuilder.Add<Button>(Own(dialog, "videoButton").gameObject);
         Transform panel = Own(dialog, "transToolsImagePanel");
         for (int day = 1; day <= 7; day++)
         {
@@ -452,7 +472,7 @@ public static class ScreenPrefabs
             SceneBuilder.Child(title, "DayTitle");
             Add<Text>(SceneBuilder.Child(title, "Amount").transform, "Text");
             Transform bottom = SceneBuilder.Child(tool, "BottomPanel").transform;
-            Add<DailySignCheckerCtrl>(bottom, "duiGou");
+            SceneBuilder.Child(bottom, "duiGou", typeof(Image), typeof(DailySignCheckerCtrl));
             Kids(bottom, "LightImage:Image", "Image" + day + ":Image");
         }
         Kids(SceneBuilder.Child(dialog.transform, "popBoxBg").transform, "nativead");
