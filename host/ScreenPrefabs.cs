@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -265,6 +264,14 @@ public static class ScreenPrefabs
         {
             Own(bottom, field, inGame);
         }
+    }
+
+    private static void GiftPanel(GiftPanel panel)
+    {
+        SceneBuilder.Add<Spine.Unity.SkeletonAnimation>(Own(panel, "box").gameObject);
+        SceneBuilder.Add<Spine.Unity.SkeletonAnimation>(Own(panel, "gift").gameObject);
+        Button done = SceneBuilder.Add<Button>(Own(panel, "doneButtonGO").gameObject);
+        EngineLoop.AddPersistentListener(done.onClick, panel, "OnDone");
     }
 
     private static void SettingPanel(SettingPanel panel)
