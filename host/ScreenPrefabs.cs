@@ -297,6 +297,9 @@ public static class ScreenPrefabs
     private static void PausePanel(PausePanel panel)
     {
         Own(panel, "m_buttonSound", null, "ImageSwitchBG:Image", "ImageOn", "ImageOff");
+        Group(panel, panel.transform, "m_buttonWatchVideo", "m_textWatchReward");
+        // The video's result pops up over the panel when it ends.
+        Group(panel, panel.transform, "m_goWatchResultDialog", "m_imageRewardIcon", "m_textRewardCount", "m_textContent", "m_buttonDone").gameObject.SetActive(false);
     }
 
     private static void RateDialog(RateDialog dialog)
@@ -434,13 +437,15 @@ public static class ScreenPrefabs
     }
 
     /// <summary>
-    /// The card-face cell holds a group of four sample cards.
+    /// The card-face cell clones one group of four sample cards for each grade.
     /// </summary>
     private static GameObject CardFaceCell()
     {
         GameObject go = CellPrefab("CardFaceCell", typeof(ShopItemCardFaceCell));
-        ShopCardFaceGroup group = Add<ShopCardFaceGroup>(go.transform, "group");
+        ShopCardFaceGroup group = CellPrefab("CardFaceGroup").AddComponent<ShopCardFaceGroup>();
         Elements(group, "m_shopCardFaces", 4);
+        Own(group, "m_checkerBgObj").gameObject.AddComponent<Image>();
+        SerializedFields.Set(go.GetComponent<ShopItemCardFaceCell>(), "m_cardFaceGroupPrefab", group.gameObject);
         return go;
     }
 
