@@ -334,14 +334,15 @@ public static class SceneBuilder
     }
 
     /// <summary>
-    /// The wand's clip sends two events, the knock and then its end: a placeholder clip each.
+    /// The wand's clip knocks on the card halfway and ends by removing the wand.
     /// </summary>
     private static GameObject BuildMagicWandPrefab()
     {
         GameObject go = Prefab("MagicWand", true);
         GameObject goWand = Child(go.transform, "wand", typeof(MagicWandBehaviour));
-        EngineLoop.SetAnimatorClip(goWand.AddComponent<Animator>(), "knock", 0.6f, "OnMagicWandKnock", true);
-        EngineLoop.SetAnimatorClip(goWand.AddComponent<Animator>(), "over", 1.2f, "OnMagicWandOver", true);
+        Animator animator = Add<Animator>(goWand);
+        EngineLoop.SetAnimatorClip(animator, "wand", 1.2f, "OnMagicWandOver", true);
+        EngineLoop.AddAnimationEvent(animator, "wand", 0.6f, "OnMagicWandKnock");
         return go;
     }
 

@@ -59,7 +59,7 @@ public static class ScreenPrefabs
         InGameSettingDialog(Register<InGameSettingDialog>(ui, prefabs, "m_prefabInGameSettingDialog"));
         BagPanel(Register<BagPanel>(ui, prefabs, "m_prefabInGameBagDialog"));
         Register<MagicWandDialog>(ui, prefabs, "m_prefabMagicWandDialog");
-        SerializedFields.Set(Register<ShopCardFaceAnimation>(ui, prefabs, "m_cardFaceNewCommingPrefab"), "m_realShopCardPrefab", CellPrefab("ShopCardFace", typeof(ShopCardFace)));
+        NewCardDialog(Register<ShopCardFaceAnimation>(ui, prefabs, "m_cardFaceNewCommingPrefab"));
         Register<TestDialog>(ui, prefabs, "m_prefabTestDialog");
 
         ui.prefabTestInterstitial = CellPrefab("TestInterstitial", typeof(TestInterstitial));
@@ -447,6 +447,17 @@ public static class ScreenPrefabs
         Own(group, "m_checkerBgObj").gameObject.AddComponent<Image>();
         SerializedFields.Set(go.GetComponent<ShopItemCardFaceCell>(), "m_cardFaceGroupPrefab", group.gameObject);
         return go;
+    }
+
+    /// <summary>
+    /// The new card turns over the card back; its clip's event tells the shop it appeared.
+    /// </summary>
+    private static void NewCardDialog(ShopCardFaceAnimation dialog)
+    {
+        SerializedFields.Set(dialog, "m_realShopCardPrefab", CellPrefab("ShopCardFace", typeof(ShopCardFace)));
+        Own(dialog, "m_cardFaceContainerObj").gameObject.AddComponent<Image>();
+        Own(dialog, "m_cardBackObj").gameObject.AddComponent<Image>();
+        EngineLoop.SetAnimatorClip(dialog.gameObject.AddComponent<Animator>(), "appear", 1f, "OnCardAppear", true);
     }
 
     private static void NameDialog(NameDialog dialog)
