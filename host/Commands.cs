@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -77,12 +78,17 @@ public class Commands
         }
     }
 
+    /// <summary>
+    /// Runs the frames of that much game time, faster than real time; each frame leaves a
+    /// moment to the work the game waits on outside it (server requests).
+    /// </summary>
     public void Wait(float seconds)
     {
         int frames = Math.Max(1, (int)Math.Round(seconds / FRAME_TIME));
         for (int i = 0; i < frames; i++)
         {
             EngineLoop.Step(FRAME_TIME);
+            Thread.Sleep(1);
         }
     }
 

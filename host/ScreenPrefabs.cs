@@ -462,7 +462,9 @@ public static class ScreenPrefabs
 
     private static void NameDialog(NameDialog dialog)
     {
+        // A name is at most 12 narrow or 6 wide characters.
         InputField input = Own(dialog, "m_inputFieldName").GetComponent<InputField>();
+        input.characterLimit = 12;
         EngineLoop.AddPersistentListener(input.onValueChanged, dialog, "OnValueChanged");
     }
 
