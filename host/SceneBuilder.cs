@@ -39,6 +39,11 @@ public static class SceneBuilder
 
     private static List<GameObject> s_listRoots = new List<GameObject>();
 
+    /// <summary>
+    /// A fresh world (EngineLoop.Reset) with the scene built and woken; frames start with the
+    /// first Step (Commands). PlayerPrefs come from the data folder (EngineLoop.SetDataFolder or
+    /// GAME_DATA_DIR).
+    /// </summary>
     public static GameScene Build()
     {
         EngineLoop.Reset();
