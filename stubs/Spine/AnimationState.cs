@@ -10,16 +10,6 @@ namespace Spine
         private readonly List<TrackEntry> m_listCurrent = new List<TrackEntry>();
         private readonly List<Queue<TrackEntry>> m_listQueued = new List<Queue<TrackEntry>>();
 
-        /// <summary>Plays the animation on the track at once, dropping what was playing or queued there.</summary>
-        internal TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
-        {
-            EnsureTrack(trackIndex);
-            TrackEntry entry = new TrackEntry(new Animation(animationName), loop, 0f);
-            m_listQueued[trackIndex].Clear();
-            m_listCurrent[trackIndex] = entry;
-            return entry;
-        }
-
         /// <summary>Queues the animation after the track's last entry; on an empty track it plays after delay seconds.</summary>
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {

@@ -7,10 +7,6 @@ namespace Spine.Unity
     {
         [System.NonSerialized] public Spine.AnimationState state;
 
-        /// <summary>The animation the prefab plays from the start on track 0.</summary>
-        [SerializeField] private string _animationName;
-        [SerializeField] private bool loop;
-
         /// <summary>The name of the animation playing on track 0, or null.</summary>
         public string AnimationName
         {
@@ -25,10 +21,6 @@ namespace Spine.Unity
         {
             base.Initialize();
             state = new Spine.AnimationState();
-            if (!string.IsNullOrEmpty(_animationName))
-            {
-                state.SetAnimation(0, _animationName, loop);
-            }
         }
 
         void Update()
