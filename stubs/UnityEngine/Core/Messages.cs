@@ -12,9 +12,40 @@ namespace UnityEngine
         /// </summary>
         internal static void Send(GameObject go, string strMethod, object value, bool bHasValue, SendMessageOptions options)
         {
+            if (!SendToObject(go, strMethod, value, bHasValue) && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + strMethod + " has no receiver!");
+            }
+        }
+
+        /// <summary>SendMessage to the object and its active descendants.</summary>
+        internal static void Broadcast(GameObject go, string strMethod, object value, bool bHasValue, SendMessageOptions options)
+        {
+            if (!BroadcastToTree(go, strMethod, value, bHasValue) && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("BroadcastMessage " + strMethod + " has no receiver!");
+            }
+        }
+
+        private static bool BroadcastToTree(GameObject go, string strMethod, object value, bool bHasValue)
+        {
+            if (Object.IsNull(go) || !go.activeInHierarchy)
+            {
+                return false;
+            }
+            bool bReceived = SendToObject(go, strMethod, value, bHasValue);
+            foreach (Transform child in go.m_transform.m_listChildren.ToArray())
+            {
+                bReceived |= BroadcastToTree(child.m_gameObject, strMethod, value, bHasValue);
+            }
+            return bReceived;
+        }
+
+        private static bool SendToObject(GameObject go, string strMethod, object value, bool bHasValue)
+        {
             if (Object.IsNull(go))
             {
-                return;
+                return false;
             }
             bool bReceived = false;
             foreach (Component c in go.m_listComponents.ToArray())
@@ -42,24 +73,7 @@ namespace UnityEngine
                     bReceived = true;
                 }
             }
-            if (!bReceived && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + strMethod + " has no receiver!");
-            }
-        }
-
-        /// <summary>SendMessage to the object and its active descendants.</summary>
-        internal static void Broadcast(GameObject go, string strMethod, object value, bool bHasValue, SendMessageOptions options)
-        {
-            if (Object.IsNull(go) || !go.activeInHierarchy)
-            {
-                return;
-            }
-            Send(go, strMethod, value, bHasValue, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in go.m_transform.m_listChildren.ToArray())
-            {
-                Broadcast(child.m_gameObject, strMethod, value, bHasValue, SendMessageOptions.DontRequireReceiver);
-            }
+            return bReceived;
         }
     }
 }
