@@ -31,8 +31,7 @@ namespace Ixberex
                 return null;
             }
 
-            K[] scene = Object.FindObjectsOfType<K>();
-            K instance = scene.Length > 0 ? scene[0] : null;
+            K instance = Object.FindObjectOfType<K>();
             if (instance == null)
             {
                 GameObject goSingleton = new GameObject(typeof(K).Name);
