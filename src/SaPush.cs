@@ -205,8 +205,8 @@ public class SaPush
         // 设置常用的字段
         if (!history)
         {
-            double timeStampNow = Utils.ConvertToUnixTimestamp(DateTime.Now);
-            PlayerPrefs.SetString(kPushDailyHistory, timeStampNow.ToString());
+            double timeStampBase = Utils.ConvertToUnixTimestamp(DateTime.Now);
+            PlayerPrefs.SetString(kPushDailyHistory, timeStampBase.ToString());
             PlayerPrefs.Save();
         }
         else

@@ -7,26 +7,21 @@ public static class SaUI
 {
     /// <summary>
     /// The rect's area in screen pixels, origin at the bottom left (as the native B-banner takes
-    /// it).
+    /// it). The UI is seen through the main camera, as elsewhere in the game (TimePicker).
     /// </summary>
     public static Rect ToScreenRect(RectTransform rectTrans)
     {
         Vector3[] corners = new Vector3[4];
         rectTrans.GetWorldCorners(corners);
 
-        Camera cam = null;
-        Canvas canvas = rectTrans.GetComponentInParent<Canvas>();
-        if (canvas != null)
+        Vector3 min = corners[0];
+        Vector3 max = corners[2];
+        Camera cam = Camera.main;
+        if (cam != null)
         {
-            canvas = canvas.rootCanvas;
-            if (canvas.renderMode != RenderMode.ScreenSpaceOverlay)
-            {
-                cam = canvas.worldCamera;
-            }
+            min = cam.WorldToScreenPoint(min);
+            max = cam.WorldToScreenPoint(max);
         }
-
-        Vector2 min = RectTransformUtility.WorldToScreenPoint(cam, corners[0]);
-        Vector2 max = RectTransformUtility.WorldToScreenPoint(cam, corners[2]);
         return new Rect(min.x, min.y, max.x - min.x, max.y - min.y);
     }
 }
