@@ -1,6 +1,6 @@
 /// <summary>
-/// Ad position ids of the game's own interstitial slots (the same kind of id as the literal ids
-/// passed to ADMgr elsewhere, which use 1, 6 to 10, 12 to 14, 18, 20 to 22 and 24 to 34).
+/// Ad position ids of the game's own interstitial slots, passed to ADMgr like the literal ids used
+/// elsewhere (which leave these numbers free).
 /// </summary>
 public static class ADData
 {

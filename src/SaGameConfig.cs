@@ -358,7 +358,7 @@ public class SaGameConfig
         return list;
     }
 
-    internal static int ToInt(JsonData v, int defaultValue)
+    private static int ToInt(JsonData v, int defaultValue)
     {
         if (v == null)
         {
