@@ -64,6 +64,7 @@ public class ShopItemWinAnimationCell : MonoBehaviour
         m_imageThumbnail.sprite = m_shopItem.itemThumbnailSprite;
         m_checkerObj.SetActive(m_shopItem.status == ShopItem.ItemStatus.Selected);
         m_buttonBuy.gameObject.SetActive(!bBought);
+        m_textPrice.gameObject.SetActive(!bBought);
         m_textPrice.text = m_shopItem.price.ToString();
     }
 
