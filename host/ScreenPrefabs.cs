@@ -31,20 +31,21 @@ public static class ScreenPrefabs
         Register<DailyTaskRewardDialog>(ui, prefabs, "m_prefabDailyTaskRewardDialog");
         RateDialog(Register<RateDialog>(ui, prefabs, "m_prefabRatePanel"));
         PausePanel(Register<PausePanel>(ui, prefabs, "m_prefabPausePanel"));
-        SerializedFields.Set(Register<MedalRoomDialog>(ui, prefabs, "m_prefabMedalRoomDialog"), "m_goMedalCell", CellPrefab("MedalCell", typeof(MedalCell)));
+        MedalRoomDialog(Register<MedalRoomDialog>(ui, prefabs, "m_prefabMedalRoomDialog"));
         BottomPanel(Register<BottomPanel>(ui, prefabs, "m_prefabBottomPanel"));
         TopPanel(Register<TopPanel>(ui, prefabs, "m_prefabTopPanel"));
         NameDialog(Register<NameDialog>(ui, prefabs, "m_prefabNameDialog"));
         BackDialog(Register<BackDialog>(ui, prefabs, "m_prefabBackDialog"));
         DailySignDialog(Register<DailySignDialog>(ui, prefabs, "m_prefabDailySignDialog"));
         DailySignDialog(Register<DailySignDialog>(ui, prefabs, "m_prefabDailySignDialogL"));
-        Register<CommonDialog>(ui, prefabs, "m_prefabCommonDialog");
+        CommonDialog(Register<CommonDialog>(ui, prefabs, "m_prefabCommonDialog"));
         NotifyDialog(Register<NotifyDialog>(ui, prefabs, "m_prefabNotifySetDialog"));
         SerializedFields.Set(Register<TrophyPanel>(ui, prefabs, "m_prefabTrophyPanel"), "m_goTrophyCell", CellPrefab("TrophyCell", typeof(TrophyCell)));
         BagPanel(Register<BagPanel>(ui, prefabs, "m_prefabBagPanel"));
         ShopPanel(Register<ShopPanel>(ui, prefabs, "m_prefabShopPanel"));
         Register<StarFlyToBoxDialog>(ui, prefabs, "m_prefabStarFlyToBoxDialog");
-        Register<StarNotEnoughDialog>(ui, prefabs, "m_prefabStarNotEnoughDialog");
+        // The hint is the prefab's text with the stars needed put in.
+        Own(Register<StarNotEnoughDialog>(ui, prefabs, "m_prefabStarNotEnoughDialog"), "m_textHint").GetComponent<Text>().text = "Collect {0} stars to open the star box!";
         Register<StarBoxRewardPanel>(ui, prefabs, "m_prefabStarBoxRewardPanel");
         ResultDialog(Register<ResultDialog>(ui, prefabs, "m_prefabResultDialog"));
         Register<ResultRewardDialog>(ui, prefabs, "m_prefabResultRewardDialog");
@@ -60,7 +61,9 @@ public static class ScreenPrefabs
         BagPanel(Register<BagPanel>(ui, prefabs, "m_prefabInGameBagDialog"));
         Register<MagicWandDialog>(ui, prefabs, "m_prefabMagicWandDialog");
         NewCardDialog(Register<ShopCardFaceAnimation>(ui, prefabs, "m_cardFaceNewCommingPrefab"));
-        Register<TestDialog>(ui, prefabs, "m_prefabTestDialog");
+        // The exp label sits in its input field.
+        TestDialog test = Register<TestDialog>(ui, prefabs, "m_prefabTestDialog");
+        Own(test, "m_textExp", Add<InputField>(test.transform, "InputExp").transform);
 
         ui.prefabTestInterstitial = CellPrefab("TestInterstitial", typeof(TestInterstitial));
         ui.precoinsAnimation = CellPrefab("FlyCoin", typeof(Image), typeof(IconFlyLinerAni));
@@ -304,11 +307,13 @@ public static class ScreenPrefabs
 
     private static void RateDialog(RateDialog dialog)
     {
+        // The stars start empty and Done shows once one is tapped.
         foreach (Transform star in Elements(dialog, "m_buttonStars", 5))
         {
             Kids(star, "Image:Image");
+            star.Find("Image").gameObject.SetActive(false);
         }
-        Own(dialog, "m_buttonDone", null, "Text:Text");
+        Own(dialog, "m_buttonDone", null, "Text:Text").gameObject.SetActive(false);
     }
 
     private static void ResultDialog(ResultDialog dialog)
@@ -328,6 +333,25 @@ public static class ScreenPrefabs
         {
             Kids(button, "ImageMultiples:Image");
         }
+    }
+
+    /// <summary>
+    /// The coin reward lines show only with a reward.
+    /// </summary>
+    private static void CommonDialog(CommonDialog dialog)
+    {
+        Own(dialog, "m_textPicCoins").gameObject.SetActive(false);
+        Own(dialog, "m_textCoins").gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The month cell is a template: the room shows the months it fills.
+    /// </summary>
+    private static void MedalRoomDialog(MedalRoomDialog dialog)
+    {
+        GameObject cell = CellPrefab("MedalCell", typeof(MedalCell));
+        cell.SetActive(false);
+        SerializedFields.Set(dialog, "m_goMedalCell", cell);
     }
 
     private static void BackDialog(BackDialog dialog)

@@ -178,7 +178,7 @@ public class MedalRoomDialog : MonoBehaviour {
 				nextLevelNum = dayCountInMonth - num;
                 m_imageMedalIcon.sprite = TMonoSingleton<ResMgr>.S.GetMedalSmallSprite (2);
 			} else if (num >= 10) {
-				nextLevelName = "Sliver";
+				nextLevelName = "Silver";
 				nextLevelNum = 20 - num;
                 m_imageMedalIcon.sprite = TMonoSingleton<ResMgr>.S.GetMedalSmallSprite (1);
 			} else {

@@ -1,0 +1,491 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+using JavaDDJni = com.cocos2d.fendetec.template.DDJni;
+
+/// <summary>
+/// The menu screens (issue 12): the top bar, settings, in-game settings, name, trophies, medals,
+/// the guide and the small dialogs, used through the host's scene and commands.
+/// </summary>
+public class MenuTests
+{
+    #region Helpers
+    /// <summary>
+    /// The menu as a player who has won once finds it on the next start (the first start deals at
+    /// once); arrange runs on the first start, before the saved data is read again.
+    /// </summary>
+    private static void InMenu(Action<TestGame> test, string switches = "", Action arrange = null)
+    {
+        using (TestGame first = new TestGame(null, switches))
+        {
+            first.Run("wait 1");
+            PlayerStorageMgr.S.totalWinCount = 1;
+            if (arrange != null)
+            {
+                arrange();
+            }
+            using (TestGame game = first.Restart(switches))
+            {
+                game.Run("wait 1");
+                test(game);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The lines of `show` from the first object of that name down through its children, or null.
+    /// </summary>
+    private static string Part(string screen, string name)
+    {
+        string[] lines = screen.Split('\n');
+        for (int i = 0; i < lines.Length; i++)
+        {
+            string trimmed = lines[i].TrimStart();
+            if (trimmed == name || trimmed.StartsWith(name + " ") || trimmed.StartsWith(name + "(Clone)"))
+            {
+                int indent = lines[i].Length - trimmed.Length;
+                int end = i + 1;
+                while (end < lines.Length && lines[end].Length - lines[end].TrimStart().Length > indent)
+                {
+                    end++;
+                }
+                return string.Join("\n", lines, i, end - i);
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Runs frames until the game server's answer has come (in real time, at most 10 s).
+    /// </summary>
+    private static void WaitForServer(TestGame game, Func<bool> answered)
+    {
+        System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+        while (!answered() && watch.ElapsedMilliseconds < 10000)
+        {
+            game.Run("wait 0.1");
+        }
+    }
+
+    private static string Show(TestGame game, string name)
+    {
+        return Part(game.Show(), name);
+    }
+
+    /// <summary>
+    /// The screen point of the most stacked place on the board (the pile at a deal).
+    /// </summary>
+    private static int PileX(TestGame game)
+    {
+        string point = StartTests.Cards(game.Show()).GroupBy(c => c.point).OrderByDescending(g => g.Count()).First().Key;
+        return int.Parse(Regex.Match(point, @"\d+").Value);
+    }
+    #endregion
+
+    #region Top bar
+    [Fact]
+    public void TopBarShowsThePlayerAndItsButtonsOpenTheirScreens()
+    {
+        InMenu(game =>
+        {
+            string top = Show(game, "TopPanel");
+            Assert.Contains("m_textLevel text=\"Lv.1\"", top);
+            Assert.Contains("m_textName text=\"player\"", top);
+            Assert.Contains("m_textCoins0 text=\"0\"", top);
+            Assert.Contains("m_textStarCount text=\"0/3\"", top);
+            Assert.Contains("m_buttonTest [button]", top);
+
+            // Panels slide in under the sub bar, titled, and its close takes them away.
+            foreach (var (button, panel, title) in new[] { ("m_buttonTrophy", "TrophyPanel", "Trophies"), ("m_buttonSetting", "SettingPanel", "Settings"), ("m_buttonBag", "BagPanel", "Bag"), ("m_buttonLuckySpin", "LuckySpinPanel", "Lucky Spin") })
+            {
+                game.Run("click " + button, "wait 0.5");
+                Assert.NotNull(Show(game, panel));
+                Assert.Contains("m_textOpenPanelTitle text=\"" + title + "\"", Show(game, "TopPanel"));
+                game.Run("click TopPanel/m_buttonClose", "wait 0.5");
+                Assert.Null(Show(game, panel));
+            }
+            foreach (var (button, dialog) in new[] { ("m_buttonName", "NameDialog"), ("m_buttonCoinShop0", "CoinShopDialog"), ("m_buttonStarBox", "StarNotEnoughDialog"), ("m_buttonDailyTask", "DailyTaskDialog"), ("m_buttonTest", "TestDialog") })
+            {
+                game.Run("click " + button, "wait 0.2");
+                Assert.NotNull(Show(game, dialog));
+                game.Run("click " + dialog + "/m_buttonClose", "wait 0.2");
+                Assert.Null(Show(game, dialog));
+            }
+            Assert.Empty(EngineLoop.Errors);
+        }, "TestButton");
+    }
+
+    [Fact]
+    public void TopBarVideoGivesCoinsAndCountsDown()
+    {
+        InMenu(game =>
+        {
+            Assert.DoesNotContain("m_buttonTest", game.Show());
+            game.Run("click m_buttonWatchVideo", "wait 2");
+            string top = Show(game, "TopPanel");
+            Assert.Contains("m_textCoins0 text=\"100\"", top);
+            Assert.Contains("m_textWatchVideoRemainTimes text=\"4\"", top);
+            Assert.Equal(100, PlayerStorageMgr.S.coin);
+        });
+    }
+
+    [Fact]
+    public void TopBarMessengerInviteShowsFromTheFifthWinAndPaysForAShareOncePerDay()
+    {
+        InMenu(game =>
+        {
+            game.Run("click m_buttonFBMessenger", "wait 0.5", "click m_shareButton", "wait 1");
+            Assert.Null(Show(game, "FBMessengerInviteDialog"));
+            Assert.Equal(50, PlayerStorageMgr.S.coin);
+            Assert.DoesNotContain("m_buttonFBMessenger", game.Show());
+        }, "", () =>
+        {
+            PlayerStorageMgr.S.totalWinCount = 4;
+            PlayerStorageMgr.S.guideStep = (int)ConstData.eGuideStep.GainStarChest;
+        });
+    }
+    #endregion
+
+    #region Settings
+    [Fact]
+    public void SettingsSwitchesAreSavedAndTheNextDealFollowsThem()
+    {
+        InMenu(game =>
+        {
+            game.Run("click m_buttonSetting", "wait 0.5", "click m_buttonSound", "click m_buttonDraw", "click m_buttonHand",
+                "click m_togglesCardSize1", "click m_togglesAnimationSpeed2", "wait 0.2");
+            string panel = Show(game, "SettingPanel");
+            Assert.Contains("m_togglesCardSize1 [toggle on]", panel);
+            Assert.Contains("m_togglesAnimationSpeed2 [toggle on]", panel);
+            Assert.Contains("m_buttonSound [button]\n        buttonBg image=m_spriteOff\n        buttonOff", panel);
+            Assert.Contains("m_buttonDraw [button]\n        buttonBg image=m_spriteOn\n        buttonOn", panel);
+            Assert.Contains("m_buttonHand [button]\n        buttonBg image=m_spriteOff\n        buttonOff", panel);
+            PlayerStorageMgr storage = PlayerStorageMgr.S;
+            Assert.Equal((false, true, true, true, 2f), (storage.isOpenSound, storage.isDrawThreeCard, storage.isUseLeftHand, storage.isLargerTextCard, storage.animationSpeed));
+
+            // Left hand: the pile goes to the left and the foundations to the right.
+            game.Run("click TopPanel/m_buttonClose", "wait 0.5", "click m_buttonPlay", "wait 2");
+            int nPile = PileX(game);
+            Assert.True(nPile < SceneBuilder.SCREEN_WIDTH / 2);
+            Assert.True(game.scene.camera.WorldToScreenPoint(game.scene.gameManager.destTransforms[0].position).x > nPile);
+            Assert.Matches(@"/front/num num\d+L ", game.Show());
+            // Three cards a draw.
+            game.Run("tap " + nPile + " " + (int)game.scene.camera.WorldToScreenPoint(game.scene.gameManager.pileGO.transform.position).y, "wait 1");
+            Assert.Equal(10, StartTests.Cards(game.Show()).Count(c => c.sprite.StartsWith("front")));
+        });
+    }
+
+    [Fact]
+    public void RateShowsFromTheThirdGameAndFiveStarsGoToTheStore()
+    {
+        InMenu(game =>
+        {
+            game.Run("click m_buttonSetting", "wait 0.5", "click m_buttonShowRate", "wait 0.2");
+            string rate = Show(game, "RatePanel");
+            Assert.DoesNotContain("m_buttonDone", rate);
+            game.Run("click m_buttonStars4", "click m_buttonStars1", "wait 0.2");
+            rate = Show(game, "RatePanel");
+            Assert.Equal(5, Regex.Matches(rate, @"m_buttonStars\d \[button\]\n\s+Image\n").Count);
+            Assert.Contains("Go to Store", rate);
+            game.Run("click RatePanel/m_buttonDone", "wait 0.2");
+            Assert.Null(Show(game, "RatePanel"));
+            Assert.Contains("rate-app", JavaDDJni.OpenedPages);
+
+            // Shown once: the button goes.
+            game.Run("click TopPanel/m_buttonClose", "wait 0.5", "click m_buttonSetting", "wait 0.5");
+            Assert.DoesNotContain("m_buttonShowRate", Show(game, "SettingPanel"));
+        }, "", () => PlayerStorageMgr.S.totalPlayCount = 3);
+    }
+
+    [Fact]
+    public void RateHiddenBeforeTheThirdGameAndFewerStarsOnlyThank()
+    {
+        InMenu(game =>
+        {
+            game.Run("click m_buttonSetting", "wait 0.5");
+            Assert.DoesNotContain("m_buttonShowRate", Show(game, "SettingPanel"));
+            // The rate dialog as the guide's end opens it.
+            UIMgr.Current.OpenUIDialog(Ixberex.eUIClassName.RateDialog);
+            game.Run("wait 0.2", "click m_buttonStars3", "wait 0.2");
+            string rate = Show(game, "RatePanel");
+            Assert.Contains("m_textHint text=\"Thanks for your rating!\"", rate);
+            Assert.Contains("Text text=\"Done\"", rate);
+            game.Run("click RatePanel/m_buttonDone", "wait 0.2");
+            Assert.Empty(JavaDDJni.OpenedPages);
+        });
+    }
+
+    [Fact]
+    public void StatisticsShowTheSavedFiguresAndResetOnlyAfterTheConfirm()
+    {
+        using (TestGame first = new TestGame(null, "CheatWin"))
+        {
+            first.Run("wait 1", "click m_buttonCheatWin", "wait 1");
+            using (TestGame game = first.Restart())
+            {
+                game.Run("wait 1", "click m_buttonSetting", "wait 0.5", "click m_buttonStat", "wait 0.2");
+                string stats = Show(game, "StatisticsDialog");
+                Assert.Contains("win1 text=\"1\"", stats);
+                Assert.Contains("play1 text=\"1\"", stats);
+                Assert.Matches("score1 text=\"[1-9]", stats);
+                Assert.Contains("win3 text=\"0\"", stats);
+
+                // The confirm's close keeps them, its done clears them.
+                game.Run("click m_buttonResetStatistics", "wait 0.2");
+                string confirm = Show(game, "CommonDialog");
+                Assert.Contains("m_textContent text=\"Are you sure you want to reset your statistics?\"", confirm);
+                Assert.Contains("m_textTitle text=\"Message\"", confirm);
+                Assert.DoesNotContain("m_textCoins", confirm);
+                game.Run("click CommonDialog/m_buttonClose", "wait 0.2");
+                Assert.Null(Show(game, "CommonDialog"));
+                Assert.Contains("win1 text=\"1\"", Show(game, "StatisticsDialog"));
+                game.Run("click m_buttonResetStatistics", "wait 0.2", "click CommonDialog/m_buttonDone", "wait 0.2");
+                stats = Show(game, "StatisticsDialog");
+                Assert.Contains("win1 text=\"0\"", stats);
+                Assert.Contains("score1 text=\"0\"", stats);
+                Assert.Equal(0, PlayerPrefs.GetInt("keyTotalPlays_1"));
+            }
+        }
+    }
+
+    [Fact]
+    public void RulesScoreRulesAndPrivacyPolicyOpen()
+    {
+        InMenu(game =>
+        {
+            game.Run("click m_buttonSetting", "wait 0.5");
+            foreach (string dialog in new[] { "GameRuleDialog", "ScoreRuleDialog" })
+            {
+                game.Run("click " + (dialog == "GameRuleDialog" ? "m_buttonRule" : "m_buttonScoreRule"), "wait 0.2");
+                Assert.NotNull(Show(game, dialog));
+                game.Run("click " + dialog + "/m_buttonClose", "wait 0.2");
+                Assert.Null(Show(game, dialog));
+            }
+            game.Run("click m_buttonPrivacyPolicy");
+            Assert.Equal(new[] { "privacy-policy" }, JavaDDJni.OpenedPages);
+        });
+    }
+    #endregion
+
+    #region In game
+    [Fact]
+    public void InGameSettingsChangeTheBoardAtOnceAndOpenTheBag()
+    {
+        InMenu(game =>
+        {
+            game.Run("click m_buttonPlay", "wait 2");
+            int nRightPile = PileX(game);
+            game.Run("click m_buttonSettings", "wait 0.2");
+            Assert.True(game.scene.gameManager.IsPausingByDialog);
+            game.Run("click InGameSettingDialog/m_buttonHand", "click InGameSettingDialog/m_togglesCardSize1", "click InGameSettingDialog/m_buttonSound",
+                "click InGameSettingDialog/m_togglesAnimationSpeed0", "wait 1");
+            Assert.True(PileX(game) < SceneBuilder.SCREEN_WIDTH / 2 && nRightPile > SceneBuilder.SCREEN_WIDTH / 2);
+            Assert.Matches(@"/front/num num\d+L ", game.Show());
+            Assert.DoesNotMatch(@"/front/num num\d+ ", game.Show());
+            PlayerStorageMgr storage = PlayerStorageMgr.S;
+            Assert.Equal((false, true, true, 0.5f), (storage.isOpenSound, storage.isUseLeftHand, storage.isLargerTextCard, storage.animationSpeed));
+
+            game.Run("click InGameSettingDialog/m_buttonBag", "wait 0.2");
+            Assert.Null(Show(game, "InGameSettingDialog"));
+            Assert.NotNull(Show(game, "InGameBagDialog"));
+            game.Run("click InGameBagDialog/m_closeButton", "wait 0.2");
+            Assert.False(game.scene.gameManager.IsPausingByDialog);
+
+            // The top bar's bag in game.
+            game.Run("click m_buttonInGameBag", "wait 0.2");
+            Assert.NotNull(Show(game, "InGameBagDialog"));
+        });
+    }
+    #endregion
+
+    #region Name
+    [Fact]
+    public void NameIsKeptWhenTheServerAcceptsItAndATakenNameShowsTheMessage()
+    {
+        InMenu(game =>
+        {
+            game.Run("click m_buttonName", "wait 0.2");
+            Assert.Contains("m_buttonOK [button off]", Show(game, "NameDialog"));
+            game.Run("type m_inputFieldName Alice", "click m_buttonOK");
+            WaitForServer(game, () => Show(game, "NameDialog") == null);
+            Assert.Null(Show(game, "NameDialog"));
+            Assert.Contains("m_textName text=\"Alice\"", Show(game, "TopPanel"));
+            Assert.Equal("Alice", PlayerStorageMgr.S.name);
+
+            // Another player's name.
+            using (HttpClient client = new HttpClient())
+            {
+                string body = "{\"name\":\"Bob\",\"device\":\"device-2\"}";
+                client.PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER_URL") + SaConst.set_name, new StringContent(body, Encoding.UTF8, "application/json")).Result.Dispose();
+            }
+            game.Run("click m_buttonSetting", "wait 0.5", "click SettingPanel/m_buttonName", "wait 0.2", "type m_inputFieldName Bob", "click m_buttonOK");
+            WaitForServer(game, () => Show(game, "CommonDialog") != null);
+            Assert.Contains("m_textContent text=\"This nickname is already taken.\"", Show(game, "CommonDialog"));
+            Assert.NotNull(Show(game, "NameDialog"));
+            Assert.Contains("m_textName text=\"Alice\"", Show(game, "SettingPanel"));
+        });
+    }
+
+    [Fact]
+    public void NameIsCutByWidthAndABlankNameCannotBeSent()
+    {
+        InMenu(game =>
+        {
+            game.Run("click m_buttonName", "wait 0.2", "type m_inputFieldName 名字名字名字名字");
+            Assert.Contains("[input \"名字名字名字\"]", Show(game, "NameDialog"));
+            game.Run("type m_inputFieldName ab名字名字名字");
+            Assert.Contains("[input \"ab名字名字名\"]", Show(game, "NameDialog"));
+            Assert.Contains("m_buttonOK [button]", Show(game, "NameDialog"));
+            game.Run("type m_inputFieldName");
+            Assert.Contains("m_buttonOK [button off]", Show(game, "NameDialog"));
+        });
+    }
+    #endregion
+
+    #region Trophies and medals
+    [Fact]
+    public void TrophiesScrollToThePlayersLevelAndLockTheOnesAbove()
+    {
+        InMenu(game =>
+        {
+            game.Run("click m_buttonTrophy", "wait 0.5");
+            string[] cells = Regex.Split(Show(game, "TrophyPanel"), @"\n\s+TrophyCell\(Clone\)").Skip(1).ToArray();
+            Assert.Equal(2, cells.Length);
+            Assert.Contains("m_textLevel text=\"Level  61\"", cells[0]);
+            Assert.Contains("m_imageTrophy image=leveltrophyicons/level_trophy_b1", cells[0]);
+            Assert.Contains("m_imageLock", cells[0]);
+            Assert.Contains("m_textLevel text=\"Level  60\"", cells[1]);
+            Assert.Contains("m_imageTrophy image=leveltrophyicons/level_trophy_b8", cells[1]);
+            Assert.Contains("m_imageTrophyBase image=leveltrophyicons/TrophyBase_4_1", cells[1]);
+            Assert.DoesNotContain("m_imageLock", cells[1]);
+        }, "", () => PlayerStorageMgr.S.exp = DataManager.S.GetLevelExp(60));
+    }
+
+    [Fact]
+    public void TrophiesEndAtTheFirstAndTheLastOf208Levels()
+    {
+        foreach (int nLevel in new[] { 1, 208 })
+        {
+            InMenu(game =>
+            {
+                game.Run("click m_buttonTrophy", "wait 0.5");
+                string panel = Show(game, "TrophyPanel");
+                Assert.Contains("Level  " + nLevel + "\"", panel);
+                Assert.DoesNotContain("Level  " + (nLevel == 1 ? 0 : 209) + "\"", panel);
+                Assert.Equal(nLevel == 1 ? 1 : 0, Regex.Matches(panel, "m_imageLock").Count);
+            }, "", () => PlayerStorageMgr.S.exp = DataManager.S.GetLevelExp(nLevel));
+        }
+    }
+
+    [Fact]
+    public void MedalRoomShowsTheMonthsCrownsAndYearsSinceTheFirstRecord()
+    {
+        DateTime now = DateTime.Now;
+        InMenu(game =>
+        {
+            game.Run("click m_buttonDailyChallenge", "wait 0.5", "click m_buttonShowMedalDialog", "wait 0.2");
+            string room = Show(game, "MedalRoomDialog");
+            Assert.Contains("m_textShowYear text=\"" + now.Year + "\"", room);
+            Assert.Equal(now.Month, Regex.Matches(room, @"Month\d+\n").Count);
+            Assert.Contains("12/" + DateTime.DaysInMonth(now.Year, now.Month) + " crowns this month. 8 more for Silver.", room);
+            Assert.Contains("m_imageMedalIcon image=medal1", room);
+            Assert.Contains("m_buttonLastYear", room);
+            Assert.DoesNotContain("m_buttonNextYear", room);
+
+            game.Run("click m_buttonLastYear", "click Month11/m_buttonMainButton", "wait 0.2");
+            room = Show(game, "MedalRoomDialog");
+            Assert.Contains("m_textShowYear text=\"" + (now.Year - 1) + "\"", room);
+            Assert.Equal(new[] { "Month12", "Month11" }, Regex.Matches(room, @"(Month\d+)\n").Select(m => m.Groups[1].Value));
+            Assert.Contains("m_textMedalInfo text=\"30/30\"\n          m_imageMedal image=medal3", room);
+            Assert.Contains("m_textContent text=\"You won every medal this month!\"", room);
+            Assert.Contains("m_buttonNextYear", room);
+            Assert.DoesNotContain("m_buttonLastYear", room);
+            game.Run("click MedalRoomDialog/m_buttonClose", "wait 0.2");
+            Assert.Null(Show(game, "MedalRoomDialog"));
+        }, "", () =>
+        {
+            for (int day = 1; day <= 30; day++)
+            {
+                DataManager.S.AddDailyChallengeData(now.Year - 1, "11-" + day);
+            }
+            for (int day = 1; day <= 12; day++)
+            {
+                DataManager.S.AddDailyChallengeData(now.Year, now.Month + "-" + day);
+            }
+        });
+    }
+    #endregion
+
+    #region Guide and dialogs
+    [Fact]
+    public void GuideLeadsFromTheFirstResultThroughTheShop()
+    {
+        using (TestGame game = new TestGame(null, "CheatWin"))
+        {
+            game.Run("wait 1", "click m_buttonCheatWin", "wait 8", "click LevelUpDialog/m_buttonDone", "wait 0.5");
+            Assert.Contains("m_buttonDones1 [button]", Show(game, "GuideDialog"));
+            game.Run("click GuideDialog/m_buttonDones1", "wait 2");
+            Assert.Contains("m_buttonShop [button]", Show(game, "GuideDialog"));
+            game.Run("click GuideDialog/m_buttonShop", "wait 1");
+            Assert.NotNull(Show(game, "ShopPanel"));
+            Assert.Contains("m_buttonBuy [button]", Show(game, "GuideDialog"));
+            game.Run("click GuideDialog/m_buttonBuy", "wait 2");
+            Assert.Contains("m_buttonClose [button]", Show(game, "GuideDialog"));
+            game.Run("click GuideDialog/m_buttonClose", "wait 1");
+            Assert.Null(Show(game, "GuideDialog"));
+            Assert.Null(Show(game, "ShopPanel"));
+            Assert.Equal((int)ConstData.eGuideStep.OpenShopAgain, PlayerStorageMgr.S.guideStep);
+            // The guided buttons are back in their bars.
+            Assert.Contains("m_buttonShop [button]", Show(game, "BottomPanel"));
+            Assert.Contains("m_buttonClose [button]", Show(game, "TopPanel"));
+        }
+    }
+
+    [Fact]
+    public void GuideStartsAnInterruptedPartAgainOnTheNextStart()
+    {
+        foreach (var (saved, start) in new[] { (2, 0), (3, 4), (5, 4), (6, 7), (9, 8), (10, 11), (7, 7) })
+        {
+            InMenu(game => Assert.Equal(start, PlayerStorageMgr.S.guideStep), "", () => PlayerStorageMgr.S.guideStep = saved);
+        }
+    }
+
+    [Fact]
+    public void StarNotEnoughTellsTheStarsNeededAndPlayDeals()
+    {
+        InMenu(game =>
+        {
+            game.Run("click m_buttonStarBox", "wait 0.2");
+            Assert.Contains("m_textHint text=\"Collect 3 stars to open the star box!\"", Show(game, "StarNotEnoughDialog"));
+            game.Run("click StarNotEnoughDialog/m_buttonPlay", "wait 1");
+            Assert.Null(Show(game, "StarNotEnoughDialog"));
+            Assert.Equal(52, StartTests.Cards(game.Show()).Select(c => c.name).Distinct().Count());
+        });
+    }
+
+    [Fact]
+    public void WinAddsExperienceThenTheLevelUpAndItsDoneGoesOnToTheResult()
+    {
+        using (TestGame game = new TestGame(null, "CheatWin"))
+        {
+            game.Run("wait 1", "click m_buttonCheatWin", "wait 6.6");
+            Assert.Contains("m_textExp text=\"+ 10\"", Show(game, "AddExpDialog"));
+            game.Run("wait 1.2");
+            Assert.Null(Show(game, "AddExpDialog"));
+            string levelUp = Show(game, "LevelUpDialog");
+            Assert.Contains("m_textLevels text=\"Level 2\"", levelUp);
+            Assert.Contains("m_imageLastTrophy image=leveltrophyicons/level_trophy_b1", levelUp);
+            Assert.Contains("m_imageCurrentTrophy image=leveltrophyicons/level_trophy_b2", levelUp);
+            Assert.Contains("m_textLevel text=\"Lv.2\"", Show(game, "TopPanel"));
+            Assert.Null(Show(game, "ResultDialog"));
+            game.Run("click LevelUpDialog/m_buttonDone", "wait 0.2");
+            Assert.Null(Show(game, "LevelUpDialog"));
+            Assert.NotNull(Show(game, "ResultDialog"));
+        }
+    }
+    #endregion
+}
