@@ -260,10 +260,13 @@ public class MenuTests
             game.Run("click m_buttonSetting", "wait 0.5");
             foreach (string dialog in new[] { "GameRuleDialog", "ScoreRuleDialog" })
             {
-                game.Run("click " + (dialog == "GameRuleDialog" ? "m_buttonRule" : "m_buttonScoreRule"), "wait 0.2");
+                // Each shows its banner after half a second, and takes it away.
+                game.Run("click " + (dialog == "GameRuleDialog" ? "m_buttonRule" : "m_buttonScoreRule"), "wait 0.6");
                 Assert.NotNull(Show(game, dialog));
+                Assert.True(JavaDDJni.BbannerShown);
                 game.Run("click " + dialog + "/m_buttonClose", "wait 0.2");
                 Assert.Null(Show(game, dialog));
+                Assert.False(JavaDDJni.BbannerShown);
             }
             game.Run("click m_buttonPrivacyPolicy");
             Assert.Equal(new[] { "privacy-policy" }, JavaDDJni.OpenedPages);
@@ -430,6 +433,8 @@ public class MenuTests
             Assert.Contains("m_buttonDones1 [button]", Show(game, "GuideDialog"));
             game.Run("click GuideDialog/m_buttonDones1", "wait 2");
             Assert.Contains("m_buttonShop [button]", Show(game, "GuideDialog"));
+            // The game's star reached the star box.
+            Assert.Contains("m_sliderStarBar [slider 0.33]\n          m_textStarCount text=\"1/3\"", Show(game, "TopPanel"));
             game.Run("click GuideDialog/m_buttonShop", "wait 1");
             Assert.NotNull(Show(game, "ShopPanel"));
             Assert.Contains("m_buttonBuy [button]", Show(game, "GuideDialog"));
