@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// UIMgr's prefabs: one for each screen it registers, a blank UI object carrying the screen's
@@ -29,6 +30,7 @@ public static class ScreenPrefabs
         Register<DailyChallengeDateDialog>(ui, prefabs, "m_prefabDailyChallengeDateDialog");
         DailyTaskDialog(Register<DailyTaskDialog>(ui, prefabs, "m_prefabDailyTaskDialog"));
         Register<DailyTaskRewardDialog>(ui, prefabs, "m_prefabDailyTaskRewardDialog");
+        EngineLoop.SetResource(SaConst.kAssetBundleBonusBox + "/DailyBonusChest", DailyBonusChest());
         RateDialog(Register<RateDialog>(ui, prefabs, "m_prefabRatePanel"));
         PausePanel(Register<PausePanel>(ui, prefabs, "m_prefabPausePanel"));
         SerializedFields.Set(Register<MedalRoomDialog>(ui, prefabs, "m_prefabMedalRoomDialog"), "m_goMedalCell", CellPrefab("MedalCell", typeof(MedalCell)));
@@ -372,6 +374,8 @@ public static class ScreenPrefabs
     {
         GameObject go = CellPrefab("DayItem", typeof(Button));
         Kids(go.transform, "TextDay:Text", "ImageCrown:Image", "ImageSelected:Image");
+        // Only the chosen day shows its highlight.
+        go.transform.Find("ImageSelected").gameObject.SetActive(false);
         return go;
     }
 
@@ -403,7 +407,23 @@ public static class ScreenPrefabs
         {
             medals[i].name = terms[i];
         }
-        DailyChallengeDialog(Own(dialog, "m_scriptChallengeDialog").GetComponent<DailyChallengeDialog>());
+        // The calendar shows once the crown has appeared.
+        DailyChallengeDialog calendar = Own(dialog, "m_scriptChallengeDialog").GetComponent<DailyChallengeDialog>();
+        DailyChallengeDialog(calendar);
+        calendar.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The chest that the daily task reward shows, from the bonus-box asset bundle; its text
+    /// shows the coin icon.
+    /// </summary>
+    private static GameObject DailyBonusChest()
+    {
+        GameObject go = CellPrefab("DailyBonusChest", typeof(DailyBonusChestBehaviour));
+        TextPic.IconName coin = new TextPic.IconName();
+        coin.name = "#coin#";
+        Own(go.GetComponent<DailyBonusChestBehaviour>(), "m_textPicReward").GetComponent<TextPic>().inspectorIconList = new[] { coin };
+        return go;
     }
 
     private static void DailyTaskDialog(DailyTaskDialog dialog)
@@ -470,12 +490,14 @@ public static class ScreenPrefabs
 
     private static void NotifyDialog(NotifyDialog dialog)
     {
-        // The three wheels of the reminder time.
+        // The three wheels of the reminder time; each wheel's content fits its items (12 hours,
+        // 60 minutes, AM and PM, each as tall as the template text).
+        int[] items = { 12, 60, 2 };
         for (int i = 0; i < 3; i++)
         {
             TimePicker picker = Add<TimePicker>(dialog.transform, "TimePicker" + i);
             picker.itemType = (TimePicker.ItemType)i;
-            Add<VerticalLayoutGroup>(picker.transform, "Content");
+            ((RectTransform)Add<VerticalLayoutGroup>(picker.transform, "Content").transform).sizeDelta = new Vector2(100f, 100f * items[i]);
             Kids(picker.transform.Find("Content"), "Text:Text");
         }
     }

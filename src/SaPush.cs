@@ -161,9 +161,8 @@ public class SaPush
         DDJni.CancelNotification((int)Noti.ReminderChallenge);
 
         int isOn = PlayerPrefs.GetInt("keyChallengeNotify");
-        // The scored key uses the UTC date, but the reminder time below is built from the local
-        // date.
-        int isScored = PlayerPrefs.GetInt("keyChallengeScore_" + DateTime.Now.ToUniversalTime().ToString("yyyy-MM-dd"));
+        // Today's challenge won: GameManager keeps its score under the challenge's date, unpadded.
+        int isScored = PlayerPrefs.GetInt("keyChallengeScore_" + year + "-" + month + "-" + day);
         if (isOn > 0 && isScored == 0)
         {
             int noon = PlayerPrefs.GetInt("keyChallengeNoon");

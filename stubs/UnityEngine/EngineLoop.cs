@@ -40,6 +40,8 @@ namespace UnityEngine
     /// AddAnimationEvent(animator, state, time, method, argument = null): one more event of that clip, at a
     /// time, with an optional argument (ScaleNumberCallBack(4), ...). Play(state) restarts the clip;
     /// events do not repeat. CurrentState(animator): the state it plays.</item>
+    /// <item>SetResource(path, asset): what Resources.Load(path) of the asset's type returns (a prefab that an asset
+    /// bundle holds), until the next SetResource of that path.</item>
     /// <item>Java side: AndroidJavaClass/AndroidJavaObject reach C# classes marked [JavaClass("java.class.Name")]
     /// (see JavaClassAttribute); UnityPlayer.UnitySendMessage(object, method, text) is delivered in the next Step.</item>
     /// </list>
@@ -226,6 +228,11 @@ namespace UnityEngine
         public static string CurrentState(Animator animator)
         {
             return animator.CurrentState;
+        }
+
+        public static void SetResource(string path, Object asset)
+        {
+            Resources.Set(path, asset);
         }
 
         internal static void PostMessage(string strObject, string strMethod, string strText)

@@ -51,6 +51,12 @@ namespace UnityEngine
             return obj;
         }
 
+        /// <summary>What Load(path) of the asset's type returns from now on (a prefab that the scene's asset bundles hold).</summary>
+        internal static void Set(string path, Object asset)
+        {
+            s_dicLoaded[asset.GetType().FullName + "|" + path] = asset;
+        }
+
         private static string FindFile(string path)
         {
             string strDir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? string.Empty);
