@@ -158,4 +158,278 @@ public class DailyTests
     }
 
     #endregion
+
+    #region Daily challenge
+
+    private static string Month(DateTime day)
+    {
+        return System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat.GetMonthName(day.Month);
+    }
+
+    /// <summary>
+    /// What a calendar day shows first: its number (TextDay) or its crown (ImageCrown and sprite).
+    /// </summary>
+    private static string Day(string screen, int nDay)
+    {
+        return System.Text.RegularExpressions.Regex.Match(screen, @"\n(\s+)" + nDay + @" \[button\]\n\1  (.*)").Groups[2].Value;
+    }
+
+    [Fact]
+    public void ChallengePanelShowsBothMonthsTheirCrownsAndMedalBarAndPlaysTheChosenDay()
+    {
+        DateTime lastMonth5 = s_lastMonth.AddDays(4);
+        using (TestGame first = new TestGame())
+        using (TestGame game = Start(first, "DAILYCHALLENGELIST", Json(Date(s_now) + "-1", Date(lastMonth5) + "-0"),
+            "MEDALLIST", Json(s_now.Year + "-" + s_now.Month + "-1", s_lastMonth.Year + "-" + s_lastMonth.Month + "-1")))
+        {
+            game.Run("wait 1", "click m_buttonDailyChallenge", "wait 1");
+            string screen = game.Show();
+            Assert.Contains("m_textMonth text=\"" + Month(s_now) + "\"", screen);
+            Assert.Equal("ImageCrown image=spriteCrowns1", Day(screen, s_now.Day));
+            Assert.Contains("m_TextGrownText text=\"1/" + DateTime.DaysInMonth(s_now.Year, s_now.Month) + "\"", screen);
+
+            game.Run("click m_buttonLeft", "wait 0.5");
+            screen = game.Show();
+            int nLastDay = DateTime.DaysInMonth(s_lastMonth.Year, s_lastMonth.Month);
+            Assert.Contains("m_textMonth text=\"" + Month(s_lastMonth) + "\"", screen);
+            Assert.Contains("m_textDate text=\"" + Month(s_lastMonth).Substring(0, 3) + " " + nLastDay + "\"", screen);
+            Assert.Equal("ImageCrown image=spriteCrowns0", Day(screen, 5));
+            Assert.Equal("TextDay text=\"6\"", Day(screen, 6));
+            Assert.Contains("m_TextGrownText text=\"1/" + nLastDay + "\"", screen);
+
+            game.Run("click DailyChallengePanel/m_goCalendar/5", "wait 0.5");
+            screen = game.Show();
+            Assert.Contains("Text text=\"Replay\"", screen);
+            Assert.Contains("m_imageCrown image=spriteCalendarCrowns1", screen);
+
+            game.Run("click DailyChallengePanel/m_goCalendar/6", "click DailyChallengePanel/m_buttonPlay", "wait 2");
+            screen = game.Show();
+            Assert.Equal(52, StartTests.Cards(screen).Count);
+            Assert.Equal(DealType.Challenge, GameManager.Instance.dealType);
+            Assert.Equal(Date(s_lastMonth.AddDays(5)), DataManager.S.challengeDateStr);
+            Assert.Contains("gameIndexText text=\"challenge: " + s_lastMonth.Month * 6 % FileMgr.ReadResourcesFile("challenge").Count + "\"", screen);
+            Assert.Contains(" 6/" + s_lastMonth.Month + "/" + s_lastMonth.Year + "\"", screen);
+        }
+    }
+
+    /// <summary>
+    /// Today's reminder at that time, or none once the time has passed.
+    /// </summary>
+    private static void AssertChallengeReminder(int nHour, int nMinute)
+    {
+        DateTime time = s_now.Date.AddHours(nHour).AddMinutes(nMinute);
+        List<com.cocos2d.fendetec.template.LocalNotification> reminders = Reminders(SaConst.challengeNotifyID);
+        if (time > DateTime.Now)
+        {
+            Assert.Single(reminders);
+            AssertNear(time, reminders[0].FireTime);
+            Assert.Equal("Today's Daily Challenge is waiting for you!", reminders[0].Body);
+        }
+        else
+        {
+            Assert.Empty(reminders);
+        }
+    }
+
+    [Fact]
+    public void ReminderSwitchAndTimePickerSetTheChallengeReminder()
+    {
+        using (TestGame first = new TestGame())
+        using (TestGame game = Start(first, "keyChallengeNotify", 1, "keyChallengeNoon", 1, "keyChallengeHour", 10, "keyChallengeMinute", 30))
+        {
+            game.Run("wait 1", "click m_buttonDailyChallenge", "wait 1");
+            AssertChallengeReminder(22, 30);
+            Assert.Contains("ImageOn", game.Show());
+            game.Run("click m_buttonNotify", "wait 0.5");
+            Assert.Contains("ImageOff", game.Show());
+            Assert.False(SaPush.Current.GetChallengePushIsOpen());
+            game.Run("click m_buttonNotify", "wait 0.5");
+            Assert.Contains("ImageOn", game.Show());
+
+            game.Run("click m_buttonNotifySet", "wait 1");
+            Assert.Contains("m_textTime text=\"10:30 PM\"", game.Show());
+            // The hour wheel dragged up by one item, over a few frames.
+            GameObject wheel = GameObject.Find("TimePicker0");
+            PointerEventData data = new PointerEventData(null);
+            data.position = new Vector2(300f, 500f);
+            ExecuteEvents.Execute(wheel, data, ExecuteEvents.beginDragHandler);
+            data.position = new Vector2(300f, 610f);
+            ExecuteEvents.Execute(wheel, data, ExecuteEvents.dragHandler);
+            game.Run("wait 0.1");
+            ExecuteEvents.Execute(wheel, data, ExecuteEvents.endDragHandler);
+            game.Run("wait 0.5", "click NotifySetDialog/m_buttonDone", "wait 0.5");
+            Assert.DoesNotContain("NotifySetDialog", game.Show());
+            Assert.Equal(11, PlayerPrefs.GetInt("keyChallengeHour"));
+            Assert.Equal(30, PlayerPrefs.GetInt("keyChallengeMinute"));
+            AssertChallengeReminder(23, 30);
+        }
+    }
+
+    /// <summary>
+    /// Waits until the screen shows the text, for at most that many seconds.
+    /// </summary>
+    private static string WaitFor(TestGame game, string strText, float fSeconds)
+    {
+        string screen = game.Show();
+        for (float f = 0f; f < fSeconds && !screen.Contains(strText); f += 0.5f)
+        {
+            game.Run("wait 0.5");
+            screen = game.Show();
+        }
+        return screen;
+    }
+
+    /// <summary>
+    /// Day 10 of last month won, with that many crowns in the month before: a day not won yet shows
+    /// the success dialog, with the medal at 10, 20 and every day of the month; the crown is
+    /// recorded once the dialog closes. A day already won shows the result at once.
+    /// </summary>
+    [Theory]
+    [InlineData(9, false, "Bronze")]
+    [InlineData(19, false, "Silver")]
+    [InlineData(-1, false, "Gold")]
+    [InlineData(4, false, null)]
+    [InlineData(4, true, null)]
+    public void ChallengeSuccessDialogAfterANewDayAndItsMedals(int nCrowns, bool bWon, string strMedal)
+    {
+        int nDays = DateTime.DaysInMonth(s_lastMonth.Year, s_lastMonth.Month);
+        nCrowns = nCrowns < 0 ? nDays - 1 : nCrowns;
+        string strMonth = s_lastMonth.Year + "-" + s_lastMonth.Month;
+        using (TestGame first = new TestGame())
+        using (TestGame game = Start(first, "MEDALLIST", Json(strMonth + "-" + nCrowns), "DAILYCHALLENGELIST", bWon ? Json(strMonth + "-10-0") : "[]",
+            "DAILYTASKDATE", s_now.ToString("yyyy-MM-dd"), "DAILYTASKLIST", "{\"Challenge\":1}"))
+        {
+            game.Run("wait 1", "click m_buttonDailyChallenge", "wait 1", "click m_buttonLeft", "click DailyChallengePanel/m_goCalendar/10",
+                "click DailyChallengePanel/m_buttonPlay", "wait 2", "click m_buttonCheatWin");
+            string screen = WaitFor(game, bWon ? "ResultDialog" : "DailyChallengeSuccessDialog", 30);
+            if (bWon)
+            {
+                Assert.DoesNotContain("DailyChallengeSuccessDialog", screen);
+                Assert.Equal(Json(strMonth + "-" + nCrowns), PlayerPrefs.GetString(PlayerStorageMgr.MEDAL_LIST));
+                return;
+            }
+            game.Run("wait 5.5");
+            screen = game.Show();
+            Assert.Contains("m_SprtieTrophxText text=\"" + (strMedal == null ? string.Empty : "You won the " + strMedal + " medal!") + "\"", screen);
+            Assert.Equal(strMedal == null ? 0 : 1, PlayerStorageMgr.S.newMedalCount);
+            screen = WaitFor(game, "ResultDialog", 10);
+            Assert.DoesNotContain("DailyChallengeSuccessDialog", screen);
+            Assert.Equal(Json(strMonth + "-" + (nCrowns + 1)), PlayerPrefs.GetString(PlayerStorageMgr.MEDAL_LIST));
+            Assert.True(DataManager.S.HaveDailyChallengeRecord(s_lastMonth.Year.ToString(), s_lastMonth.Month.ToString(), "10"));
+        }
+    }
+
+    #endregion
+
+    #region Reminders
+
+    [Fact]
+    public void RemindersAreSetAtTheirTimesAndTheChallengeOneGoesOnceTodayIsWon()
+    {
+        // The challenge reminder an hour from now, today if the clock allows.
+        DateTime time = s_now.AddHours(1);
+        time = time.Date > s_now.Date ? s_now.Date.AddHours(23).AddMinutes(59) : time;
+        using (TestGame first = new TestGame())
+        using (TestGame game = Start(first, "keyChallengeNoon", time.Hour / 12, "keyChallengeHour", time.Hour % 12 == 0 ? 12 : time.Hour % 12,
+            "keyChallengeMinute", time.Minute, "GETDAILYAWARDTIME", s_now.AddDays(-1).ToShortDateString(), "GETDAILYAWARDDAY", 1,
+            SaPush.kTodayPauseTimes, 1, SaPush.kUpdateTime, Utils.ConvertToLocalTimestamp(s_now).ToString()))
+        {
+            game.Run("wait 1");
+            AssertChallengeReminder(time.Hour, time.Minute);
+
+            // Signing in sets a daily-bonus reminder for each of the next seven days.
+            game.Run("wait 4", "click doneButton", "wait 1");
+            for (int i = 0; i < 7; i++)
+            {
+                com.cocos2d.fendetec.template.LocalNotification reminder = Assert.Single(Reminders(SaPush.kPushNotificationBaseId + i * 100 + 3));
+                AssertNear(DateTime.Now.AddDays(i + 1), reminder.FireTime);
+                Assert.Equal("Your daily bonus is ready. Come and claim it!", reminder.Body);
+            }
+
+            // The second pause of the day sets the idle reminder five minutes on.
+            Assert.Empty(Reminders((int)Noti.ReminderWakeUp));
+            game.Run("pause", "resume");
+            com.cocos2d.fendetec.template.LocalNotification idle = Assert.Single(Reminders((int)Noti.ReminderWakeUp));
+            AssertNear(DateTime.Now.AddMinutes(5), idle.FireTime);
+            Assert.Equal(0, PlayerPrefs.GetInt(SaPush.kTodayPauseTimes));
+
+            game.Run("click m_buttonDailyChallenge", "wait 1", "click DailyChallengePanel/m_buttonPlay", "wait 2");
+            Assert.Equal(Date(s_now), DataManager.S.challengeDateStr);
+            game.Run("click m_buttonCheatWin", "wait 1");
+            Assert.Empty(Reminders(SaConst.challengeNotifyID));
+        }
+    }
+
+    #endregion
+
+    #region Rules
+
+    [Fact]
+    public void ChallengeRecordsOnceADayWithTodaysFlagAndCountsCrownsPerMonth()
+    {
+        DateTime twoMonthsAgo = s_lastMonth.AddMonths(-1);
+        int nLastDay = DateTime.DaysInMonth(s_lastMonth.Year, s_lastMonth.Month);
+        using (TestGame first = new TestGame())
+        using (TestGame game = Start(first))
+        {
+            DataManager data = DataManager.S;
+            data.AddDailyChallengeData(s_now.Year, s_now.Month + "-" + s_now.Day);
+            data.AddDailyChallengeData(s_now.Year, s_now.Month + "-" + s_now.Day);
+            data.AddDailyChallengeData(s_lastMonth.Year, s_lastMonth.Month + "-" + nLastDay);
+            data.AddDailyChallengeData(s_lastMonth.Year, s_lastMonth.Month + "-3");
+            data.AddDailyChallengeData(twoMonthsAgo.Year, twoMonthsAgo.Month + "-3");
+            using (TestGame next = game.Restart())
+            {
+                data = DataManager.S;
+                Assert.Equal(new[] { s_now.Month + "-" + s_now.Day + "-1", s_lastMonth.Month + "-" + nLastDay + "-0", s_lastMonth.Month + "-3-0" }, data.GetDailyChallengeDataList());
+                Assert.Equal(new[] { s_now.Year + "-" + s_now.Month + "-1", s_lastMonth.Year + "-" + s_lastMonth.Month + "-2", twoMonthsAgo.Year + "-" + twoMonthsAgo.Month + "-1" }, data.GetMedalList());
+                Assert.True(data.HaveDailyChallengeRecord(s_lastMonth.Year.ToString(), s_lastMonth.Month.ToString(), "3"));
+                Assert.False(data.HaveDailyChallengeRecord(s_lastMonth.Year.ToString(), s_lastMonth.Month.ToString(), "4"));
+                // The next day to play counts back from today, or from the end of last month.
+                Assert.Equal(Date(s_lastMonth.AddDays(nLastDay - 2)), data.GetNextDailyChallengeDay(false));
+                Assert.Equal(s_now.Day == 1 ? null : Date(s_now.AddDays(-1)), data.GetNextDailyChallengeDay(true));
+            }
+        }
+    }
+
+    /// <summary>
+    /// A new day starts the tasks again; a won game counts its task, up to its condition; the one
+    /// that completes a task opens the task dialog, which sends ProcessDailyTaskOver with the task
+    /// once its chest is taken; any other sends it at once with -1. A won challenge is recorded.
+    /// </summary>
+    [Fact]
+    public void DailyTasksCountWonGamesUpToTheirConditionAndEndInProcessDailyTaskOver()
+    {
+        using (TestGame first = new TestGame())
+        using (TestGame game = Start(first, "DAILYTASKDATE", s_now.AddDays(-1).ToString("yyyy-MM-dd"), "DAILYTASKLIST", "{\"Play\":3,\"Challenge\":1,\"WatchVideo\":1}"))
+        {
+            List<int> listOver = new List<int>();
+            TSingleton<Ixberex.EventSystem>.S.Register(eGameMessage.ProcessDailyTaskOver, (int key, object[] param) => listOver.Add((int)param[0]));
+            DataManager data = DataManager.S;
+            game.Run("wait 1");
+            Assert.Equal(0, data.GetFinishedDailyTaskCount());
+            data.ProcessGameDailyTask(DealType.Play);
+            data.ProcessGameDailyTask(DealType.Play);
+            Assert.Equal(new[] { -1, -1 }, listOver);
+            Assert.Equal(2, data.GetTaskFinishCountByType(ConstData.eDailyTaskType.Play));
+
+            data.ProcessGameDailyTask(DealType.Play);
+            Assert.Equal(2, listOver.Count);
+            game.Run("wait 3", "click DailyTaskRewardDialog/m_buttonDone", "wait 1");
+            Assert.Equal(new[] { -1, -1, (int)ConstData.eDailyTaskType.Play }, listOver);
+            Assert.Equal(50, data.CoinNum);
+            Assert.False(data.ProcessDailyTask(ConstData.eDailyTaskType.Play));
+            Assert.Equal(3, data.GetTaskFinishCountByType(ConstData.eDailyTaskType.Play));
+
+            data.challengeDateStr = Date(s_lastMonth);
+            data.ProcessGameDailyTask(DealType.Challenge);
+            game.Run("wait 3", "click DailyTaskRewardDialog/m_buttonDone", "wait 1");
+            Assert.Equal((int)ConstData.eDailyTaskType.Challenge, listOver.Last());
+            Assert.Equal(2, data.GetFinishedDailyTaskCount());
+            Assert.Equal(150, data.CoinNum);
+            Assert.Equal(new[] { s_lastMonth.Month + "-1-0" }, data.GetDailyChallengeDataList());
+        }
+    }
+
+    #endregion
 }
