@@ -1090,19 +1090,23 @@ public class DataManager : TMonoSingleton<DataManager>
     }
 
     /// <summary>
-    /// The latest day not won yet, as "year-month-day": this month counting back from today, or
-    /// the previous month counting back from its last day. Null when every day is won.
+    /// The latest day not won yet, as "year-month-day": this month counting back from today and
+    /// then the previous month (the panel shows that month when this one is all won), or the
+    /// previous month alone, counting back from its last day. Null when every day is won.
     /// </summary>
     public string GetNextDailyChallengeDay(bool bThisMonth)
     {
         DateTime now = DateTime.Now;
-        DateTime month = bThisMonth ? now : now.AddDays(1 - now.Day).AddMonths(-1);
-        int nLastDay = bThisMonth ? now.Day : DateTime.DaysInMonth(month.Year, month.Month);
-        for (int nDay = nLastDay; nDay >= 1; nDay--)
+        DateTime lastMonth = now.AddDays(1 - now.Day).AddMonths(-1);
+        foreach (DateTime month in bThisMonth ? new DateTime[] { now, lastMonth } : new DateTime[] { lastMonth })
         {
-            if (!HaveDailyChallengeRecord(month.Year, month.Month, nDay))
+            int nLastDay = month == now ? now.Day : DateTime.DaysInMonth(month.Year, month.Month);
+            for (int nDay = nLastDay; nDay >= 1; nDay--)
             {
-                return month.Year + "-" + month.Month + "-" + nDay;
+                if (!HaveDailyChallengeRecord(month.Year, month.Month, nDay))
+                {
+                    return month.Year + "-" + month.Month + "-" + nDay;
+                }
             }
         }
         return null;

@@ -364,6 +364,10 @@ public class DailyTests
 
     #region Rules
 
+    /// <summary>
+    /// Every day of this month won up to today: the next day to play is the latest one of last
+    /// month not won, and the panel opens on last month.
+    /// </summary>
     [Fact]
     public void ChallengeRecordsOnceADayWithTodaysFlagAndCountsCrownsPerMonth()
     {
@@ -373,21 +377,33 @@ public class DailyTests
         using (TestGame game = Start(first))
         {
             DataManager data = DataManager.S;
-            data.AddDailyChallengeData(s_now.Year, s_now.Month + "-" + s_now.Day);
-            data.AddDailyChallengeData(s_now.Year, s_now.Month + "-" + s_now.Day);
+            List<string> listExpected = new List<string>();
+            for (int nDay = s_now.Day; nDay >= 1; nDay--)
+            {
+                data.AddDailyChallengeData(s_now.Year, s_now.Month + "-" + nDay);
+                data.AddDailyChallengeData(s_now.Year, s_now.Month + "-" + nDay);
+                listExpected.Add(s_now.Month + "-" + nDay + (nDay == s_now.Day ? "-1" : "-0"));
+            }
             data.AddDailyChallengeData(s_lastMonth.Year, s_lastMonth.Month + "-" + nLastDay);
             data.AddDailyChallengeData(s_lastMonth.Year, s_lastMonth.Month + "-3");
             data.AddDailyChallengeData(twoMonthsAgo.Year, twoMonthsAgo.Month + "-3");
+            listExpected.Add(s_lastMonth.Month + "-" + nLastDay + "-0");
+            listExpected.Add(s_lastMonth.Month + "-3-0");
             using (TestGame next = game.Restart())
             {
                 data = DataManager.S;
-                Assert.Equal(new[] { s_now.Month + "-" + s_now.Day + "-1", s_lastMonth.Month + "-" + nLastDay + "-0", s_lastMonth.Month + "-3-0" }, data.GetDailyChallengeDataList());
-                Assert.Equal(new[] { s_now.Year + "-" + s_now.Month + "-1", s_lastMonth.Year + "-" + s_lastMonth.Month + "-2", twoMonthsAgo.Year + "-" + twoMonthsAgo.Month + "-1" }, data.GetMedalList());
+                Assert.Equal(listExpected, data.GetDailyChallengeDataList());
+                Assert.Equal(new[] { s_now.Year + "-" + s_now.Month + "-" + s_now.Day, s_lastMonth.Year + "-" + s_lastMonth.Month + "-2", twoMonthsAgo.Year + "-" + twoMonthsAgo.Month + "-1" }, data.GetMedalList());
                 Assert.True(data.HaveDailyChallengeRecord(s_lastMonth.Year.ToString(), s_lastMonth.Month.ToString(), "3"));
                 Assert.False(data.HaveDailyChallengeRecord(s_lastMonth.Year.ToString(), s_lastMonth.Month.ToString(), "4"));
-                // The next day to play counts back from today, or from the end of last month.
-                Assert.Equal(Date(s_lastMonth.AddDays(nLastDay - 2)), data.GetNextDailyChallengeDay(false));
-                Assert.Equal(s_now.Day == 1 ? null : Date(s_now.AddDays(-1)), data.GetNextDailyChallengeDay(true));
+                string strNext = Date(s_lastMonth.AddDays(nLastDay - 2));
+                Assert.Equal(strNext, data.GetNextDailyChallengeDay(false));
+                Assert.Equal(strNext, data.GetNextDailyChallengeDay(true));
+
+                next.Run("wait 1", "click m_buttonDailyChallenge", "wait 1");
+                Assert.Contains("m_textMonth text=\"" + Month(s_lastMonth) + "\"", next.Show());
+                next.Run("click m_buttonRight", "wait 0.5");
+                Assert.Contains("m_textMonth text=\"" + Month(s_now) + "\"", next.Show());
             }
         }
     }
