@@ -94,11 +94,11 @@ public class ModelTests
 
             Assert.True(data.HaveDailyChallengeRecord(today.Year.ToString(), today.Month.ToString(), today.Day.ToString()));
             Assert.False(data.HaveDailyChallengeRecord(lastMonth.Year.ToString(), lastMonth.Month.ToString(), "2"));
-            // The calendar's two months, the crown of a day won on that day marked 1.
-            Assert.Equal(new[] { today.Month + "-" + today.Day + "-1", lastMonth.Month + "-1-0", lastMonth.Month + "-3-0" },
-                data.GetDailyChallengeDataList().OrderBy(s => s != today.Month + "-" + today.Day + "-1").ThenBy(s => s));
-            Assert.Equal(new[] { today.Year + "-" + today.Month + "-1", lastMonth.Year + "-" + lastMonth.Month + "-2", older.Year + "-" + older.Month + "-1" },
-                data.GetMedalList().OrderByDescending(s => s.Split('-').Take(2).Select(int.Parse).Aggregate((y, m) => y * 12 + m)));
+            // The calendar's two months, the crown of a day won on that very day marked 1.
+            string[] expected = { today.Month + "-" + today.Day + "-1", lastMonth.Month + "-1-0", lastMonth.Month + "-3-0" };
+            Assert.Equal(expected.OrderBy(s => s), data.GetDailyChallengeDataList().OrderBy(s => s));
+            expected = new[] { today.Year + "-" + today.Month + "-1", lastMonth.Year + "-" + lastMonth.Month + "-2", older.Year + "-" + older.Month + "-1" };
+            Assert.Equal(expected.OrderBy(s => s), data.GetMedalList().OrderBy(s => s));
             Assert.Equal(lastMonth.Year + "-" + lastMonth.Month + "-" + DateTime.DaysInMonth(lastMonth.Year, lastMonth.Month), data.GetNextDailyChallengeDay(false));
             // The challenge task of the day is done, so the daily task dialog shows it.
             Assert.Equal(1, data.GetTaskFinishCountByType(ConstData.eDailyTaskType.Challenge));
