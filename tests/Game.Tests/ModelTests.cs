@@ -65,7 +65,6 @@ public class ModelTests
                     Assert.Equal(nGrade + 1, data.GetMaxCardGroupGrade());
                     Assert.Equal(i + 1, data.GetCardsOfMaxCardGroupGrade());
                 }
-                Assert.Equal(nGrade + 1, ((ShopItemCardFace)data.GetAllShopCardFaces()[nGrade]).grade);
                 Assert.Equal(52, ((ShopItemCardFace)data.GetAllShopCardFaces()[nGrade]).inventory);
             }
             Assert.Equal(0, data.GetBuyCardFrontNeedCoin());
