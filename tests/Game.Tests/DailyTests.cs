@@ -365,8 +365,9 @@ public class DailyTests
     #region Rules
 
     /// <summary>
-    /// Every day of this month won up to today: the next day to play is the latest one of last
-    /// month not won, and the panel opens on last month.
+    /// A day is recorded once, flagged when won on the day itself, and adds a crown to its month;
+    /// the list holds this month and last month only. With every day of this month won up to today
+    /// the next day to play is the latest one of last month not won, and the panel opens there.
     /// </summary>
     [Fact]
     public void ChallengeRecordsOnceADayWithTodaysFlagAndCountsCrownsPerMonth()
