@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// Runs the game a frame at a time and does what each command line says:
 /// wait SECONDS | click NAME | tap X Y | drag X1 Y1 X2 Y2 | type NAME TEXT | key escape |
 /// pause | resume | show | quit. NAME is an object's name, or the end of its path
-/// ("CommonDialog/m_buttonClose"); "(Clone)" may be left out.
+/// ("CommonDialog/m_buttonClose"); "(Clone)" may be left out; "Name:N" is the N-th of that name.
 /// </summary>
 public class Commands
 {
@@ -221,9 +221,33 @@ public class Commands
         return i < 0;
     }
 
+    /// <summary>
+    /// "Name:N" is the N-th (from 0) of the active siblings of that name, as `show` lists them
+    /// ("BackgroundCell:2", a cell of a list).
+    /// </summary>
     private static bool SameName(Transform tf, string name)
     {
+        int colon = name.LastIndexOf(':');
+        int index;
+        if (colon > 0 && int.TryParse(name.Substring(colon + 1), out index))
+        {
+            return SameName(tf, name.Substring(0, colon)) && SiblingIndex(tf) == index;
+        }
         return tf.name == name || tf.name == name + "(Clone)";
+    }
+
+    private static int SiblingIndex(Transform tf)
+    {
+        int index = 0;
+        for (int i = 0; tf.parent != null && i < tf.GetSiblingIndex(); i++)
+        {
+            Transform sibling = tf.parent.GetChild(i);
+            if (sibling.name == tf.name && sibling.gameObject.activeSelf)
+            {
+                index++;
+            }
+        }
+        return index;
     }
 
     private static float Number(string[] words, int index)

@@ -108,6 +108,11 @@ namespace UnityEngine
             return go;
         }
 
+        public static void AddResource(string path, Object asset)
+        {
+            Resources.Add(path, asset);
+        }
+
         public static void WakeScene(params GameObject[] first)
         {
             List<GameObject> listSleeping = s_listSleeping;

@@ -51,6 +51,11 @@ namespace UnityEngine
             return obj;
         }
 
+        internal static void Add(string path, Object asset)
+        {
+            s_dicLoaded[asset.GetType().FullName + "|" + path] = asset;
+        }
+
         private static string FindFile(string path)
         {
             string strDir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? string.Empty);
@@ -75,6 +80,10 @@ namespace UnityEngine
             if ((object)obj != null)
             {
                 obj.name = path;
+                if (obj is Sprite)
+                {
+                    ((Sprite)obj).texture.name = path;
+                }
             }
             return obj;
         }
