@@ -61,6 +61,7 @@ public static class SceneBuilder
         scene.flyBox = Add<UIFlyBox>(Child(scene.canvas.transform, "UIFlyBox"));
 
         SerializedFields.Fill(s_listRoots);
+        ScreenPrefabs.AfterFill(scene.screenPrefabs);
 
         // Inits runs first (script execution order); the rest wake in scene order.
         EngineLoop.WakeScene(scene.inits.gameObject);

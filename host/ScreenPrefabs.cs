@@ -45,7 +45,7 @@ public static class ScreenPrefabs
         ShopPanel(Register<ShopPanel>(ui, prefabs, "m_prefabShopPanel"));
         Register<StarFlyToBoxDialog>(ui, prefabs, "m_prefabStarFlyToBoxDialog");
         Register<StarNotEnoughDialog>(ui, prefabs, "m_prefabStarNotEnoughDialog");
-        Register<StarBoxRewardPanel>(ui, prefabs, "m_prefabStarBoxRewardPanel");
+        StarBoxRewardPanel(Register<StarBoxRewardPanel>(ui, prefabs, "m_prefabStarBoxRewardPanel"));
         ResultDialog(Register<ResultDialog>(ui, prefabs, "m_prefabResultDialog"));
         Register<ResultRewardDialog>(ui, prefabs, "m_prefabResultRewardDialog");
         Register<GuideDialog>(ui, prefabs, "m_prefabGuideDialog", typeof(Image));
@@ -272,6 +272,9 @@ public static class ScreenPrefabs
         SceneBuilder.Add<Spine.Unity.SkeletonAnimation>(Own(panel, "gift").gameObject);
         Button done = SceneBuilder.Add<Button>(Own(panel, "doneButtonGO").gameObject);
         EngineLoop.AddPersistentListener(done.onClick, panel, "OnDone");
+        // The gift and the Done button show when the box has opened.
+        panel.gift.SetActive(false);
+        done.gameObject.SetActive(false);
     }
 
     private static void SettingPanel(SettingPanel panel)
@@ -428,6 +431,17 @@ public static class ScreenPrefabs
         EngineLoop.AddPersistentListener(Own(panel, "m_buttonTest").GetComponent<Button>().onClick, panel, "Test");
     }
 
+    /// <summary>
+    /// After SerializedFields: the menu's bag is a panel; only the in-game bag dialog has a
+    /// close button.
+    /// </summary>
+    public static void AfterFill(Dictionary<string, GameObject> prefabs)
+    {
+        BagPanel bag = prefabs["m_prefabBagPanel"].GetComponent<BagPanel>();
+        UnityEngine.Object.DestroyImmediate(((Button)SerializedFields.Get(bag, "m_closeButton")).gameObject);
+        SerializedFields.Set(bag, "m_closeButton", null);
+    }
+
     private static void ShopPanel(ShopPanel panel)
     {
         ToggleGroup(panel, "m_topToggles", 2);
@@ -458,6 +472,22 @@ public static class ScreenPrefabs
         Own(dialog, "m_cardFaceContainerObj").gameObject.AddComponent<Image>();
         Own(dialog, "m_cardBackObj").gameObject.AddComponent<Image>();
         EngineLoop.SetAnimatorClip(dialog.gameObject.AddComponent<Animator>(), "appear", 1f, "OnCardAppear", true);
+    }
+
+    /// <summary>
+    /// The chest that the star box opens lives in the bonus-box bundle: three reward slots, and
+    /// its opening clip tells the panel when the rewards are shown.
+    /// </summary>
+    private static void StarBoxRewardPanel(StarBoxRewardPanel panel)
+    {
+        BonusChestBehaviour chest = CellPrefab("BonusChest").AddComponent<BonusChestBehaviour>();
+        Elements(chest, "m_textRewardName", 3);
+        Elements(chest, "m_imageRewardIcon", 3);
+        Elements(chest, "m_textRewardValue", 3);
+        Animator animator = chest.gameObject.AddComponent<Animator>();
+        EngineLoop.SetAnimatorClip(animator, "BonusChestGameStart", 2f, "onShowRewardOver");
+        EngineLoop.SetAnimatorClip(animator, "BonusChestWaiting", 1f);
+        EngineLoop.AddResource(SaConst.kAssetBundleBonusBox + "/BonusChest", chest.gameObject);
     }
 
     private static void NameDialog(NameDialog dialog)

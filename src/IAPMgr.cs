@@ -140,6 +140,11 @@ public class IAPMgr : MonoBehaviour
     {
         if (error != null)
         {
+            // The purchase just started (the first cached) ended unpaid: it no longer waits.
+            if (purchasingIAPs.datas.Count > 0)
+            {
+                RemovingPurchasingIAP(purchasingIAPs.datas[0]);
+            }
             return;
         }
 
