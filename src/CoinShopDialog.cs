@@ -118,11 +118,11 @@ public class CoinShopDialog : MonoBehaviour
         IAPMgr.GetInstance().eventPurchaseSuccessed -= this.OnIapPurchaseSuccessed;
         IAPDataNormal iapDataNormal = iapData as IAPDataNormal;
         GameObject topObj = UIMgr.Current.GetOpenedUIPanelByName(eUIClassName.TopPanel);
-        // The coin animation runs only if the top panel is open.
+        // IAPMgr has added the coins; the top bar only shows for the gain.
         if (topObj)
         {
             var topPanel = topObj.GetComponent<TopPanel>();
-            topPanel.AutoShowMenu(TopPanel.eAddType.COIN, iapDataNormal.coinNum);
+            topPanel.AutoShowMenu(TopPanel.eAddType.NONE, iapDataNormal.coinNum);
         }
     }
 
