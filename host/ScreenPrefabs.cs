@@ -365,7 +365,8 @@ public static class ScreenPrefabs
         // Unlit twice, then lit twice.
         SerializedFields.Set(panel, "m_allLampSprites", Placeholders.Sprites("lampOff0", "lampOff1", "lampOn0", "lampOn1"));
         Elements(panel, "m_allBonusIcon", 5);
-        Elements(panel, "m_allBonusText", 5);
+        // The prize labels are the texts that pulse or grey out when the wheel stops.
+        SerializedFields.Set(panel, "m_allBonusText", SerializedFields.Get(panel, "m_allBonusTexts"));
     }
 
     /// <summary>

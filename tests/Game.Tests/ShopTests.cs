@@ -65,9 +65,16 @@ public class ShopTests
         return StartTests.Cards(game.Show()).Select(c => c.sprite).ToList();
     }
 
-    private static T Private<T>(object owner, string name)
+    /// <summary>
+    /// Long waits a second a frame.
+    /// </summary>
+    private static void Step(TestGame game, int nSeconds)
     {
-        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        for (int i = 0; i < nSeconds; i++)
+        {
+            EngineLoop.Step(1f);
+        }
+        game.Run("wait 0.1");
     }
 
     #endregion
@@ -289,7 +296,8 @@ public class ShopTests
             Assert.Contains("m_textLuckySpinRemainTimes text=\"1\"", game.Show());
             game.Run("click m_buttonLuckySpin", "wait 1");
             Assert.Contains("m_remainTimesText text=\"(1/3)\"", game.Show());
-            game.Run("click LuckySpinPanel/m_mainButton", "wait 2", "click LuckySpinPanel/m_mainButton", "wait 7");
+            game.Run("click LuckySpinPanel/m_mainButton", "wait 2", "click LuckySpinPanel/m_mainButton");
+            Step(game, 7);
             Assert.Contains("m_buttonText text=\"Claim\"", game.Show());
             Transform wheel = UnityEngine.Object.FindObjectOfType<LuckySpinPanel>().transform.Find("m_wheelObject");
             int nSlot = Mathf.RoundToInt(wheel.localRotation.eulerAngles.z / 72f) % 5;
@@ -300,6 +308,15 @@ public class ShopTests
             Assert.Equal(3, PlayerStorageMgr.S.todayLuckySpinCount);
             Assert.False(Shows(game, "m_buttonLuckySpin"));
             Assert.False(LuckySpinPanel.IsLuckySpinOn());
+
+            // The next day the spins are there again.
+            PlayerPrefs.SetString(PlayerStorageMgr.DAILY_TASK_DATE, DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"));
+            using (TestGame next = game.Restart(SWITCHES))
+            {
+                next.Run("wait 2");
+                Assert.Contains("m_textLuckySpinRemainTimes text=\"3\"", next.Show());
+                Assert.True(Shows(next, "m_buttonLuckySpin"));
+            }
         }
     }
 
@@ -369,10 +386,7 @@ public class ShopTests
         {
             game.Run("click m_buttonPlay", "wait 1");
             Assert.False(Shows(game, "UIFlyBox"));
-            for (int i = 0; i < 61; i++)
-            {
-                EngineLoop.Step(1f);
-            }
+            Step(game, 61);
             game.Run("click UIFlyBox/m_mainButton", "wait 0.5");
             Assert.Contains("m_rewardText text=\"#coin# +10\"", game.Show());
             Assert.Contains("m_videoMultipleText text=\"x15\"", game.Show());
@@ -385,6 +399,11 @@ public class ShopTests
             Assert.Equal(150, Coins());
             Assert.False(Shows(game, "FlyBoxRewardDialog"));
             Assert.False(GameManager.Instance.IsPausingByDialog);
+
+            // It flies again after its interval; closing its dialog takes the base coins.
+            Step(game, 181);
+            game.Run("click UIFlyBox/m_mainButton", "wait 0.5", "click FlyBoxRewardDialog/m_closeButton", "wait 0.5");
+            Assert.Equal(160, Coins());
         }
     }
 
