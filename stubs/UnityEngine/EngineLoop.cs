@@ -16,7 +16,8 @@ namespace UnityEngine
     /// <item>CreateObject(name, parent = null, rect = false): a scene object (a RectTransform one when asked or
     /// when the parent has one); under a prefab it belongs to that prefab. It sleeps (no Awake/OnEnable)
     /// until WakeScene, so the host can fill its serialized fields first.
-    /// CreatePrefab(name, rect = false): an object outside the scene (no Find, no life cycle) for Instantiate.</item>
+    /// CreatePrefab(name, rect = false): an object outside the scene (no Find, no life cycle) for Instantiate.
+    /// AddResource(path, asset): what Resources.Load(path) of the asset's type returns (a prefab of an asset bundle).</item>
     /// <item>WakeScene(params GameObject[] first): wakes the sleeping objects: the given ones (their trees)
     /// first, then the rest in hierarchy order: Awake then OnEnable for each active component; Start comes in
     /// the next Step. Null strings, arrays, lists and serializable objects of scripts are made empty first,
