@@ -47,7 +47,7 @@ public static class ScreenPrefabs
         ShopPanel(Register<ShopPanel>(ui, prefabs, "m_prefabShopPanel"));
         Register<StarFlyToBoxDialog>(ui, prefabs, "m_prefabStarFlyToBoxDialog");
         Register<StarNotEnoughDialog>(ui, prefabs, "m_prefabStarNotEnoughDialog");
-        Register<StarBoxRewardPanel>(ui, prefabs, "m_prefabStarBoxRewardPanel");
+        StarBoxRewardPanel(Register<StarBoxRewardPanel>(ui, prefabs, "m_prefabStarBoxRewardPanel"));
         ResultDialog(Register<ResultDialog>(ui, prefabs, "m_prefabResultDialog"));
         Register<ResultRewardDialog>(ui, prefabs, "m_prefabResultRewardDialog");
         Register<GuideDialog>(ui, prefabs, "m_prefabGuideDialog", typeof(Image));
@@ -274,6 +274,9 @@ public static class ScreenPrefabs
         SceneBuilder.Add<Spine.Unity.SkeletonAnimation>(Own(panel, "gift").gameObject);
         Button done = SceneBuilder.Add<Button>(Own(panel, "doneButtonGO").gameObject);
         EngineLoop.AddPersistentListener(done.onClick, panel, "OnDone");
+        // The gift and the Done button show when the box has opened.
+        panel.gift.SetActive(false);
+        done.gameObject.SetActive(false);
     }
 
     private static void SettingPanel(SettingPanel panel)
@@ -364,7 +367,8 @@ public static class ScreenPrefabs
         // Unlit twice, then lit twice.
         SerializedFields.Set(panel, "m_allLampSprites", Placeholders.Sprites("lampOff0", "lampOff1", "lampOn0", "lampOn1"));
         Elements(panel, "m_allBonusIcon", 5);
-        Elements(panel, "m_allBonusText", 5);
+        // The prize labels are the texts that pulse or grey out when the wheel stops.
+        SerializedFields.Set(panel, "m_allBonusText", SerializedFields.Get(panel, "m_allBonusTexts"));
     }
 
     /// <summary>
@@ -448,6 +452,17 @@ public static class ScreenPrefabs
         EngineLoop.AddPersistentListener(Own(panel, "m_buttonTest").GetComponent<Button>().onClick, panel, "Test");
     }
 
+    /// <summary>
+    /// After SerializedFields: the menu's bag is a panel; only the in-game bag dialog has a
+    /// close button.
+    /// </summary>
+    public static void AfterFill(Dictionary<string, GameObject> prefabs)
+    {
+        BagPanel bag = prefabs["m_prefabBagPanel"].GetComponent<BagPanel>();
+        UnityEngine.Object.DestroyImmediate(((Button)SerializedFields.Get(bag, "m_closeButton")).gameObject);
+        SerializedFields.Set(bag, "m_closeButton", null);
+    }
+
     private static void ShopPanel(ShopPanel panel)
     {
         ToggleGroup(panel, "m_topToggles", 2);
@@ -478,6 +493,22 @@ public static class ScreenPrefabs
         Own(dialog, "m_cardFaceContainerObj").gameObject.AddComponent<Image>();
         Own(dialog, "m_cardBackObj").gameObject.AddComponent<Image>();
         EngineLoop.SetAnimatorClip(dialog.gameObject.AddComponent<Animator>(), "appear", 1f, "OnCardAppear", true);
+    }
+
+    /// <summary>
+    /// The chest that the star box opens lives in the bonus-box bundle: three reward slots, and
+    /// its opening clip tells the panel when the rewards are shown.
+    /// </summary>
+    private static void StarBoxRewardPanel(StarBoxRewardPanel panel)
+    {
+        BonusChestBehaviour chest = CellPrefab("BonusChest").AddComponent<BonusChestBehaviour>();
+        Elements(chest, "m_textRewardName", 3);
+        Elements(chest, "m_imageRewardIcon", 3);
+        Elements(chest, "m_textRewardValue", 3);
+        Animator animator = chest.gameObject.AddComponent<Animator>();
+        EngineLoop.SetAnimatorClip(animator, "BonusChestGameStart", 2f, "onShowRewardOver");
+        EngineLoop.SetAnimatorClip(animator, "BonusChestWaiting", 1f);
+        EngineLoop.SetResource(SaConst.kAssetBundleBonusBox + "/BonusChest", chest.gameObject);
     }
 
     private static void NameDialog(NameDialog dialog)
