@@ -13,7 +13,7 @@ using JDDJni = com.cocos2d.fendetec.template.DDJni;
 
 /// <summary>
 /// The SDK jobs (issue 15) and the rules they rest on (issue 7): ads, purchases, social data and
-/// the server, the app config, the native side's callbacks, settings and notifications.
+/// the server, the app config, the native side's callbacks and settings.
 /// </summary>
 public class SdkTests
 {
