@@ -81,6 +81,10 @@ namespace UnityEngine
             if ((object)obj != null)
             {
                 obj.name = path;
+                if (obj is Sprite)
+                {
+                    ((Sprite)obj).texture.name = path;
+                }
             }
             return obj;
         }
