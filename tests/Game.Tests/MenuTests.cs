@@ -451,6 +451,28 @@ public class MenuTests
     }
 
     [Fact]
+    public void GuideLeadsFromAFullStarBoxThroughTheBagToTheRating()
+    {
+        InMenu(game =>
+        {
+            game.Run("click m_buttonTest", "wait 0.2", "click m_buttonAddStar", "wait 2");
+            Assert.Contains("m_textStarCount text=\"3/3\"", Show(game, "GuideDialog"));
+            game.Run("click GuideDialog/m_buttonStarBox", "wait 3", "click m_buttonClaim", "wait 2.5");
+            Assert.Contains("m_buttonBag [button]", Show(game, "GuideDialog"));
+            game.Run("click GuideDialog/m_buttonBag", "wait 1");
+            Assert.Contains("m_mainButton [button]", Show(game, "GuideDialog"));
+            game.Run("click GuideDialog/m_mainButton", "wait 1.5", "click GuideDialog/m_buttonClose", "wait 1");
+            Assert.Null(Show(game, "BagPanel"));
+            Assert.Equal((int)ConstData.eGuideStep.GainStarChest, PlayerStorageMgr.S.guideStep);
+            Assert.NotNull(Show(game, "RatePanel"));
+        }, "TestButton", () =>
+        {
+            PlayerStorageMgr.S.guideStep = (int)ConstData.eGuideStep.OpenStarBox;
+            PlayerStorageMgr.S.starCount = 2;
+        });
+    }
+
+    [Fact]
     public void GuideStartsAnInterruptedPartAgainOnTheNextStart()
     {
         foreach (var (saved, start) in new[] { (2, 0), (3, 4), (5, 4), (6, 7), (9, 8), (10, 11), (7, 7) })
