@@ -556,7 +556,7 @@ public class Card : MonoBehaviour
             this.transform.localPosition = Vector3.MoveTowards(this.transform.localPosition, targetPos, Time.deltaTime * speed * 10);
             yield return new WaitForSeconds(0);
         }
-        this.transform.localPosition = oldPos;
+        this.transform.localPosition = targetPos;
         moveCoroutine = null;
         if (nDestIndex != -1)
         {

@@ -169,14 +169,26 @@ namespace com.cocos2d.fendetec.template
 
         private static void EndInterstitial(string token)
         {
+            CoverGame();
             InterstitialShowCount++;
             UnityPlayer.UnitySendMessage(kMessenger, "OnInterstitialDismissed", token ?? string.Empty);
         }
 
         private static void EndRewardedVideo()
         {
+            CoverGame();
             RewardedVideoShowCount++;
             UnityPlayer.UnitySendMessage(kMessenger, "OnRewardedVideoResult", "1");
+        }
+
+        /// <summary>
+        /// A full-screen ad covers the game: the app pauses while it shows and resumes when it is
+        /// closed (the game tells this pause from the user's by DDJni.isPausedByApp).
+        /// </summary>
+        private static void CoverGame()
+        {
+            EngineLoop.Pause(true);
+            EngineLoop.Pause(false);
         }
 
         private static bool IsPlacementOn(string placement)
@@ -241,6 +253,7 @@ namespace com.cocos2d.fendetec.template
 
         public static void showStartInterstitial(string token)
         {
+            CoverGame();
             InterstitialShowCount++;
             UnityPlayer.UnitySendMessage(kMessenger, "startInterstitialDidClose", token ?? string.Empty);
         }
