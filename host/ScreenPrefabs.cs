@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// UIMgr's prefabs: one for each screen it registers, a blank UI object carrying the screen's
@@ -29,6 +30,7 @@ public static class ScreenPrefabs
         Register<DailyChallengeDateDialog>(ui, prefabs, "m_prefabDailyChallengeDateDialog");
         DailyTaskDialog(Register<DailyTaskDialog>(ui, prefabs, "m_prefabDailyTaskDialog"));
         Register<DailyTaskRewardDialog>(ui, prefabs, "m_prefabDailyTaskRewardDialog");
+        EngineLoop.SetResource(SaConst.kAssetBundleBonusBox + "/DailyBonusChest", DailyBonusChest());
         RateDialog(Register<RateDialog>(ui, prefabs, "m_prefabRatePanel"));
         PausePanel(Register<PausePanel>(ui, prefabs, "m_prefabPausePanel"));
         SerializedFields.Set(Register<MedalRoomDialog>(ui, prefabs, "m_prefabMedalRoomDialog"), "m_goMedalCell", CellPrefab("MedalCell", typeof(MedalCell)));
@@ -45,7 +47,7 @@ public static class ScreenPrefabs
         ShopPanel(Register<ShopPanel>(ui, prefabs, "m_prefabShopPanel"));
         Register<StarFlyToBoxDialog>(ui, prefabs, "m_prefabStarFlyToBoxDialog");
         Register<StarNotEnoughDialog>(ui, prefabs, "m_prefabStarNotEnoughDialog");
-        Register<StarBoxRewardPanel>(ui, prefabs, "m_prefabStarBoxRewardPanel");
+        StarBoxRewardPanel(Register<StarBoxRewardPanel>(ui, prefabs, "m_prefabStarBoxRewardPanel"));
         ResultDialog(Register<ResultDialog>(ui, prefabs, "m_prefabResultDialog"));
         Register<ResultRewardDialog>(ui, prefabs, "m_prefabResultRewardDialog");
         Register<GuideDialog>(ui, prefabs, "m_prefabGuideDialog", typeof(Image));
@@ -272,6 +274,9 @@ public static class ScreenPrefabs
         SceneBuilder.Add<Spine.Unity.SkeletonAnimation>(Own(panel, "gift").gameObject);
         Button done = SceneBuilder.Add<Button>(Own(panel, "doneButtonGO").gameObject);
         EngineLoop.AddPersistentListener(done.onClick, panel, "OnDone");
+        // The gift and the Done button show when the box has opened.
+        panel.gift.SetActive(false);
+        done.gameObject.SetActive(false);
     }
 
     private static void SettingPanel(SettingPanel panel)
@@ -362,7 +367,8 @@ public static class ScreenPrefabs
         // Unlit twice, then lit twice.
         SerializedFields.Set(panel, "m_allLampSprites", Placeholders.Sprites("lampOff0", "lampOff1", "lampOn0", "lampOn1"));
         Elements(panel, "m_allBonusIcon", 5);
-        Elements(panel, "m_allBonusText", 5);
+        // The prize labels are the texts that pulse or grey out when the wheel stops.
+        SerializedFields.Set(panel, "m_allBonusText", SerializedFields.Get(panel, "m_allBonusTexts"));
     }
 
     /// <summary>
@@ -372,6 +378,8 @@ public static class ScreenPrefabs
     {
         GameObject go = CellPrefab("DayItem", typeof(Button));
         Kids(go.transform, "TextDay:Text", "ImageCrown:Image", "ImageSelected:Image");
+        // Only the chosen day shows its highlight.
+        go.transform.Find("ImageSelected").gameObject.SetActive(false);
         return go;
     }
 
@@ -403,7 +411,23 @@ public static class ScreenPrefabs
         {
             medals[i].name = terms[i];
         }
-        DailyChallengeDialog(Own(dialog, "m_scriptChallengeDialog").GetComponent<DailyChallengeDialog>());
+        // The calendar shows once the crown has appeared.
+        DailyChallengeDialog calendar = Own(dialog, "m_scriptChallengeDialog").GetComponent<DailyChallengeDialog>();
+        DailyChallengeDialog(calendar);
+        calendar.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The chest that the daily task reward shows, from the bonus-box asset bundle; its text
+    /// shows the coin icon.
+    /// </summary>
+    private static GameObject DailyBonusChest()
+    {
+        GameObject go = CellPrefab("DailyBonusChest", typeof(DailyBonusChestBehaviour));
+        TextPic.IconName coin = new TextPic.IconName();
+        coin.name = "#coin#";
+        Own(go.GetComponent<DailyBonusChestBehaviour>(), "m_textPicReward").GetComponent<TextPic>().inspectorIconList = new[] { coin };
+        return go;
     }
 
     private static void DailyTaskDialog(DailyTaskDialog dialog)
@@ -426,6 +450,17 @@ public static class ScreenPrefabs
         SerializedFields.Set(panel, "m_cardFaceCellPrefab", CardFaceCell());
         SerializedFields.Set(panel, "m_winAnimationCellPrefab", CellPrefab("WinAnimationCell", typeof(ShopItemWinAnimationCell)));
         EngineLoop.AddPersistentListener(Own(panel, "m_buttonTest").GetComponent<Button>().onClick, panel, "Test");
+    }
+
+    /// <summary>
+    /// After SerializedFields: the menu's bag is a panel; only the in-game bag dialog has a
+    /// close button.
+    /// </summary>
+    public static void AfterFill(Dictionary<string, GameObject> prefabs)
+    {
+        BagPanel bag = prefabs["m_prefabBagPanel"].GetComponent<BagPanel>();
+        UnityEngine.Object.DestroyImmediate(((Button)SerializedFields.Get(bag, "m_closeButton")).gameObject);
+        SerializedFields.Set(bag, "m_closeButton", null);
     }
 
     private static void ShopPanel(ShopPanel panel)
@@ -460,6 +495,22 @@ public static class ScreenPrefabs
         EngineLoop.SetAnimatorClip(dialog.gameObject.AddComponent<Animator>(), "appear", 1f, "OnCardAppear", true);
     }
 
+    /// <summary>
+    /// The chest that the star box opens lives in the bonus-box bundle: three reward slots, and
+    /// its opening clip tells the panel when the rewards are shown.
+    /// </summary>
+    private static void StarBoxRewardPanel(StarBoxRewardPanel panel)
+    {
+        BonusChestBehaviour chest = CellPrefab("BonusChest").AddComponent<BonusChestBehaviour>();
+        Elements(chest, "m_textRewardName", 3);
+        Elements(chest, "m_imageRewardIcon", 3);
+        Elements(chest, "m_textRewardValue", 3);
+        Animator animator = chest.gameObject.AddComponent<Animator>();
+        EngineLoop.SetAnimatorClip(animator, "BonusChestGameStart", 2f, "onShowRewardOver");
+        EngineLoop.SetAnimatorClip(animator, "BonusChestWaiting", 1f);
+        EngineLoop.SetResource(SaConst.kAssetBundleBonusBox + "/BonusChest", chest.gameObject);
+    }
+
     private static void NameDialog(NameDialog dialog)
     {
         // A name is at most 12 narrow or 6 wide characters.
@@ -470,12 +521,14 @@ public static class ScreenPrefabs
 
     private static void NotifyDialog(NotifyDialog dialog)
     {
-        // The three wheels of the reminder time.
+        // The three wheels of the reminder time; each wheel's content fits its items (12 hours,
+        // 60 minutes, AM and PM, each as tall as the template text).
+        int[] items = { 12, 60, 2 };
         for (int i = 0; i < 3; i++)
         {
             TimePicker picker = Add<TimePicker>(dialog.transform, "TimePicker" + i);
             picker.itemType = (TimePicker.ItemType)i;
-            Add<VerticalLayoutGroup>(picker.transform, "Content");
+            ((RectTransform)Add<VerticalLayoutGroup>(picker.transform, "Content").transform).sizeDelta = new Vector2(100f, 100f * items[i]);
             Kids(picker.transform.Find("Content"), "Text:Text");
         }
     }
