@@ -49,7 +49,7 @@ public static class ScreenPrefabs
         Register<StarNotEnoughDialog>(ui, prefabs, "m_prefabStarNotEnoughDialog");
         StarBoxRewardPanel(Register<StarBoxRewardPanel>(ui, prefabs, "m_prefabStarBoxRewardPanel"));
         ResultDialog(Register<ResultDialog>(ui, prefabs, "m_prefabResultDialog"));
-        Register<ResultRewardDialog>(ui, prefabs, "m_prefabResultRewardDialog");
+        ResultRewardDialog(Register<ResultRewardDialog>(ui, prefabs, "m_prefabResultRewardDialog"));
         Register<GuideDialog>(ui, prefabs, "m_prefabGuideDialog", typeof(Image));
         Register<CoinShopDialog>(ui, prefabs, "m_prefabCoinShopDialog");
         StatisticsDialog(Register<StatisticsDialog>(ui, prefabs, "m_prefabStatisticsDialog"));
@@ -329,10 +329,38 @@ public static class ScreenPrefabs
                 SceneBuilder.Add<ScaleAction>(text.gameObject).enabled = false;
             }
         }
+        // The video button pulses while the offer is better than double.
         foreach (Transform button in Elements(dialog, "m_buttonFreeCoins", 2, noBanner, hasBanner))
         {
             Kids(button, "ImageMultiples:Image");
+            SceneBuilder.Add<ScaleAction>(button.gameObject).enabled = false;
         }
+    }
+
+    /// <summary>
+    /// Claim shows once the video is watched. The reward box lives in the bonus-box bundle: it
+    /// appears, knocks once a multiple (its clip's events count the knocks, -1 ends them), then
+    /// waits.
+    /// </summary>
+    private static void ResultRewardDialog(ResultRewardDialog dialog)
+    {
+        Own(dialog, "m_buttonClaim").gameObject.SetActive(false);
+        ResultBonusBoxBehaviour box = CellPrefab("ResultBonusBox").AddComponent<ResultBonusBoxBehaviour>();
+        Elements(box, "m_imageRewardIcons", 2);
+        Animator animator = box.gameObject.AddComponent<Animator>();
+        EngineLoop.SetAnimatorClip(animator, "ResultBonusBoxAppear", 1f, "AppearOverCallBack", true);
+        foreach (int turns in new int[] { 4, 6 })
+        {
+            string state = "ResultBonusBox1Turn" + turns;
+            EngineLoop.SetAnimatorClip(animator, state, 0.3f * (turns + 1));
+            for (int i = 1; i <= turns + 1; i++)
+            {
+                EngineLoop.AddAnimationEvent(animator, state, 0.3f * i, "ScaleNumberCallBack", i > turns ? -1 : i);
+            }
+        }
+        EngineLoop.SetAnimatorClip(animator, "ResultBonusBoxWaiting1", 1f);
+        EngineLoop.SetAnimatorClip(animator, "ResultBonusBoxWaiting2", 1f);
+        EngineLoop.SetResource(SaConst.kAssetBundleBonusBox + "/ResultBonusBox", box.gameObject);
     }
 
     private static void BackDialog(BackDialog dialog)

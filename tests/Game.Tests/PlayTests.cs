@@ -325,8 +325,12 @@ public class PlayTests
             Assert.Equal("+25", Text(game.Show(), "m_textRewards"));
             Assert.Equal(25, TMonoSingleton<DataManager>.S.CoinNum);
 
-            // The video multiplies the base 25 by six.
-            game.Run("wait 0.5", "click ResultDialog/m_buttonFreeCoins1", "wait 0.5");
+            // The reward box offers six times the coins for a video; declined, the result
+            // dialog's own video button gives them.
+            Until("ResultRewardDialog", 3f);
+            Until(() => GameObject.Find("ResultRewardDialog(Clone)/m_buttonClose") != null, 5f);
+            Assert.Equal("+150", Text(game.Show(), "m_textRewardCount"));
+            game.Run("click ResultRewardDialog/m_buttonClose", "wait 0.5", "click ResultDialog/m_buttonFreeCoins1", "wait 0.5");
             Assert.Equal(150, TMonoSingleton<DataManager>.S.CoinNum);
             Assert.Equal("+150", Text(game.Show(), "m_textRewards"));
 
@@ -340,6 +344,7 @@ public class PlayTests
 
             Assert.Equal(new[] { 1, 1, 4000, 1 }, new[] { "keyTotalPlays_1", "keyGameWins_1", "keyBestScore_1", "TOTALWINCOUNT" }.Select(k => PlayerPrefs.GetInt(k)));
             Assert.Contains("\"Play\":1", PlayerPrefs.GetString("DAILYTASKLIST"));
+            Assert.Empty(EngineLoop.Errors);
         }
     }
 
@@ -413,6 +418,49 @@ public class PlayTests
             game.Run("tap " + PILE, "wait 0.5");
             Assert.Empty(gm.transList);
             Assert.Equal(103, Number(game.Show(), "m_textScore"));
+        }
+    }
+
+    /// <summary>
+    /// A drag that ends exactly on the card's new place (S1 from the waste to a foundation, level)
+    /// leaves it drawn there: its move ends in the frame it starts. The touch's start, step and
+    /// end are searched so that the card's own sums of the finger's steps land on that place.
+    /// </summary>
+    [Fact]
+    public void ADragEndingExactlyOnTheNewPlaceLeavesTheCardThere()
+    {
+        using (TestGame game = new TestGame())
+        {
+            game.Run("wait 2", "tap " + PILE, "wait 0.4", "tap " + PILE, "wait 1");
+            GameManager gm = game.scene.gameManager;
+            Card card = gm.transList.Last();
+            Camera cam = game.scene.camera;
+            Func<float, float> world = v => cam.ScreenToWorldPoint(new Vector3(v, 961f, 0f)).x;
+            float fBegin = card.transform.localPosition.x;
+            float fTarget = gm.destTransforms[0].localPosition.x;
+            float fScale = gm.transform.localScale.x;
+            float fPerPixel = (world(1000f) - world(0f)) / 1000f;
+            float[] x = null;
+            for (int i = 0; i < 1000 && x == null; i++)
+            {
+                float m = 455f + (fTarget - fBegin) * fScale / fPerPixel + (i - 500) * 0.00002f;
+                float p = fBegin + (world(m) - world(455f)) / fScale;
+                float b = m + (fTarget - p) * fScale / fPerPixel - 0.0001f;
+                for (int j = 0; j < 64 && x == null; j++, b = MathF.BitIncrement(b))
+                {
+                    x = p + (world(b) - world(m)) / fScale == fTarget ? new[] { 455f, m, b } : null;
+                }
+            }
+            int[] points = { 0, 0, 1, 2, 2 };
+            TouchPhase[] phases = { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Moved, TouchPhase.Moved, TouchPhase.Ended };
+            for (int i = 0; i < phases.Length; i++)
+            {
+                EngineLoop.SetTouch(x[points[i]], 961f, phases[i]);
+                EngineLoop.Step(Commands.FRAME_TIME);
+            }
+            game.Run("wait 1");
+            Assert.Equal(card, gm.destLists[0].Single());
+            Assert.Equal(gm.destTransforms[0].localPosition, card.transform.localPosition);
         }
     }
 
