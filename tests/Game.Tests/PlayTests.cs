@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -38,11 +37,6 @@ public class PlayTests
     private static string Point(string screen, string card)
     {
         return StartTests.Cards(screen).Single(c => c.name == card).point;
-    }
-
-    private static string Tap(string point)
-    {
-        return "tap " + Regex.Replace(point, @"[(),]", string.Empty);
     }
 
     /// <summary>
@@ -390,6 +384,7 @@ public class PlayTests
     /// Auto-play's first 47 moves of the first deal score 205 (+10 to a foundation, +5 from the
     /// waste to a column, +5 a card turned up). Then D2 from its foundation (index 3) onto C3:
     /// -15; its undo gives the 15 back and costs 2 and a move; the recycle of the waste costs 100.
+    /// Then the lone king C13 is tapped onto the empty column 2.
     /// </summary>
     [Fact]
     public void EachKindOfMoveScoresItsPointsAndUndoAndRecycleCostTheirs()
@@ -418,6 +413,11 @@ public class PlayTests
             game.Run("tap " + PILE, "wait 0.5");
             Assert.Empty(gm.transList);
             Assert.Equal(103, Number(game.Show(), "m_textScore"));
+
+            // A king goes to the first empty column.
+            game.Run("tap 590 804", "wait 1");
+            Assert.Equal("Club_13", gm.tableLists[2].Single().name);
+            Assert.Equal("(230, 804)", Point(game.Show(), "Club_13"));
         }
     }
 
