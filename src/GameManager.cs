@@ -1663,6 +1663,8 @@ public class GameManager : MonoBehaviour
 					front.SetStatus(CardStatus.Trans, -1, 0, true);
 					flippedCards.Add(front);
 				}
+				// Recorded in pile order, so an undo puts them back as they lay.
+				flippedCards.Reverse();
 				AddStepInfo(flippedCards, CardStatus.Pile, -1, 0);
 				m_nExchangeCount += flippedCards.Count;
 			}

@@ -183,6 +183,9 @@ public class PlayTests
             game.Run("tap " + PILE, "wait 0.5");
             Assert.Equal(new[] { "Club_3", "Spade_1", "Diamond_12", "Club_11" }, gm.transList.Select(c => c.name));
             Assert.Equal("Club_11", Regex.Match(game.Show(), @"Cards/(\w+) front1 \(497, 961\)").Groups[1].Value);
+            // Undone, the three lie on the pile as before.
+            game.Run("click m_buttonUndo", "wait 0.5");
+            Assert.Equal(new[] { "Club_11", "Diamond_12", "Spade_1" }, gm.pileList.Skip(20).Select(c => c.name));
 
             while (gm.pileList.Count > 0)
             {
@@ -193,7 +196,7 @@ public class PlayTests
             Assert.Equal(24, gm.pileList.Count);
             Assert.All(gm.pileList, c => Assert.False(c.isFront));
             Assert.Equal("Heart_13", gm.pileList.Last().name);
-            Assert.Equal(10, Number(game.Show(), "m_textMove"));
+            Assert.Equal(12, Number(game.Show(), "m_textMove"));
         }
     }
 
