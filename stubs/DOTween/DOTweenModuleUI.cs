@@ -16,12 +16,12 @@ namespace DG.Tweening
                 color.a = a;
                 target.color = color;
             };
-            return DOTween.Play(new TweenerCore<float>(() => target.color.a, setter, endValue, endValue, duration, TweenLerp.Float), target);
+            return DOTween.To(target, () => target.color.a, setter, endValue, duration, TweenLerp.Float);
         }
 
         public static Tweener DOValue(this Slider target, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.Play(new TweenerCore<float>(() => target.value, x => target.value = x, endValue, endValue, duration, snapping ? TweenLerp.SnappedFloat : TweenLerp.Float), target);
+            return DOTween.To(target, () => target.value, x => target.value = x, endValue, duration, snapping ? TweenLerp.SnappedFloat : TweenLerp.Float);
         }
     }
 }

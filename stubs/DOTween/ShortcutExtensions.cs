@@ -8,7 +8,7 @@ namespace DG.Tweening
     {
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Play(new TweenerCore<Vector3>(() => target.localScale, x => target.localScale = x, endValue, endValue, duration, TweenLerp.Vector), target);
+            return DOTween.To(target, () => target.localScale, x => target.localScale = x, endValue, duration, TweenLerp.Vector);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -18,63 +18,57 @@ namespace DG.Tweening
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return DOTween.Play(new TweenerCore<Vector3>(() => target.position, x => target.position = x, endValue, endValue, duration, snapping ? TweenLerp.SnappedVector : TweenLerp.Vector), target);
+            return DOTween.To(target, () => target.position, x => target.position = x, endValue, duration, snapping ? TweenLerp.SnappedVector : TweenLerp.Vector);
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping)
         {
-            DOSetter<float> setter = y =>
-            {
-                Vector3 vecPosition = target.position;
-                vecPosition.y = y;
-                target.position = vecPosition;
-            };
-            return DOTween.Play(new TweenerCore<float>(() => target.position.y, setter, endValue, endValue, duration, snapping ? TweenLerp.SnappedFloat : TweenLerp.Float), target);
+            return MoveAxis(target, () => target.position, x => target.position = x, 1, endValue, duration, snapping);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Play(new TweenerCore<Vector3>(() => target.localPosition, x => target.localPosition = x, endValue, endValue, duration, snapping ? TweenLerp.SnappedVector : TweenLerp.Vector), target);
+            return DOTween.To(target, () => target.localPosition, x => target.localPosition = x, endValue, duration, TweenLerp.Vector);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            DOSetter<float> setter = x =>
-            {
-                Vector3 vecPosition = target.localPosition;
-                vecPosition.x = x;
-                target.localPosition = vecPosition;
-            };
-            return DOTween.Play(new TweenerCore<float>(() => target.localPosition.x, setter, endValue, endValue, duration, snapping ? TweenLerp.SnappedFloat : TweenLerp.Float), target);
+            return MoveAxis(target, () => target.localPosition, x => target.localPosition = x, 0, endValue, duration, snapping);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            DOSetter<float> setter = y =>
-            {
-                Vector3 vecPosition = target.localPosition;
-                vecPosition.y = y;
-                target.localPosition = vecPosition;
-            };
-            return DOTween.Play(new TweenerCore<float>(() => target.localPosition.y, setter, endValue, endValue, duration, snapping ? TweenLerp.SnappedFloat : TweenLerp.Float), target);
+            return MoveAxis(target, () => target.localPosition, x => target.localPosition = x, 1, endValue, duration, false);
         }
 
         /// <summary>Turns the world rotation to the euler angles endValue, the shortest way round.</summary>
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Play(new TweenerCore<Vector3>(() => target.eulerAngles, x => target.eulerAngles = x, endValue, endValue, duration, TweenLerp.Angles), target);
+            return DOTween.To(target, () => target.eulerAngles, x => target.eulerAngles = x, endValue, duration, TweenLerp.Angles);
         }
 
         /// <summary>Punches the scale towards scale + punch and lets it spring back to where it was.</summary>
-        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato, float elasticity)
         {
-            return DOTween.Play(new TweenerCore<Vector3>(() => target.localScale, x => target.localScale = x, Vector3.zero, Vector3.zero, duration, TweenLerp.Punch(punch, vibrato, elasticity)), target);
+            return DOTween.To(target, () => target.localScale, x => target.localScale = x, Vector3.zero, duration, TweenLerp.Punch(punch, vibrato, elasticity));
         }
 
         /// <summary>Kills every tween made on this component; returns how many.</summary>
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
-            return DOTween.Kill(target, complete);
+            return DOTween.Kill(target);
+        }
+
+        /// <summary>Tweens one axis (0 x, 1 y) of a position, the other axes left as they are then.</summary>
+        private static Tweener MoveAxis(Transform target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, int nAxis, float endValue, float duration, bool snapping)
+        {
+            DOSetter<float> setAxis = f =>
+            {
+                Vector3 vecPosition = getter();
+                vecPosition[nAxis] = f;
+                setter(vecPosition);
+            };
+            return DOTween.To(target, () => getter()[nAxis], setAxis, endValue, duration, snapping ? TweenLerp.SnappedFloat : TweenLerp.Float);
         }
     }
 }

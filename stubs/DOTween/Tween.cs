@@ -18,7 +18,6 @@ namespace DG.Tweening
         internal TweenCallback m_onComplete;
         internal Sequence m_sequenceParent;
         internal bool m_bActive = true;
-        internal bool m_bPlaying = true;
         internal bool m_bStarted;
         internal bool m_bCompleted;
 
@@ -43,10 +42,6 @@ namespace DG.Tweening
         /// <summary>Moves a stand-alone tween on by one frame's time.</summary>
         internal void Advance(float fDeltaTime)
         {
-            if (!m_bActive || !m_bPlaying)
-            {
-                return;
-            }
             if (m_fElapsedDelay < m_fDelay)
             {
                 m_fElapsedDelay += fDeltaTime;

@@ -6,19 +6,15 @@ namespace DG.Tweening
         /// <summary>Stops the tween for good; with complete it first jumps to its end and calls OnComplete.</summary>
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t != null && t.m_sequenceParent == null)
+            if (t.m_sequenceParent == null)
             {
                 t.KillTween(complete);
             }
         }
 
-        /// <summary>Plays the tween forwards (tweens play as soon as they are made).</summary>
+        /// <summary>Plays the tween forwards: tweens play as soon as they are made, so there is nothing more to do.</summary>
         public static void PlayForward(this Tween t)
         {
-            if (t != null && t.m_sequenceParent == null)
-            {
-                t.m_bPlaying = true;
-            }
         }
     }
 }

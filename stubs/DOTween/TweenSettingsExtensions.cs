@@ -5,17 +5,14 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            if (t != null)
-            {
-                t.m_ease = ease;
-            }
+            t.m_ease = ease;
             return t;
         }
 
         /// <summary>Waits delay seconds before the tween starts; no effect once it has started.</summary>
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
-            if (t != null && !t.m_bStarted)
+            if (!t.m_bStarted)
             {
                 t.m_fDelay = delay;
             }
@@ -25,58 +22,43 @@ namespace DG.Tweening
         /// <summary>Plays the tween loops times from its start (-1: for ever); no effect once it has started.</summary>
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
-            if (t != null && !t.m_bStarted)
+            if (!t.m_bStarted)
             {
-                t.m_nLoops = loops == 0 ? 1 : loops;
+                t.m_nLoops = loops;
             }
             return t;
         }
 
         public static T SetId<T>(this T t, object id) where T : Tween
         {
-            if (t != null)
-            {
-                t.m_objId = id;
-            }
+            t.m_objId = id;
             return t;
         }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
-            if (t != null)
-            {
-                t.m_onComplete = action;
-            }
+            t.m_onComplete = action;
             return t;
         }
 
         /// <summary>Adds a tween at the end of the sequence.</summary>
         public static Sequence Append(this Sequence s, Tween t)
         {
-            if (s != null)
-            {
-                s.InsertTween(s.m_fDuration, t);
-            }
+            s.InsertTween(s.m_fDuration, t);
             return s;
         }
 
         /// <summary>Adds a tween at the same time as the one appended or inserted last.</summary>
         public static Sequence Join(this Sequence s, Tween t)
         {
-            if (s != null)
-            {
-                s.InsertTween(s.LastInsertTime, t);
-            }
+            s.InsertTween(s.LastInsertTime, t);
             return s;
         }
 
         /// <summary>Adds a callback at the end of the sequence.</summary>
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
         {
-            if (s != null)
-            {
-                s.InsertCallback(s.m_fDuration, callback);
-            }
+            s.InsertCallback(s.m_fDuration, callback);
             return s;
         }
     }

@@ -12,7 +12,7 @@ namespace DG.Tweening.Core
 
         void OnDestroy()
         {
-            TweenManager.Clear(this);
+            TweenManager.Clear();
         }
     }
 }

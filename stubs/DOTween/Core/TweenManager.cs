@@ -61,12 +61,8 @@ namespace DG.Tweening.Core
         }
 
         /// <summary>Called when the updater object goes away (the world was reset): no tween outlives it.</summary>
-        public static void Clear(DOTweenComponent updater)
+        public static void Clear()
         {
-            if (!ReferenceEquals(updater, s_updater))
-            {
-                return;
-            }
             foreach (Tween tween in s_listTweens)
             {
                 tween.m_bActive = false;
@@ -80,11 +76,6 @@ namespace DG.Tweening.Core
             if (s_updater != null)
             {
                 return;
-            }
-            if (!ReferenceEquals(s_updater, null))
-            {
-                // The old updater was destroyed with the world it lived in.
-                Clear(s_updater);
             }
             GameObject goUpdater = new GameObject("[DOTween]");
             Object.DontDestroyOnLoad(goUpdater);
