@@ -6,48 +6,21 @@ namespace I2.Loc
 {
     public class Localize : MonoBehaviour
     {
-        [SerializeField] private string mTerm;
-
         // Like I2, a label is localized once for the language (English here) when it is first
         // enabled, so a text that a script sets later is not overwritten when it is shown again.
         private bool m_bLocalized;
 
-        /// <summary>The term shown; when none is set, the label's own text is taken as the term.</summary>
-        public string Term
-        {
-            get { return mTerm; }
-            set
-            {
-                mTerm = value;
-                if (isActiveAndEnabled)
-                {
-                    OnLocalize();
-                }
-            }
-        }
-
+        /// <summary>No term is set on the labels, so the label's own text is the term.</summary>
         void OnEnable()
         {
-            if (!m_bLocalized)
-            {
-                OnLocalize();
-            }
-        }
-
-        private void OnLocalize()
-        {
             Text text = GetComponent<Text>();
-            if (text == null)
+            if (m_bLocalized || text == null)
             {
                 return;
             }
             m_bLocalized = true;
-            if (string.IsNullOrEmpty(mTerm))
-            {
-                mTerm = text.text;
-            }
             // An unknown term leaves the label as it is.
-            string strTranslation = ScriptLocalization.Get(mTerm);
+            string strTranslation = ScriptLocalization.Get(text.text);
             if (!string.IsNullOrEmpty(strTranslation))
             {
                 text.text = strTranslation;

@@ -19,7 +19,7 @@ namespace I2.Loc
                 return string.Empty;
             }
             string strText;
-            if (Terms.TryGetValue(Term, out strText) && strText != null)
+            if (Terms.TryGetValue(Term, out strText))
             {
                 return strText;
             }
