@@ -471,14 +471,12 @@ public static class ScreenPrefabs
 
     /// <summary>
     /// The chest that the daily task reward shows, from the bonus-box asset bundle; its text
-    /// shows the coin icon.
+    /// has one icon, the coin.
     /// </summary>
     private static GameObject DailyBonusChest()
     {
         GameObject go = CellPrefab("DailyBonusChest", typeof(DailyBonusChestBehaviour));
-        TextPic.IconName coin = new TextPic.IconName();
-        coin.name = "#coin#";
-        Own(go.GetComponent<DailyBonusChestBehaviour>(), "m_textPicReward").GetComponent<TextPic>().inspectorIconList = new[] { coin };
+        Own(go.GetComponent<DailyBonusChestBehaviour>(), "m_textPicReward").GetComponent<TextPic>().inspectorIconList = new TextPic.IconName[1];
         return go;
     }
 

@@ -5,11 +5,10 @@ namespace UnityEngine.UI.Extensions
 {
     public class TextPic : Text
     {
-        /// <summary>One icon: the tag in the text (e.g. "#coin#") and the sprite shown in its place.</summary>
+        /// <summary>One icon: the sprite shown in place of its tag in the text (e.g. "#coin#").</summary>
         [Serializable]
         public struct IconName
         {
-            public string name;
             public Sprite sprite;
         }
 
