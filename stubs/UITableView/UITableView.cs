@@ -1,19 +1,16 @@
-// Stand-in for the UITableView plugin: a vertical list on a ScrollRect that shows only the rows in view, with cells reused by identifier.
+// Stand-in for the UITableView plugin: a vertical list that shows only the rows in its view, with cells reused by identifier.
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
-[RequireComponent(typeof(ScrollRect))]
 public class UITableView : MonoBehaviour
 {
     private UITableViewDataSource m_dataSource;
     private UITableViewDelegate m_delegate;
-    private ScrollRect m_scrollRect;
     private bool m_bLoaded;
     private float m_fOffset;
     private Vector2 m_vecNotifiedOffset = new Vector2(float.NaN, float.NaN);
 
-    // The top of each row in the content, and the content's height below the last row.
+    // The top of each row in the list, and the list's height below the last row.
     private readonly List<float> m_listRowTops = new List<float>();
     private float m_fContentHeight;
 
@@ -40,12 +37,6 @@ public class UITableView : MonoBehaviour
         }
     }
 
-    void Awake()
-    {
-        ScrollRect scrollRect = getScrollRect();
-        scrollRect.onValueChanged.AddListener(onScrollRectChanged);
-    }
-
     void Start()
     {
         if (!m_bLoaded)
@@ -54,7 +45,7 @@ public class UITableView : MonoBehaviour
         }
     }
 
-    /// <summary>Scrolls so that the content's point offset.y (from its top) is at the top of the view.</summary>
+    /// <summary>Scrolls so that the list's point offset.y (from its top) is at the top of the view.</summary>
     public void ScrollToOffset(Vector2 offset)
     {
         if (!m_bLoaded)
@@ -62,11 +53,6 @@ public class UITableView : MonoBehaviour
             reloadData();
         }
         m_fOffset = clampOffset(offset.y);
-        RectTransform rtContent = getScrollRect().content;
-        if (rtContent != null)
-        {
-            rtContent.anchoredPosition = new Vector2(rtContent.anchoredPosition.x, m_fOffset);
-        }
         refreshVisibleRows();
     }
 
@@ -74,7 +60,7 @@ public class UITableView : MonoBehaviour
     public UITableViewCell DequeueReusableCellWithIdentifier(string identifier)
     {
         Stack<UITableViewCell> stackCells;
-        if (identifier == null || !m_dicReusableCells.TryGetValue(identifier, out stackCells))
+        if (!m_dicReusableCells.TryGetValue(identifier, out stackCells))
         {
             return null;
         }
@@ -89,14 +75,10 @@ public class UITableView : MonoBehaviour
         return null;
     }
 
-    /// <summary>Asks the data source again for the rows and their heights, and shows the rows in view.</summary>
+    /// <summary>Asks the data source for the rows and their heights, and shows the rows in view.</summary>
     private void reloadData()
     {
         m_bLoaded = true;
-        foreach (KeyValuePair<int, UITableViewCell> pair in new List<KeyValuePair<int, UITableViewCell>>(m_dicVisibleCells))
-        {
-            recycleCell(pair.Key);
-        }
         m_listRowTops.Clear();
         m_fContentHeight = 0f;
         int nCount = m_dataSource != null ? (int)m_dataSource.NumberOfCells(this) : 0;
@@ -105,34 +87,7 @@ public class UITableView : MonoBehaviour
             m_listRowTops.Add(m_fContentHeight);
             m_fContentHeight += m_delegate != null ? Mathf.Max(0f, m_delegate.HeightForIndex(this, i)) : 0f;
         }
-        RectTransform rtContent = getScrollRect().content;
-        if (rtContent != null)
-        {
-            // The content hangs from the top of the view: its anchored y is the scroll offset.
-            rtContent.anchorMin = new Vector2(0f, 1f);
-            rtContent.anchorMax = new Vector2(1f, 1f);
-            rtContent.pivot = new Vector2(0.5f, 1f);
-            rtContent.sizeDelta = new Vector2(0f, m_fContentHeight);
-            m_fOffset = clampOffset(rtContent.anchoredPosition.y);
-        }
-        else
-        {
-            m_fOffset = clampOffset(m_fOffset);
-        }
-        refreshVisibleRows();
-    }
-
-    private void onScrollRectChanged(Vector2 vecNormalized)
-    {
-        if (!m_bLoaded)
-        {
-            return;
-        }
-        RectTransform rtContent = getScrollRect().content;
-        if (rtContent != null)
-        {
-            m_fOffset = clampOffset(rtContent.anchoredPosition.y);
-        }
+        m_fOffset = clampOffset(m_fOffset);
         refreshVisibleRows();
     }
 
@@ -144,9 +99,7 @@ public class UITableView : MonoBehaviour
         int nLast = -1;
         for (int i = 0; i < m_listRowTops.Count; i++)
         {
-            float fTop = m_listRowTops[i];
-            float fBottom = i + 1 < m_listRowTops.Count ? m_listRowTops[i + 1] : m_fContentHeight;
-            if (fBottom > m_fOffset && fTop < m_fOffset + fViewHeight)
+            if (rowBottom(i) > m_fOffset && m_listRowTops[i] < m_fOffset + fViewHeight)
             {
                 nFirst = Mathf.Min(nFirst, i);
                 nLast = i;
@@ -184,14 +137,16 @@ public class UITableView : MonoBehaviour
         }
     }
 
-    /// <summary>Puts the cell in the content at its row: full width, the row's height, its top at the row's top.</summary>
+    private float rowBottom(int nRow)
+    {
+        return nRow + 1 < m_listRowTops.Count ? m_listRowTops[nRow + 1] : m_fContentHeight;
+    }
+
+    /// <summary>Puts the cell in the list at its row: full width, the row's height, its top at the row's top.</summary>
     private void placeCell(UITableViewCell cell, int nRow)
     {
-        RectTransform rtContent = getScrollRect().content;
-        Transform tfParent = rtContent != null ? rtContent : transform;
         float fTop = m_listRowTops[nRow];
-        float fBottom = nRow + 1 < m_listRowTops.Count ? m_listRowTops[nRow + 1] : m_fContentHeight;
-        cell.transform.SetParent(tfParent, false);
+        cell.transform.SetParent(transform, false);
         RectTransform rtCell = cell.transform as RectTransform;
         if (rtCell != null)
         {
@@ -199,27 +154,18 @@ public class UITableView : MonoBehaviour
             rtCell.anchorMax = new Vector2(1f, 1f);
             rtCell.pivot = new Vector2(0.5f, 1f);
             rtCell.anchoredPosition = new Vector2(0f, -fTop);
-            rtCell.sizeDelta = new Vector2(0f, fBottom - fTop);
+            rtCell.sizeDelta = new Vector2(0f, rowBottom(nRow) - fTop);
         }
         cell.gameObject.SetActive(true);
     }
 
-    /// <summary>Hides the row's cell and keeps it for reuse under its identifier (a cell without one is destroyed).</summary>
+    /// <summary>Hides the row's cell and keeps it for reuse under its identifier.</summary>
     private void recycleCell(int nRow)
     {
-        UITableViewCell cell;
-        if (!m_dicVisibleCells.TryGetValue(nRow, out cell))
-        {
-            return;
-        }
+        UITableViewCell cell = m_dicVisibleCells[nRow];
         m_dicVisibleCells.Remove(nRow);
         if (cell == null)
         {
-            return;
-        }
-        if (string.IsNullOrEmpty(cell.identifier))
-        {
-            Destroy(cell.gameObject);
             return;
         }
         cell.gameObject.SetActive(false);
@@ -240,21 +186,7 @@ public class UITableView : MonoBehaviour
 
     private float getViewHeight()
     {
-        ScrollRect scrollRect = getScrollRect();
-        RectTransform rtView = scrollRect.viewport != null ? scrollRect.viewport : transform as RectTransform;
+        RectTransform rtView = transform as RectTransform;
         return rtView != null ? rtView.rect.height : 0f;
-    }
-
-    private ScrollRect getScrollRect()
-    {
-        if (m_scrollRect == null)
-        {
-            m_scrollRect = GetComponent<ScrollRect>();
-            if (m_scrollRect == null)
-            {
-                m_scrollRect = gameObject.AddComponent<ScrollRect>();
-            }
-        }
-        return m_scrollRect;
     }
 }
