@@ -8,8 +8,9 @@ namespace com.cocos2d.fendetec.template
     /// <summary>
     /// The native helper that DDJni_Android and DGAd_Android call by name. Every ad kind is always
     /// loaded (only a disabled placement has none). A shown interstitial or rewarded video ends at
-    /// once and answers the game's messenger object; banners, native ads and the stickee keep their
-    /// shown state, which tests read through the static properties below. Device facts and the test
+    /// once and answers the game's messenger object. What tests read (banners shown, ads and pages
+    /// shown, the progress text, notifications) is kept in the static properties below; the rest
+    /// (alerts, events, native ads, the stickee) shows nothing here. Device facts and the test
     /// switches come from the settings (environment variables).
     /// </summary>
     [JavaClass("com.cocos2d.fendetec.template.DDJni")]
@@ -22,24 +23,16 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         private const float kBannerHeight = 50f;
 
-        private static readonly List<LocalNotification> m_listNotifications = new List<LocalNotification>();
-        private static readonly List<string> m_listOpenedPages = new List<string>();
-        private static readonly List<string> m_listAlerts = new List<string>();
-        private static readonly List<string> m_listLoggedEvents = new List<string>();
-        private static readonly HashSet<string> m_setDisabledPlacements = new HashSet<string>();
+        private static readonly List<LocalNotification> s_listNotifications = new List<LocalNotification>();
+        private static readonly List<string> s_listOpenedPages = new List<string>();
+        private static readonly HashSet<string> s_setDisabledPlacements = new HashSet<string>();
+        private static bool s_bNativeAdXShown;
+        private static string s_strBbannerToken;
 
         #region test-facing state
 
         public static bool BannerShown { get; private set; }
-        public static bool BannerTop { get; private set; }
-        public static string BannerToken { get; private set; }
-        public static bool StickeeShown { get; private set; }
-        public static bool NativeAdShown { get; private set; }
-        public static string NativeAdToken { get; private set; }
-        public static bool NativeAdExitShown { get; private set; }
-        public static bool NativeAdXShown { get; private set; }
         public static bool BbannerShown { get; private set; }
-        public static string BbannerToken { get; private set; }
 
         /// <summary>
         /// Full-screen ads shown so far (each ended at once).
@@ -51,14 +44,13 @@ namespace com.cocos2d.fendetec.template
         /// The text of the progress dialog on screen, or null when none is.
         /// </summary>
         public static string ProgressText { get; private set; }
-        public static bool LoadingIndicatorShown { get; private set; }
 
         /// <summary>
         /// The scheduled local notifications, in the order they were set.
         /// </summary>
         public static IReadOnlyList<LocalNotification> Notifications
         {
-            get { return m_listNotifications; }
+            get { return s_listNotifications; }
         }
 
         /// <summary>
@@ -67,46 +59,7 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static IReadOnlyList<string> OpenedPages
         {
-            get { return m_listOpenedPages; }
-        }
-
-        /// <summary>
-        /// System alerts shown, as "title|message".
-        /// </summary>
-        public static IReadOnlyList<string> Alerts
-        {
-            get { return m_listAlerts; }
-        }
-
-        public static IReadOnlyList<string> LoggedEvents
-        {
-            get { return m_listLoggedEvents; }
-        }
-
-        /// <summary>
-        /// Forgets every state above (for a test's start).
-        /// </summary>
-        public static void Reset()
-        {
-            BannerShown = false;
-            BannerTop = false;
-            BannerToken = null;
-            StickeeShown = false;
-            NativeAdShown = false;
-            NativeAdToken = null;
-            NativeAdExitShown = false;
-            NativeAdXShown = false;
-            BbannerShown = false;
-            BbannerToken = null;
-            InterstitialShowCount = 0;
-            RewardedVideoShowCount = 0;
-            ProgressText = null;
-            LoadingIndicatorShown = false;
-            m_listNotifications.Clear();
-            m_listOpenedPages.Clear();
-            m_listAlerts.Clear();
-            m_listLoggedEvents.Clear();
-            m_setDisabledPlacements.Clear();
+            get { return s_listOpenedPages; }
         }
 
         #endregion
@@ -193,7 +146,7 @@ namespace com.cocos2d.fendetec.template
 
         private static bool IsPlacementOn(string placement)
         {
-            return !m_setDisabledPlacements.Contains(placement ?? string.Empty);
+            return !s_setDisabledPlacements.Contains(placement ?? string.Empty);
         }
 
         public static bool isInterstritialReady()
@@ -372,17 +325,17 @@ namespace com.cocos2d.fendetec.template
         {
             if (enable)
             {
-                m_setDisabledPlacements.Remove(placement);
+                s_setDisabledPlacements.Remove(placement);
             }
             else
             {
-                m_setDisabledPlacements.Add(placement);
+                s_setDisabledPlacements.Add(placement);
             }
         }
 
         public static void enablePlacementSubs(string placement)
         {
-            m_setDisabledPlacements.Remove(placement);
+            s_setDisabledPlacements.Remove(placement);
         }
 
         public static void overrideSchedualInterval(long intervalMs)
@@ -415,7 +368,7 @@ namespace com.cocos2d.fendetec.template
 
         public static bool isAdPresent()
         {
-            return NativeAdXShown;
+            return s_bNativeAdXShown;
         }
 
         #endregion
@@ -425,8 +378,6 @@ namespace com.cocos2d.fendetec.template
         public static void showAD(bool show, bool top, int tracker, string token)
         {
             BannerShown = show;
-            BannerTop = top;
-            BannerToken = token;
         }
 
         /// <summary>
@@ -435,8 +386,6 @@ namespace com.cocos2d.fendetec.template
         public static void showBanner(float hBannerTime, bool show, bool top, int tracker, string nToken, string hToken)
         {
             BannerShown = show;
-            BannerTop = top;
-            BannerToken = nToken;
         }
 
         /// <summary>
@@ -455,7 +404,7 @@ namespace com.cocos2d.fendetec.template
         public static void showBbanner(string token, string placement, float x, float y, float w, float h, bool opengl)
         {
             BbannerShown = true;
-            BbannerToken = token;
+            s_strBbannerToken = token;
         }
 
         /// <summary>
@@ -466,13 +415,13 @@ namespace com.cocos2d.fendetec.template
             BbannerShown = false;
             if (clean)
             {
-                BbannerToken = null;
+                s_strBbannerToken = null;
             }
         }
 
         public static void resumeBbanner(string placement, string token)
         {
-            if (BbannerToken != null)
+            if (s_strBbannerToken != null)
             {
                 BbannerShown = true;
             }
@@ -480,7 +429,6 @@ namespace com.cocos2d.fendetec.template
 
         public static void showStickee(int position, string token)
         {
-            StickeeShown = true;
         }
 
         public static void cacheStickee()
@@ -489,7 +437,6 @@ namespace com.cocos2d.fendetec.template
 
         public static void hideStickee()
         {
-            StickeeShown = false;
         }
 
         #endregion
@@ -534,16 +481,8 @@ namespace com.cocos2d.fendetec.template
         {
         }
 
-        /// <summary>
-        /// An empty token shows again the ad kept by a hide without cleanup.
-        /// </summary>
         public static void showNativeAd(string theme, string token)
         {
-            NativeAdShown = true;
-            if (!string.IsNullOrEmpty(token))
-            {
-                NativeAdToken = token;
-            }
         }
 
         public static void doPresentAnimation(int anim, float duration)
@@ -552,26 +491,18 @@ namespace com.cocos2d.fendetec.template
 
         public static void showNativeAdExit()
         {
-            NativeAdExitShown = true;
         }
 
         public static void showNativeAdExit(string theme, string token)
         {
-            NativeAdExitShown = true;
         }
 
         public static void hideNativeAd(bool cleanup)
         {
-            NativeAdShown = false;
-            if (cleanup)
-            {
-                NativeAdToken = null;
-            }
         }
 
         public static void hideNativeAdExit(bool cleanup)
         {
-            NativeAdExitShown = false;
         }
 
         public static bool hasNativeAdX()
@@ -591,12 +522,12 @@ namespace com.cocos2d.fendetec.template
 
         public static void showNativeAdX(string theme, string token, int anchor)
         {
-            NativeAdXShown = true;
+            s_bNativeAdXShown = true;
         }
 
         public static void closeNativeAdX()
         {
-            NativeAdXShown = false;
+            s_bNativeAdXShown = false;
         }
 
         public static void setInnerNativeTokens(string exitToken, string pauseToken)
@@ -614,7 +545,7 @@ namespace com.cocos2d.fendetec.template
 
         public static void showMore(string token)
         {
-            m_listOpenedPages.Add("more-games");
+            s_listOpenedPages.Add("more-games");
         }
 
         public static void cacheMore()
@@ -628,12 +559,11 @@ namespace com.cocos2d.fendetec.template
 
         public static void showChargingBoostAlert()
         {
-            m_listAlerts.Add("charging-boost|");
         }
 
         public static void openChargingBoostDirectly()
         {
-            m_listOpenedPages.Add("charging-boost");
+            s_listOpenedPages.Add("charging-boost");
         }
 
         public static bool hasTapjoyRewards()
@@ -666,17 +596,17 @@ namespace com.cocos2d.fendetec.template
         public static void setNotificationNew(string body, string title, int seconds, int nid)
         {
             cancelNotificationNew(nid);
-            m_listNotifications.Add(new LocalNotification(body, title, seconds, nid, DateTime.Now.AddSeconds(seconds)));
+            s_listNotifications.Add(new LocalNotification(body, nid, DateTime.Now.AddSeconds(seconds)));
         }
 
         public static void cancelNotificationNew(int nid)
         {
-            m_listNotifications.RemoveAll((LocalNotification n) => n.Id == nid);
+            s_listNotifications.RemoveAll((LocalNotification n) => n.Id == nid);
         }
 
         public static void cancelAllNotificationNew()
         {
-            m_listNotifications.Clear();
+            s_listNotifications.Clear();
         }
 
         #endregion
@@ -685,12 +615,12 @@ namespace com.cocos2d.fendetec.template
 
         public static void gotoRateApp()
         {
-            m_listOpenedPages.Add("rate-app");
+            s_listOpenedPages.Add("rate-app");
         }
 
         public static void showPrivacyPolicy()
         {
-            m_listOpenedPages.Add("privacy-policy");
+            s_listOpenedPages.Add("privacy-policy");
         }
 
         /// <summary>
@@ -703,22 +633,19 @@ namespace com.cocos2d.fendetec.template
 
         public static void gotoAppStore(string pkg)
         {
-            m_listOpenedPages.Add("app-store:" + pkg);
+            s_listOpenedPages.Add("app-store:" + pkg);
         }
 
         public static void logEvent(string eventId)
         {
-            m_listLoggedEvents.Add(eventId);
         }
 
         public static void showSystemAlert(string title, string msg, string ok)
         {
-            m_listAlerts.Add(title + "|" + msg);
         }
 
         public static void showSystemAlertV2(string title, string msg, string cancel, string others, string tag)
         {
-            m_listAlerts.Add(title + "|" + msg);
         }
 
         public static void showProgress(string message)
@@ -733,12 +660,10 @@ namespace com.cocos2d.fendetec.template
 
         public static void showLoadingIndicator()
         {
-            LoadingIndicatorShown = true;
         }
 
         public static void hideLoadingIndicator()
         {
-            LoadingIndicatorShown = false;
         }
 
         #endregion

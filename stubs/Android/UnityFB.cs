@@ -1,6 +1,5 @@
 // Stand-in for the Java class com.cocos2d.fendetec.template.UnityFB (Facebook sign-in, graph, requests, sharing).
 using System;
-using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using UnityEngine;
 
@@ -16,22 +15,7 @@ namespace com.cocos2d.fendetec.template
     {
         private const string kMessenger = "UnityMessenger";
 
-        private static bool m_bLogin;
-        private static readonly List<string> m_listLoggedEvents = new List<string>();
-
-        /// <summary>
-        /// App events logged, as "eventId" or "eventId paramsJson".
-        /// </summary>
-        public static IReadOnlyList<string> LoggedEvents
-        {
-            get { return m_listLoggedEvents; }
-        }
-
-        public static void Reset()
-        {
-            m_bLogin = false;
-            m_listLoggedEvents.Clear();
-        }
+        private static bool s_bLogin;
 
         private static string UserId
         {
@@ -58,7 +42,7 @@ namespace com.cocos2d.fendetec.template
 
         public static bool isLogin()
         {
-            return m_bLogin;
+            return s_bLogin;
         }
 
         public static bool isMessengerInstalled()
@@ -71,7 +55,7 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static string getToken()
         {
-            return m_bLogin ? TokenJson() : string.Empty;
+            return s_bLogin ? TokenJson() : string.Empty;
         }
 
         /// <summary>
@@ -84,13 +68,13 @@ namespace com.cocos2d.fendetec.template
 
         public static void login(string perms)
         {
-            m_bLogin = true;
+            s_bLogin = true;
             UnityPlayer.UnitySendMessage(kMessenger, "OnPlatformLogin", TokenJson());
         }
 
         public static void logout()
         {
-            m_bLogin = false;
+            s_bLogin = false;
         }
 
         /// <summary>
@@ -101,7 +85,7 @@ namespace com.cocos2d.fendetec.template
         {
             JsonObject answer = new JsonObject();
             answer["path"] = path;
-            if (!m_bLogin)
+            if (!s_bLogin)
             {
                 answer["err"] = "not logged in";
             }
@@ -178,19 +162,19 @@ namespace com.cocos2d.fendetec.template
             UnityPlayer.UnitySendMessage(kMessenger, "OnPlatformShare", "{}");
         }
 
+        /// <summary>
+        /// App events go to no analytics service here.
+        /// </summary>
         public static void logEvent(string eventId, string paramsJson)
         {
-            m_listLoggedEvents.Add(string.IsNullOrEmpty(paramsJson) ? eventId : eventId + " " + paramsJson);
         }
 
         public static void logEventAchievedLevel(string levelId)
         {
-            m_listLoggedEvents.Add("fb_mobile_level_achieved " + levelId);
         }
 
         public static void logEventCompletedTutorial(bool success, string contentId)
         {
-            m_listLoggedEvents.Add("fb_mobile_tutorial_completion " + contentId + " " + (success ? "1" : "0"));
         }
     }
 }

@@ -8,7 +8,7 @@ namespace com.cocos2d.fendetec.template
 {
     /// <summary>
     /// Billing that answers unpaid: a purchase or subscription ends with an error, no subscription is
-    /// held and no-ads is not owned. Only a test's own call (SetPaid, SetNoAds) changes that. The
+    /// held and no-ads is not owned. Only a test's own call (SetPaid) changes that. The
     /// store knows the prices that a test gives it with SetPrice and no others. Answers go to the
     /// game's messenger object.
     /// </summary>
@@ -18,10 +18,9 @@ namespace com.cocos2d.fendetec.template
         private const string kMessenger = "UnityMessenger";
         private const string kUnpaidError = "Purchase not paid";
 
-        private static readonly HashSet<string> m_setPaid = new HashSet<string>();
-        private static readonly Dictionary<string, string> m_dicPrices = new Dictionary<string, string>();
-        private static readonly Dictionary<string, long> m_dicSubscriptions = new Dictionary<string, long>();
-        private static bool m_bNoAds;
+        private static readonly HashSet<string> s_setPaid = new HashSet<string>();
+        private static readonly Dictionary<string, string> s_dicPrices = new Dictionary<string, string>();
+        private static readonly Dictionary<string, long> s_dicSubscriptions = new Dictionary<string, long>();
 
         #region test-facing calls
 
@@ -30,15 +29,7 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static void SetPaid(string productId)
         {
-            m_setPaid.Add(productId);
-        }
-
-        /// <summary>
-        /// Whether the player owns no-ads.
-        /// </summary>
-        public static void SetNoAds(bool bNoAds)
-        {
-            m_bNoAds = bNoAds;
+            s_setPaid.Add(productId);
         }
 
         /// <summary>
@@ -46,22 +37,17 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static void SetPrice(string productId, string price)
         {
-            m_dicPrices[productId] = price;
-        }
-
-        public static void Reset()
-        {
-            m_setPaid.Clear();
-            m_dicPrices.Clear();
-            m_dicSubscriptions.Clear();
-            m_bNoAds = false;
+            s_dicPrices[productId] = price;
         }
 
         #endregion
 
+        /// <summary>
+        /// Billing answers unpaid: the player does not own no-ads.
+        /// </summary>
         public static bool isIAPNoAD()
         {
-            return m_bNoAds;
+            return false;
         }
 
         public static bool isIAPSupported()
@@ -92,7 +78,7 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static void restore()
         {
-            foreach (KeyValuePair<string, long> pair in m_dicSubscriptions)
+            foreach (KeyValuePair<string, long> pair in s_dicSubscriptions)
             {
                 UnityPlayer.UnitySendMessage(kMessenger, "OnIabRestoreFinished", ToJson(pair.Key, pair.Value, true).ToJsonString());
             }
@@ -109,7 +95,7 @@ namespace com.cocos2d.fendetec.template
             for (int i = 0; i < arrIds.Length; ++i)
             {
                 string price;
-                if (m_dicPrices.TryGetValue(arrIds[i], out price))
+                if (s_dicPrices.TryGetValue(arrIds[i], out price))
                 {
                     prices[arrIds[i]] = price;
                 }
@@ -123,7 +109,7 @@ namespace com.cocos2d.fendetec.template
         public static string getSubscriptions()
         {
             JsonArray subs = new JsonArray();
-            foreach (KeyValuePair<string, long> pair in m_dicSubscriptions)
+            foreach (KeyValuePair<string, long> pair in s_dicSubscriptions)
             {
                 subs.Add(ToJson(pair.Key, pair.Value, true));
             }
@@ -133,12 +119,12 @@ namespace com.cocos2d.fendetec.template
         private static void Finish(string pid, bool bSubscription)
         {
             JsonObject result = new JsonObject();
-            if (pid != null && m_setPaid.Remove(pid))
+            if (pid != null && s_setPaid.Remove(pid))
             {
                 long lTimeMs = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 if (bSubscription)
                 {
-                    m_dicSubscriptions[pid] = lTimeMs;
+                    s_dicSubscriptions[pid] = lTimeMs;
                 }
                 result["purchase"] = ToJson(pid, lTimeMs, bSubscription);
                 result["error"] = null;
