@@ -1,33 +1,20 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// What the engine does when it loads a scene or a prefab, for the fields that no one set by
 /// hand: a serialized field (public, or [SerializeField]) of a game script is never left null.
 /// A component or GameObject reference gets a blank child named after the field, carrying the
 /// field's type; an asset (sprite, clip, material...) gets a blank placeholder named after the
-/// field; arrays and lists come out empty, strings empty and [Serializable] classes as new
-/// objects. A field typed as its own class stays null: it is a link the code sets.
+/// field; strings come out empty, lists and [Serializable] classes as new objects (the arrays
+/// the scripts index are set by hand). A field typed as its own class stays null: it is a link
+/// the code sets.
 /// </summary>
 public static class SerializedFields
 {
     private const BindingFlags FIELDS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
-    /// <summary>
-    /// Abstract engine types a field may name, and the concrete one a blank child carries.
-    /// </summary>
-    private static readonly Dictionary<Type, Type> s_dicConcrete = new Dictionary<Type, Type>
-    {
-        { typeof(Collider2D), typeof(BoxCollider2D) },
-        { typeof(Renderer), typeof(SpriteRenderer) },
-        { typeof(Graphic), typeof(Image) },
-        { typeof(MaskableGraphic), typeof(Image) },
-        { typeof(Selectable), typeof(Button) },
-    };
 
     /// <summary>
     /// Fills every game script under these roots (scene objects and prefabs alike), then the
@@ -137,14 +124,6 @@ public static class SerializedFields
         {
             return string.Empty;
         }
-        if (type.IsArray)
-        {
-            return Array.CreateInstance(type.GetElementType(), 0);
-        }
-        if (type.IsValueType)
-        {
-            return null;
-        }
         ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
         return ctor == null ? null : ctor.Invoke(null);
     }
@@ -161,20 +140,6 @@ public static class SerializedFields
             {
                 return null;
             }
-            Type concrete;
-            if (s_dicConcrete.TryGetValue(type, out concrete))
-            {
-                type = concrete;
-            }
-            if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour))
-            {
-                return null;
-            }
-            // A game script already above this one would nest itself without end.
-            if (IsGameScript(type) && Above(owner.transform, type))
-            {
-                return null;
-            }
             GameObject go = SceneBuilder.Child(owner.transform, name);
             Component comp = type == typeof(Transform) ? go.transform : SceneBuilder.Add(go, type);
             foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
@@ -184,18 +149,6 @@ public static class SerializedFields
             return comp;
         }
         return Placeholders.Asset(name, type);
-    }
-
-    private static bool Above(Transform tf, Type type)
-    {
-        for (; tf != null; tf = tf.parent)
-        {
-            if (tf.GetComponent(type) != null)
-            {
-                return true;
-            }
-        }
-        return false;
     }
 
     public static void Set(object owner, string fieldName, object value)
