@@ -51,20 +51,20 @@ public static class SceneBuilder
         s_listRoots.Clear();
 
         GameScene scene = new GameScene();
-        scene.inits = BuildBoot();
+        Inits inits = BuildBoot();
         scene.camera = BuildCamera();
-        scene.canvas = BuildCanvas();
-        scene.resMgr = BuildResMgr();
+        GameObject canvas = BuildCanvas();
+        BuildResMgr();
         scene.uiMgr = Add<UIMgr>(Root("UIMgr"));
-        ScreenPrefabs.Build(scene.uiMgr, scene.screenPrefabs);
-        scene.gameManager = BuildGameManager(scene.canvas);
-        scene.flyBox = Add<UIFlyBox>(Child(scene.canvas.transform, "UIFlyBox"));
+        ScreenPrefabs.Build(scene.uiMgr);
+        scene.gameManager = BuildGameManager(canvas);
+        Add<UIFlyBox>(Child(canvas.transform, "UIFlyBox"));
 
         SerializedFields.Fill(s_listRoots);
-        ScreenPrefabs.AfterFill(scene.screenPrefabs);
+        ScreenPrefabs.AfterFill(scene.uiMgr);
 
         // Inits runs first (script execution order); the rest wake in scene order.
-        EngineLoop.WakeScene(scene.inits.gameObject);
+        EngineLoop.WakeScene(inits.gameObject);
         return scene;
     }
 
@@ -190,7 +190,7 @@ public static class SceneBuilder
         return go;
     }
 
-    private static ResMgr BuildResMgr()
+    private static void BuildResMgr()
     {
         ResMgr res = Add<ResMgr>(Root("ResMgr"));
         ResMgr.CardGradeInfo[] grades = new ResMgr.CardGradeInfo[CARD_GRADES];
@@ -218,7 +218,6 @@ public static class SceneBuilder
         SerializedFields.Set(res, "m_spriteMedalSmallIcon", Placeholders.Sprites(4, i => "medal" + i));
         SerializedFields.Set(res, "m_spriteStarBoxButton", Placeholders.Sprites("starbox", "starboxFull"));
         SerializedFields.Set(res, "m_spriteGameRewardIcons", Placeholders.Sprites("rewardPlay", "rewardChallenge", "rewardChallengeToday", "rewardExp"));
-        return res;
     }
 
     private static GameManager BuildGameManager(GameObject canvas)

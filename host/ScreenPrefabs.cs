@@ -15,56 +15,56 @@ public static class ScreenPrefabs
 {
     private static readonly string[] SUITS = { "Heart", "Spade", "Diamond", "Club" };
 
-    public static void Build(UIMgr ui, Dictionary<string, GameObject> prefabs)
+    public static void Build(UIMgr ui)
     {
-        Register<Image>(ui, prefabs, "m_prefabBlockPanel");
-        Register<GiftMenuItem>(ui, prefabs, "m_prefabGiftMenuItem");
-        GiftPanel(Register<GiftPanel>(ui, prefabs, "m_prefabGiftPanel"));
-        SettingPanel(Register<SettingPanel>(ui, prefabs, "m_prefabSettingPanel"));
-        Register<BestScoreDialog>(ui, prefabs, "m_prefabBestScoreDialog");
-        LevelUpDialog(Register<LevelUpDialog>(ui, prefabs, "m_prefabLevelUpDialog"));
-        Register<AddExpDialog>(ui, prefabs, "m_prefabAddExpDialog");
-        DailyChallengePanel(Register<DailyChallengePanel>(ui, prefabs, "m_prefabDailyChallengePanel"));
-        DailyChallengeDialog(Register<DailyChallengeDialog>(ui, prefabs, "m_prefabDailyChallengeDialog"));
-        DailyChallengeSucceedDialog(Register<DailyChallengeSucceedDialog>(ui, prefabs, "m_prefabDailyChallengeSuccessDialog", typeof(Image)));
-        Register<DailyChallengeDateDialog>(ui, prefabs, "m_prefabDailyChallengeDateDialog");
-        DailyTaskDialog(Register<DailyTaskDialog>(ui, prefabs, "m_prefabDailyTaskDialog"));
-        Register<DailyTaskRewardDialog>(ui, prefabs, "m_prefabDailyTaskRewardDialog");
+        Register<Image>(ui, "m_prefabBlockPanel");
+        Register<GiftMenuItem>(ui, "m_prefabGiftMenuItem");
+        GiftPanel(Register<GiftPanel>(ui, "m_prefabGiftPanel"));
+        Settings(Register<SettingPanel>(ui, "m_prefabSettingPanel"), "m_buttonSound", "m_buttonDraw", "m_buttonHand");
+        Register<BestScoreDialog>(ui, "m_prefabBestScoreDialog");
+        LevelUpDialog(Register<LevelUpDialog>(ui, "m_prefabLevelUpDialog"));
+        Register<AddExpDialog>(ui, "m_prefabAddExpDialog");
+        DailyChallengePanel(Register<DailyChallengePanel>(ui, "m_prefabDailyChallengePanel"));
+        DailyChallengeDialog(Register<DailyChallengeDialog>(ui, "m_prefabDailyChallengeDialog"));
+        DailyChallengeSucceedDialog(Register<DailyChallengeSucceedDialog>(ui, "m_prefabDailyChallengeSuccessDialog", typeof(Image)));
+        Register<DailyChallengeDateDialog>(ui, "m_prefabDailyChallengeDateDialog");
+        DailyTaskDialog(Register<DailyTaskDialog>(ui, "m_prefabDailyTaskDialog"));
+        Register<DailyTaskRewardDialog>(ui, "m_prefabDailyTaskRewardDialog");
         EngineLoop.SetResource(SaConst.kAssetBundleBonusBox + "/DailyBonusChest", DailyBonusChest());
-        RateDialog(Register<RateDialog>(ui, prefabs, "m_prefabRatePanel"));
-        PausePanel(Register<PausePanel>(ui, prefabs, "m_prefabPausePanel"));
-        MedalRoomDialog(Register<MedalRoomDialog>(ui, prefabs, "m_prefabMedalRoomDialog"));
-        BottomPanel(Register<BottomPanel>(ui, prefabs, "m_prefabBottomPanel"));
-        TopPanel(Register<TopPanel>(ui, prefabs, "m_prefabTopPanel"));
-        NameDialog(Register<NameDialog>(ui, prefabs, "m_prefabNameDialog"));
-        BackDialog(Register<BackDialog>(ui, prefabs, "m_prefabBackDialog"));
-        DailySignDialog(Register<DailySignDialog>(ui, prefabs, "m_prefabDailySignDialog"));
-        DailySignDialog(Register<DailySignDialog>(ui, prefabs, "m_prefabDailySignDialogL"));
-        CommonDialog(Register<CommonDialog>(ui, prefabs, "m_prefabCommonDialog"));
-        NotifyDialog(Register<NotifyDialog>(ui, prefabs, "m_prefabNotifySetDialog"));
-        SerializedFields.Set(Register<TrophyPanel>(ui, prefabs, "m_prefabTrophyPanel"), "m_goTrophyCell", CellPrefab("TrophyCell", typeof(TrophyCell)));
-        BagPanel(Register<BagPanel>(ui, prefabs, "m_prefabBagPanel"));
-        ShopPanel(Register<ShopPanel>(ui, prefabs, "m_prefabShopPanel"));
-        Register<StarFlyToBoxDialog>(ui, prefabs, "m_prefabStarFlyToBoxDialog");
+        RateDialog(Register<RateDialog>(ui, "m_prefabRatePanel"));
+        PausePanel(Register<PausePanel>(ui, "m_prefabPausePanel"));
+        MedalRoomDialog(Register<MedalRoomDialog>(ui, "m_prefabMedalRoomDialog"));
+        BottomPanel(Register<BottomPanel>(ui, "m_prefabBottomPanel"));
+        TopPanel(Register<TopPanel>(ui, "m_prefabTopPanel"));
+        NameDialog(Register<NameDialog>(ui, "m_prefabNameDialog"));
+        BackDialog(Register<BackDialog>(ui, "m_prefabBackDialog"));
+        DailySignDialog(Register<DailySignDialog>(ui, "m_prefabDailySignDialog"));
+        DailySignDialog(Register<DailySignDialog>(ui, "m_prefabDailySignDialogL"));
+        CommonDialog(Register<CommonDialog>(ui, "m_prefabCommonDialog"));
+        NotifyDialog(Register<NotifyDialog>(ui, "m_prefabNotifySetDialog"));
+        SerializedFields.Set(Register<TrophyPanel>(ui, "m_prefabTrophyPanel"), "m_goTrophyCell", CellPrefab("TrophyCell", typeof(TrophyCell)));
+        BagPanel(Register<BagPanel>(ui, "m_prefabBagPanel"));
+        ShopPanel(Register<ShopPanel>(ui, "m_prefabShopPanel"));
+        Register<StarFlyToBoxDialog>(ui, "m_prefabStarFlyToBoxDialog");
         // The hint is the prefab's text with the stars needed put in.
-        Own(Register<StarNotEnoughDialog>(ui, prefabs, "m_prefabStarNotEnoughDialog"), "m_textHint").GetComponent<Text>().text = "Collect {0} stars to open the star box!";
-        StarBoxRewardPanel(Register<StarBoxRewardPanel>(ui, prefabs, "m_prefabStarBoxRewardPanel"));
-        ResultDialog(Register<ResultDialog>(ui, prefabs, "m_prefabResultDialog"));
-        ResultRewardDialog(Register<ResultRewardDialog>(ui, prefabs, "m_prefabResultRewardDialog"));
-        Register<GuideDialog>(ui, prefabs, "m_prefabGuideDialog", typeof(Image));
-        Register<CoinShopDialog>(ui, prefabs, "m_prefabCoinShopDialog");
-        StatisticsDialog(Register<StatisticsDialog>(ui, prefabs, "m_prefabStatisticsDialog"));
-        Register<GameRuleDialog>(ui, prefabs, "m_prefabGameRuleDialog");
-        Register<ScoreRuleDialog>(ui, prefabs, "m_prefabScoreRuleDialog");
-        LuckySpinPanel(Register<LuckySpinPanel>(ui, prefabs, "m_prefabLuckySpinPanel"));
-        Register<UIFlyBoxRewardDialog>(ui, prefabs, "m_prefabFlyBoxRewardDialog");
-        Register<UIFBMessengerInviteDialog>(ui, prefabs, "m_prefabFBMessengerInviteDialog");
-        InGameSettingDialog(Register<InGameSettingDialog>(ui, prefabs, "m_prefabInGameSettingDialog"));
-        BagPanel(Register<BagPanel>(ui, prefabs, "m_prefabInGameBagDialog"));
-        Register<MagicWandDialog>(ui, prefabs, "m_prefabMagicWandDialog");
-        NewCardDialog(Register<ShopCardFaceAnimation>(ui, prefabs, "m_cardFaceNewCommingPrefab"));
+        Own(Register<StarNotEnoughDialog>(ui, "m_prefabStarNotEnoughDialog"), "m_textHint").GetComponent<Text>().text = "Collect {0} stars to open the star box!";
+        StarBoxRewardPanel(Register<StarBoxRewardPanel>(ui, "m_prefabStarBoxRewardPanel"));
+        ResultDialog(Register<ResultDialog>(ui, "m_prefabResultDialog"));
+        ResultRewardDialog(Register<ResultRewardDialog>(ui, "m_prefabResultRewardDialog"));
+        Register<GuideDialog>(ui, "m_prefabGuideDialog", typeof(Image));
+        Register<CoinShopDialog>(ui, "m_prefabCoinShopDialog");
+        StatisticsDialog(Register<StatisticsDialog>(ui, "m_prefabStatisticsDialog"));
+        Register<GameRuleDialog>(ui, "m_prefabGameRuleDialog");
+        Register<ScoreRuleDialog>(ui, "m_prefabScoreRuleDialog");
+        LuckySpinPanel(Register<LuckySpinPanel>(ui, "m_prefabLuckySpinPanel"));
+        Register<UIFlyBoxRewardDialog>(ui, "m_prefabFlyBoxRewardDialog");
+        Register<UIFBMessengerInviteDialog>(ui, "m_prefabFBMessengerInviteDialog");
+        Settings(Register<InGameSettingDialog>(ui, "m_prefabInGameSettingDialog"), "m_buttonSound", "m_buttonHand");
+        BagPanel(Register<BagPanel>(ui, "m_prefabInGameBagDialog"));
+        Register<MagicWandDialog>(ui, "m_prefabMagicWandDialog");
+        NewCardDialog(Register<ShopCardFaceAnimation>(ui, "m_cardFaceNewCommingPrefab"));
         // The exp label sits in its input field.
-        TestDialog test = Register<TestDialog>(ui, prefabs, "m_prefabTestDialog");
+        TestDialog test = Register<TestDialog>(ui, "m_prefabTestDialog");
         Own(test, "m_textExp", Add<InputField>(test.transform, "InputExp").transform);
 
         ui.prefabTestInterstitial = CellPrefab("TestInterstitial", typeof(TestInterstitial));
@@ -86,12 +86,11 @@ public static class ScreenPrefabs
     /// The screen prefab for one UIMgr field, named after the screen, carrying the screen's
     /// component T (after any others it needs first).
     /// </summary>
-    private static T Register<T>(UIMgr ui, Dictionary<string, GameObject> prefabs, string field, params Type[] before) where T : Component
+    private static T Register<T>(UIMgr ui, string field, params Type[] before) where T : Component
     {
         string name = field.Replace("m_prefab", string.Empty).Replace("m_", string.Empty);
         GameObject go = CellPrefab(name, before);
         SerializedFields.Set(ui, field, go);
-        prefabs[field] = go;
         return SceneBuilder.Add<T>(go);
     }
 
@@ -282,24 +281,17 @@ public static class ScreenPrefabs
         done.gameObject.SetActive(false);
     }
 
-    private static void SettingPanel(SettingPanel panel)
+    /// <summary>
+    /// The settings screens: switch buttons with their on and off looks, and the option toggles.
+    /// </summary>
+    private static void Settings(Component owner, params string[] switches)
     {
-        foreach (string field in new string[] { "m_buttonSound", "m_buttonDraw", "m_buttonHand" })
+        foreach (string field in switches)
         {
-            Own(panel, field, null, "buttonBg:Image", "buttonOn", "buttonOff");
+            Own(owner, field, null, "buttonBg:Image", "buttonOn", "buttonOff");
         }
-        ToggleGroup(panel, "m_togglesCardSize", 2);
-        ToggleGroup(panel, "m_togglesAnimationSpeed", 3);
-    }
-
-    private static void InGameSettingDialog(InGameSettingDialog dialog)
-    {
-        foreach (string field in new string[] { "m_buttonSound", "m_buttonHand" })
-        {
-            Own(dialog, field, null, "buttonBg:Image", "buttonOn", "buttonOff");
-        }
-        ToggleGroup(dialog, "m_togglesCardSize", 2);
-        ToggleGroup(dialog, "m_togglesAnimationSpeed", 3);
+        ToggleGroup(owner, "m_togglesCardSize", 2);
+        ToggleGroup(owner, "m_togglesAnimationSpeed", 3);
     }
 
     private static void PausePanel(PausePanel panel)
@@ -506,9 +498,9 @@ public static class ScreenPrefabs
     /// After SerializedFields: the menu's bag is a panel; only the in-game bag dialog has a
     /// close button.
     /// </summary>
-    public static void AfterFill(Dictionary<string, GameObject> prefabs)
+    public static void AfterFill(UIMgr ui)
     {
-        BagPanel bag = prefabs["m_prefabBagPanel"].GetComponent<BagPanel>();
+        BagPanel bag = ((GameObject)SerializedFields.Get(ui, "m_prefabBagPanel")).GetComponent<BagPanel>();
         UnityEngine.Object.DestroyImmediate(((Button)SerializedFields.Get(bag, "m_closeButton")).gameObject);
         SerializedFields.Set(bag, "m_closeButton", null);
     }
