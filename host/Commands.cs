@@ -97,18 +97,7 @@ public class Commands
     /// </summary>
     public void Click(string name)
     {
-        Selectable target = null;
-        foreach (Selectable sel in UnityEngine.Object.FindObjectsOfType<Selectable>())
-        {
-            if ((sel is Button || sel is Toggle) && sel.isActiveAndEnabled && sel.interactable && Matches(sel.transform, name))
-            {
-                target = sel;
-            }
-        }
-        if (target == null)
-        {
-            throw new ArgumentException("no active button or toggle named " + name);
-        }
+        Selectable target = Find<Selectable>(name, sel => sel is Button || sel is Toggle, "button or toggle");
         Button button = target as Button;
         if (button != null)
         {
@@ -148,18 +137,7 @@ public class Commands
 
     public void Type(string name, string text)
     {
-        InputField target = null;
-        foreach (InputField input in UnityEngine.Object.FindObjectsOfType<InputField>())
-        {
-            if (input.isActiveAndEnabled && input.interactable && Matches(input.transform, name))
-            {
-                target = input;
-            }
-        }
-        if (target == null)
-        {
-            throw new ArgumentException("no active input named " + name);
-        }
+        InputField target = Find<InputField>(name, input => true, "input");
         target.text = text;
         target.onEndEdit.Invoke(text);
         EngineLoop.Step(FRAME_TIME);
@@ -196,6 +174,26 @@ public class Commands
                 EngineLoop.Quit();
             }
         }
+    }
+
+    /// <summary>
+    /// The last active, interactable one of this kind whose name matches.
+    /// </summary>
+    private static T Find<T>(string name, Func<T, bool> isKind, string kind) where T : Selectable
+    {
+        T target = null;
+        foreach (T sel in UnityEngine.Object.FindObjectsOfType<T>())
+        {
+            if (isKind(sel) && sel.isActiveAndEnabled && sel.interactable && Matches(sel.transform, name))
+            {
+                target = sel;
+            }
+        }
+        if (target == null)
+        {
+            throw new ArgumentException("no active " + kind + " named " + name);
+        }
+        return target;
     }
 
     /// <summary>

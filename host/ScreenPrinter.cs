@@ -101,7 +101,7 @@ public static class ScreenPrinter
     /// <summary>
     /// The path below the scene root: "Cards/Heart_7/front/num".
     /// </summary>
-    public static string Path(Transform tf)
+    private static string Path(Transform tf)
     {
         string path = tf.name;
         for (Transform p = tf.parent; p != null && p.parent != null; p = p.parent)
