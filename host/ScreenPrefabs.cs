@@ -13,8 +13,6 @@ using UnityEngine.UI.Extensions;
 /// </summary>
 public static class ScreenPrefabs
 {
-    private static readonly string[] SUITS = { "Heart", "Spade", "Diamond", "Club" };
-
     public static void Build(UIMgr ui)
     {
         Register<Image>(ui, "m_prefabBlockPanel");
