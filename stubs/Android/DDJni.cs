@@ -69,7 +69,7 @@ namespace com.cocos2d.fendetec.template
         /// <summary>
         /// A setting from the environment; unset or empty gives the default.
         /// </summary>
-        internal static string Setting(string strName, string strDefault)
+        private static string Setting(string strName, string strDefault)
         {
             string strValue = Environment.GetEnvironmentVariable(strName);
             return string.IsNullOrEmpty(strValue) ? strDefault : strValue;
@@ -120,11 +120,14 @@ namespace com.cocos2d.fendetec.template
 
         #region full-screen ads
 
-        private static void EndInterstitial(string token)
+        /// <summary>
+        /// The ad is closed at once and the messenger told by this method (the startup ad has its own).
+        /// </summary>
+        private static void EndInterstitial(string token, string strMethod = "OnInterstitialDismissed")
         {
             CoverGame();
             InterstitialShowCount++;
-            UnityPlayer.UnitySendMessage(kMessenger, "OnInterstitialDismissed", token ?? string.Empty);
+            UnityPlayer.UnitySendMessage(kMessenger, strMethod, token ?? string.Empty);
         }
 
         private static void EndRewardedVideo()
@@ -206,9 +209,7 @@ namespace com.cocos2d.fendetec.template
 
         public static void showStartInterstitial(string token)
         {
-            CoverGame();
-            InterstitialShowCount++;
-            UnityPlayer.UnitySendMessage(kMessenger, "startInterstitialDidClose", token ?? string.Empty);
+            EndInterstitial(token, "startInterstitialDidClose");
         }
 
         public static void cacheStartInterstitial()

@@ -33,13 +33,6 @@ namespace com.cocos2d.fendetec.template
             return token.ToJsonString();
         }
 
-        private static string Error(string strError)
-        {
-            JsonObject result = new JsonObject();
-            result["err"] = strError;
-            return result.ToJsonString();
-        }
-
         public static bool isLogin()
         {
             return s_bLogin;
@@ -113,38 +106,26 @@ namespace com.cocos2d.fendetec.template
         }
 
         /// <summary>
-        /// The request goes to the given recipients (a JSON array or a comma-separated list of ids):
-        /// {"to":[…]}. With none there is no friend to pick, so it answers {"err":…}.
+        /// The request goes to the given recipients (a comma-separated list of ids): {"to":[…]}.
+        /// With none there is no friend to pick, so it answers {"err":…}.
         /// </summary>
         public static void sendRequest(string title, string message, string recipients, int filter)
         {
             JsonArray to = new JsonArray();
-            string strRecipients = (recipients ?? string.Empty).Trim();
-            if (strRecipients.StartsWith("["))
+            foreach (string strId in (recipients ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
             {
-                foreach (JsonNode node in JsonNode.Parse(strRecipients).AsArray())
-                {
-                    to.Add((string)node);
-                }
+                to.Add(strId);
             }
-            else
-            {
-                foreach (string strId in strRecipients.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
-                {
-                    to.Add(strId);
-                }
-            }
-
-            string strAnswer;
+            JsonObject answer = new JsonObject();
             if (to.Count > 0)
             {
-                strAnswer = new JsonObject { ["to"] = to }.ToJsonString();
+                answer["to"] = to;
             }
             else
             {
-                strAnswer = Error("no recipients");
+                answer["err"] = "no recipients";
             }
-            UnityPlayer.UnitySendMessage(kMessenger, "OnPlatformGameRequest", strAnswer);
+            UnityPlayer.UnitySendMessage(kMessenger, "OnPlatformGameRequest", answer.ToJsonString());
         }
 
         public static void invite(string appLink, string imageURL, string promotionCode, string promotionText)
