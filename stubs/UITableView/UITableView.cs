@@ -60,19 +60,11 @@ public class UITableView : MonoBehaviour
     public UITableViewCell DequeueReusableCellWithIdentifier(string identifier)
     {
         Stack<UITableViewCell> stackCells;
-        if (!m_dicReusableCells.TryGetValue(identifier, out stackCells))
+        if (!m_dicReusableCells.TryGetValue(identifier, out stackCells) || stackCells.Count == 0)
         {
             return null;
         }
-        while (stackCells.Count > 0)
-        {
-            UITableViewCell cell = stackCells.Pop();
-            if (cell != null)
-            {
-                return cell;
-            }
-        }
-        return null;
+        return stackCells.Pop();
     }
 
     /// <summary>Asks the data source for the rows and their heights, and shows the rows in view.</summary>
@@ -81,11 +73,11 @@ public class UITableView : MonoBehaviour
         m_bLoaded = true;
         m_listRowTops.Clear();
         m_fContentHeight = 0f;
-        int nCount = m_dataSource != null ? (int)m_dataSource.NumberOfCells(this) : 0;
+        int nCount = (int)m_dataSource.NumberOfCells(this);
         for (int i = 0; i < nCount; i++)
         {
             m_listRowTops.Add(m_fContentHeight);
-            m_fContentHeight += m_delegate != null ? Mathf.Max(0f, m_delegate.HeightForIndex(this, i)) : 0f;
+            m_fContentHeight += Mathf.Max(0f, m_delegate.HeightForIndex(this, i));
         }
         m_fOffset = clampOffset(m_fOffset);
         refreshVisibleRows();
@@ -114,23 +106,18 @@ public class UITableView : MonoBehaviour
             }
         }
 
-        for (int nRow = nFirst; nRow <= nLast && m_dataSource != null; nRow++)
+        for (int nRow = nFirst; nRow <= nLast; nRow++)
         {
-            if (m_dicVisibleCells.ContainsKey(nRow))
+            if (!m_dicVisibleCells.ContainsKey(nRow))
             {
-                continue;
+                UITableViewCell cell = m_dataSource.CellForIndex(this, nRow);
+                placeCell(cell, nRow);
+                m_dicVisibleCells[nRow] = cell;
             }
-            UITableViewCell cell = m_dataSource.CellForIndex(this, nRow);
-            if (cell == null)
-            {
-                continue;
-            }
-            placeCell(cell, nRow);
-            m_dicVisibleCells[nRow] = cell;
         }
 
         Vector2 vecOffset = new Vector2(0f, m_fOffset);
-        if (m_delegate != null && vecOffset != m_vecNotifiedOffset)
+        if (vecOffset != m_vecNotifiedOffset)
         {
             m_vecNotifiedOffset = vecOffset;
             m_delegate.OnScrollChanged(vecOffset);
@@ -147,15 +134,12 @@ public class UITableView : MonoBehaviour
     {
         float fTop = m_listRowTops[nRow];
         cell.transform.SetParent(transform, false);
-        RectTransform rtCell = cell.transform as RectTransform;
-        if (rtCell != null)
-        {
-            rtCell.anchorMin = new Vector2(0f, 1f);
-            rtCell.anchorMax = new Vector2(1f, 1f);
-            rtCell.pivot = new Vector2(0.5f, 1f);
-            rtCell.anchoredPosition = new Vector2(0f, -fTop);
-            rtCell.sizeDelta = new Vector2(0f, rowBottom(nRow) - fTop);
-        }
+        RectTransform rtCell = (RectTransform)cell.transform;
+        rtCell.anchorMin = new Vector2(0f, 1f);
+        rtCell.anchorMax = new Vector2(1f, 1f);
+        rtCell.pivot = new Vector2(0.5f, 1f);
+        rtCell.anchoredPosition = new Vector2(0f, -fTop);
+        rtCell.sizeDelta = new Vector2(0f, rowBottom(nRow) - fTop);
         cell.gameObject.SetActive(true);
     }
 
@@ -164,10 +148,6 @@ public class UITableView : MonoBehaviour
     {
         UITableViewCell cell = m_dicVisibleCells[nRow];
         m_dicVisibleCells.Remove(nRow);
-        if (cell == null)
-        {
-            return;
-        }
         cell.gameObject.SetActive(false);
         Stack<UITableViewCell> stackCells;
         if (!m_dicReusableCells.TryGetValue(cell.identifier, out stackCells))
@@ -186,7 +166,6 @@ public class UITableView : MonoBehaviour
 
     private float getViewHeight()
     {
-        RectTransform rtView = transform as RectTransform;
-        return rtView != null ? rtView.rect.height : 0f;
+        return ((RectTransform)transform).rect.height;
     }
 }
