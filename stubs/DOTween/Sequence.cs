@@ -14,7 +14,7 @@ namespace DG.Tweening
         }
 
         private readonly List<SequenceItem> m_listItems = new List<SequenceItem>();
-        private float m_fLastInsertTime;
+        internal float m_fLastInsertTime;
 
         internal Sequence()
         {
@@ -25,10 +25,6 @@ namespace DG.Tweening
         /// <summary>Places a tween at a time of the sequence; it then plays only as part of it.</summary>
         internal void InsertTween(float fTime, Tween tween)
         {
-            if (m_bStarted || tween == null || !tween.m_bActive || tween.m_sequenceParent != null || tween == this)
-            {
-                return;
-            }
             tween.m_sequenceParent = this;
             m_listItems.Add(new SequenceItem { m_fTime = fTime + tween.m_fDelay, m_tween = tween });
             m_fLastInsertTime = fTime;
@@ -39,22 +35,10 @@ namespace DG.Tweening
             }
         }
 
-        internal void InsertCallback(float fTime, TweenCallback callback)
+        /// <summary>Places a callback at the end of the sequence.</summary>
+        internal void AddCallback(TweenCallback callback)
         {
-            if (m_bStarted)
-            {
-                return;
-            }
-            m_listItems.Add(new SequenceItem { m_fTime = fTime, m_callback = callback });
-            if (fTime > m_fDuration)
-            {
-                m_fDuration = fTime;
-            }
-        }
-
-        internal float LastInsertTime
-        {
-            get { return m_fLastInsertTime; }
+            m_listItems.Add(new SequenceItem { m_fTime = m_fDuration, m_callback = callback });
         }
 
         internal override void Startup()
@@ -77,11 +61,6 @@ namespace DG.Tweening
                     continue;
                 }
                 Tween tween = item.m_tween;
-                if (!tween.m_bActive)
-                {
-                    item.m_bDone = true;
-                    continue;
-                }
                 if (!tween.m_bStarted)
                 {
                     tween.m_bStarted = true;

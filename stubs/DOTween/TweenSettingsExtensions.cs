@@ -51,14 +51,14 @@ namespace DG.Tweening
         /// <summary>Adds a tween at the same time as the one appended or inserted last.</summary>
         public static Sequence Join(this Sequence s, Tween t)
         {
-            s.InsertTween(s.LastInsertTime, t);
+            s.InsertTween(s.m_fLastInsertTime, t);
             return s;
         }
 
         /// <summary>Adds a callback at the end of the sequence.</summary>
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
         {
-            s.InsertCallback(s.m_fDuration, callback);
+            s.AddCallback(callback);
             return s;
         }
     }
