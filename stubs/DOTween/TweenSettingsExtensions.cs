@@ -9,23 +9,17 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>Waits delay seconds before the tween starts; no effect once it has started.</summary>
+        /// <summary>Waits delay seconds before the tween starts.</summary>
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
-            if (!t.m_bStarted)
-            {
-                t.m_fDelay = delay;
-            }
+            t.m_fDelay = delay;
             return t;
         }
 
-        /// <summary>Plays the tween loops times from its start (-1: for ever); no effect once it has started.</summary>
+        /// <summary>Plays the tween loops times from its start (-1: for ever).</summary>
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
-            if (!t.m_bStarted)
-            {
-                t.m_nLoops = loops;
-            }
+            t.m_nLoops = loops;
             return t;
         }
 
