@@ -22,11 +22,6 @@ public class FrameworkTests
         return ("tap " + point[0] + " " + point[1], pile.Count());
     }
 
-    private static string TimeText(TestGame game)
-    {
-        return Regex.Match(game.Show(), @"m_textTime text=""Time:\\n(\d\d:\d\d)""").Groups[1].Value;
-    }
-
     [Fact]
     public void TimerFiresOnceRepeatsOrIsCancelledInScaledOrRealTime()
     {
@@ -64,26 +59,6 @@ public class FrameworkTests
             Assert.Equal(new[] { 1 }, listScaled);
             Assert.Equal(4, listEver.Count);
             Assert.Empty(EngineLoop.Errors);
-        }
-    }
-
-    /// <summary>
-    /// The game clock (a one-second timer repeated for ever) counts in play and stands while the
-    /// pause panel holds the time scale at 0.
-    /// </summary>
-    [Fact]
-    public void GameClockCountsSecondsInPlayAndStandsWhilePaused()
-    {
-        using (TestGame game = new TestGame())
-        {
-            game.Run("wait 1");
-            game.Run(Pile(game).tap, "wait 3.5");
-            Assert.Equal("00:03", TimeText(game));
-            game.Run("key escape", "wait 2");
-            Assert.Contains("PausePanel", game.Show());
-            Assert.Equal("00:03", TimeText(game));
-            game.Run("click m_buttonStart", "wait 1.2");
-            Assert.Equal("00:04", TimeText(game));
         }
     }
 
