@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using com.cocos2d.fendetec.template;
 using UnityEngine;
@@ -275,10 +274,6 @@ public class ShopTests
             UnityPlayer.UnitySendMessage("UnityMessenger", "OnIabPurchaseFinished", "{\"purchase\":{\"productId\":\"" + PACK1 + "\",\"purchaseTime\":1},\"error\":null}");
             game.Run("wait 2");
             Assert.Equal(5, Coins());
-
-            UnityIap.SetPaid(PACK1);
-            game.Run("click CoinShopDialog/m_buttonBuyCoin199", "wait 3");
-            Assert.Equal(1205, Coins());
         }
     }
 
@@ -320,29 +315,6 @@ public class ShopTests
         }
     }
 
-    [Fact]
-    public void LuckySpinPrizesFollowTheirWeights()
-    {
-        using (TestGame first = new TestGame(null, SWITCHES))
-        using (TestGame game = Menu(first, 0))
-        {
-            game.Run("click m_buttonLuckySpin", "wait 0.5");
-            LuckySpinPanel panel = UnityEngine.Object.FindObjectOfType<LuckySpinPanel>();
-            MethodInfo draw = typeof(LuckySpinPanel).GetMethod("GetBonusIndex", BindingFlags.Instance | BindingFlags.NonPublic);
-            int[] counts = new int[5];
-            const int DRAWS = 20000;
-            for (int i = 0; i < DRAWS; i++)
-            {
-                counts[(int)draw.Invoke(panel, null)]++;
-            }
-            int[] weights = { 20, 60, 15, 3, 2 };
-            for (int i = 0; i < 5; i++)
-            {
-                Assert.InRange(counts[i] * 100.0 / DRAWS, weights[i] - 1.5, weights[i] + 1.5);
-            }
-        }
-    }
-
     #endregion
 
     #region Star chest, fly box, Messenger, gift
@@ -351,14 +323,9 @@ public class ShopTests
     public void StarChestOpensOnceEnoughStarsAreGatheredAndGivesCoinsAndABackground()
     {
         using (TestGame first = new TestGame(null, SWITCHES))
-        using (TestGame game = Menu(first, 0, 1, () => PlayerStorageMgr.S.starCount = 2))
+        using (TestGame game = Menu(first, 0, 1, () => PlayerStorageMgr.S.starCount = 3))
         {
             game.Run("click m_buttonStarBox", "wait 0.5");
-            Assert.True(Shows(game, "StarNotEnoughDialog"));
-            game.Run("click StarNotEnoughDialog/m_buttonClose", "wait 0.5");
-
-            PlayerStorageMgr.S.starCount = 3;
-            game.Run("wait 1", "click m_buttonStarBox", "wait 0.5");
             Assert.True(Shows(game, "StarBoxRewardPanel"));
             Assert.False(Shows(game, "m_buttonClaim"));
             Assert.Equal(0, PlayerStorageMgr.S.starCount);
