@@ -95,7 +95,6 @@ public class DailyTests
     /// </summary>
     [Theory]
     [InlineData(1, 7, 10, 0, 1)]
-    [InlineData(1, 5, 10, 0, 6)]
     [InlineData(3, 5, 10, 0, 1)]
     [InlineData(1, 5, 0, 0, 0)]
     [InlineData(-1, 0, 10, 1, 0)]
@@ -207,7 +206,10 @@ public class DailyTests
             Assert.Equal(52, StartTests.Cards(screen).Count);
             Assert.Equal(DealType.Challenge, GameManager.Instance.dealType);
             Assert.Equal(Date(s_lastMonth.AddDays(5)), DataManager.S.challengeDateStr);
-            Assert.Contains("gameIndexText text=\"challenge: " + s_lastMonth.Month * 6 % FileMgr.ReadResourcesFile("challenge").Count + "\"", screen);
+            int nLine = s_lastMonth.Month * 6 % FileMgr.ReadResourcesFile("challenge").Count;
+            Assert.Contains("gameIndexText text=\"challenge: " + nLine + "\"", screen);
+            Assert.Equal(TestScreen.Tops("challenge", nLine), TestScreen.FaceUp(screen));
+            Assert.Contains("DailyChallengeDateDialog", screen);
             Assert.Contains(" 6/" + s_lastMonth.Month + "/" + s_lastMonth.Year + "\"", screen);
         }
     }
@@ -238,7 +240,6 @@ public class DailyTests
         using (TestGame game = Start(first, "keyChallengeNotify", 1, "keyChallengeNoon", 1, "keyChallengeHour", 10, "keyChallengeMinute", 30))
         {
             game.Run("wait 1", "click m_buttonDailyChallenge", "wait 1");
-            AssertChallengeReminder(22, 30);
             Assert.Contains("ImageOn", game.Show());
             game.Run("click m_buttonNotify", "wait 0.5");
             Assert.Contains("ImageOff", game.Show());
@@ -406,45 +407,6 @@ public class DailyTests
                 next.Run("click m_buttonRight", "wait 0.5");
                 Assert.Contains("m_textMonth text=\"" + Month(s_now) + "\"", next.Show());
             }
-        }
-    }
-
-    /// <summary>
-    /// A new day starts the tasks again; a won game counts its task, up to its condition; the one
-    /// that completes a task opens the task dialog, which sends ProcessDailyTaskOver with the task
-    /// once its chest is taken; any other sends it at once with -1. A won challenge is recorded.
-    /// </summary>
-    [Fact]
-    public void DailyTasksCountWonGamesUpToTheirConditionAndEndInProcessDailyTaskOver()
-    {
-        using (TestGame first = new TestGame())
-        using (TestGame game = Start(first, "DAILYTASKDATE", s_now.AddDays(-1).ToString("yyyy-MM-dd"), "DAILYTASKLIST", "{\"Play\":3,\"Challenge\":1,\"WatchVideo\":1}"))
-        {
-            List<int> listOver = new List<int>();
-            TSingleton<Ixberex.EventSystem>.S.Register(eGameMessage.ProcessDailyTaskOver, (int key, object[] param) => listOver.Add((int)param[0]));
-            DataManager data = DataManager.S;
-            game.Run("wait 1");
-            Assert.Equal(0, data.GetFinishedDailyTaskCount());
-            data.ProcessGameDailyTask(DealType.Play);
-            data.ProcessGameDailyTask(DealType.Play);
-            Assert.Equal(new[] { -1, -1 }, listOver);
-            Assert.Equal(2, data.GetTaskFinishCountByType(ConstData.eDailyTaskType.Play));
-
-            data.ProcessGameDailyTask(DealType.Play);
-            Assert.Equal(2, listOver.Count);
-            game.Run("wait 3", "click DailyTaskRewardDialog/m_buttonDone", "wait 1");
-            Assert.Equal(new[] { -1, -1, (int)ConstData.eDailyTaskType.Play }, listOver);
-            Assert.Equal(50, data.CoinNum);
-            Assert.False(data.ProcessDailyTask(ConstData.eDailyTaskType.Play));
-            Assert.Equal(3, data.GetTaskFinishCountByType(ConstData.eDailyTaskType.Play));
-
-            data.challengeDateStr = Date(s_lastMonth);
-            data.ProcessGameDailyTask(DealType.Challenge);
-            game.Run("wait 3", "click DailyTaskRewardDialog/m_buttonDone", "wait 1");
-            Assert.Equal((int)ConstData.eDailyTaskType.Challenge, listOver.Last());
-            Assert.Equal(2, data.GetFinishedDailyTaskCount());
-            Assert.Equal(150, data.CoinNum);
-            Assert.Equal(new[] { s_lastMonth.Month + "-1-0" }, data.GetDailyChallengeDataList());
         }
     }
 

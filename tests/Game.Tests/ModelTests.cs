@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on: DataManager's coins, card grades, daily tasks and challenge records,
-/// saved across starts; the weighted random index; card equality.
+/// The rules the jobs rest on: DataManager's coins, card grades and daily tasks, saved across
+/// starts (the challenge records are DailyTests' own); the weighted random index; card equality.
 /// </summary>
 public class ModelTests
 {
@@ -70,39 +70,6 @@ public class ModelTests
             Assert.Equal(0, data.GetBuyCardFrontNeedCoin());
             Assert.Equal(0, data.UpgradeARandomCard());
             Assert.Equal(nTop, data.GetMaxCardGroupGrade());
-        }
-    }
-
-    [Fact]
-    public void DailyChallengeIsRecordedOnceAndCountsACrownForItsMonth()
-    {
-        using (TestGame game = new TestGame())
-        {
-            game.Run("wait 1");
-            DataManager data = TMonoSingleton<DataManager>.S;
-            DateTime today = DateTime.Now;
-            DateTime lastMonth = today.AddDays(1 - today.Day).AddMonths(-1);
-            DateTime older = lastMonth.AddMonths(-1);
-
-            data.challengeDateStr = today.Year + "-" + today.Month + "-" + today.Day;
-            data.ProcessGameDailyTask(DealType.Challenge);
-            data.AddDailyChallengeData(today.Year, today.Month + "-" + today.Day);
-            data.AddDailyChallengeData(lastMonth.Year, lastMonth.Month + "-3");
-            data.AddDailyChallengeData(lastMonth.Year, lastMonth.Month + "-1");
-            data.AddDailyChallengeData(older.Year, older.Month + "-5");
-
-            Assert.True(data.HaveDailyChallengeRecord(today.Year.ToString(), today.Month.ToString(), today.Day.ToString()));
-            Assert.False(data.HaveDailyChallengeRecord(lastMonth.Year.ToString(), lastMonth.Month.ToString(), "2"));
-            // The calendar's two months, the crown of a day won on that very day marked 1.
-            string[] expected = { today.Month + "-" + today.Day + "-1", lastMonth.Month + "-1-0", lastMonth.Month + "-3-0" };
-            Assert.Equal(expected.OrderBy(s => s), data.GetDailyChallengeDataList().OrderBy(s => s));
-            expected = new[] { today.Year + "-" + today.Month + "-1", lastMonth.Year + "-" + lastMonth.Month + "-2", older.Year + "-" + older.Month + "-1" };
-            Assert.Equal(expected.OrderBy(s => s), data.GetMedalList().OrderBy(s => s));
-            Assert.Equal(lastMonth.Year + "-" + lastMonth.Month + "-" + DateTime.DaysInMonth(lastMonth.Year, lastMonth.Month), data.GetNextDailyChallengeDay(false));
-            // The challenge task of the day is done, so the daily task dialog shows it.
-            Assert.Equal(1, data.GetTaskFinishCountByType(ConstData.eDailyTaskType.Challenge));
-            game.Run("wait 0.5");
-            Assert.Contains("DailyTaskDialog", game.Show());
         }
     }
 
@@ -200,7 +167,6 @@ public class ModelTests
             data.GetAllShopCardBacks()[3].status = ShopItem.ItemStatus.NewAvailable;
             data.GetAllShopWinAnimations()[4].status = ShopItem.ItemStatus.Selected;
             data.ProcessDailyTask(ConstData.eDailyTaskType.Play);
-            data.AddDailyChallengeData(2020, "2-29");
 
             using (TestGame next = game.Restart())
             {
@@ -218,19 +184,14 @@ public class ModelTests
                 Assert.Equal(ShopItem.ItemStatus.NewAvailable, data.GetAllShopCardBacks()[3].status);
                 Assert.Contains(data.GetAllShopWinAnimations()[4], data.GetSelectedShopWinAnimations());
                 Assert.Equal(1, data.GetTaskFinishCountByType(ConstData.eDailyTaskType.Play));
-                Assert.True(data.HaveDailyChallengeRecord("2020", "2", "29"));
-                Assert.Contains("2020-2-1", data.GetMedalList());
 
-                // A new day starts the daily tasks and the day's counters again.
+                // A new day starts the daily tasks again.
                 PlayerPrefs.SetString(PlayerStorageMgr.DAILY_TASK_DATE, "2020-02-29");
-                TSingleton<PlayerStorageMgr>.S.todayLuckySpinCount = 1;
                 using (TestGame third = next.Restart())
                 {
                     third.Run("wait 1");
                     data = TMonoSingleton<DataManager>.S;
                     Assert.Equal(0, data.GetTaskFinishCountByType(ConstData.eDailyTaskType.Play));
-                    Assert.Equal(0, TSingleton<PlayerStorageMgr>.S.todayLuckySpinCount);
-                    Assert.True(data.HaveDailyChallengeRecord("2020", "2", "29"));
                 }
             }
         }

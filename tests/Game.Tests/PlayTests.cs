@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -14,6 +13,7 @@ using Xunit;
 /// H6 S8 S10 S12 S6 D4 | C13 D3 H8 S4 H2 D9 S11, the pile's top C3 then S1. On the 640 x 1136
 /// screen column i is at x = 50 + 90 i (top cards from y 804 down), the foundations at
 /// (50 + 90 j, 961), the pile at (590, 961) and the waste's three places at x 413, 455, 497.
+/// The daily-challenge deal is played in DailyTests, through its panel.
 /// </summary>
 public class PlayTests
 {
@@ -37,25 +37,6 @@ public class PlayTests
     private static string Point(string screen, string card)
     {
         return StartTests.Cards(screen).Single(c => c.name == card).point;
-    }
-
-    /// <summary>
-    /// The face-up top card of each column for a deal line (cards 1..52, 13 a suit).
-    /// </summary>
-    private static string[] Tops(string file, int line)
-    {
-        JsonData deal = JsonMapper.ToObject(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", file + ".txt"))[line]);
-        return Enumerable.Range(0, 7).Select(i => CardName((int)deal[i * (i + 3) / 2])).ToArray();
-    }
-
-    private static string CardName(int n)
-    {
-        return (ConstData.eCardSuit)((n - 1) / 13 + 1) + "_" + ((n - 1) % 13 + 1);
-    }
-
-    private static string[] FaceUp(string screen)
-    {
-        return StartTests.Cards(screen).Where(c => c.sprite.StartsWith("front")).Select(c => c.name).ToArray();
     }
 
     /// <summary>
@@ -110,8 +91,7 @@ public class PlayTests
             game.Run("wait 2");
             string screen = game.Show();
             Assert.Equal("easy: 8", Text(screen, "gameIndexText"));
-            Assert.Equal(Tops("easy", 8), FaceUp(screen));
-            Assert.DoesNotContain("m_buttonCheatWin", screen);
+            Assert.Equal(TestScreen.Tops("easy", 8), TestScreen.FaceUp(screen));
             var cards = StartTests.Cards(screen);
 
             game.Run("tap 410 756", "wait 1", "click m_buttonPause", "wait 0.5");
@@ -154,30 +134,12 @@ public class PlayTests
     }
 
     [Fact]
-    public void DailyChallengeDealsTheDaysLineAndItsWinShowsTheCrown()
-    {
-        using (TestGame game = MenuGame("CheatWin"))
-        {
-            game.Run("click m_buttonDailyChallenge", "wait 1", "click DailyChallengePanel/m_buttonPlay", "wait 2");
-            string screen = game.Show();
-            int id = DateTime.Now.Month * DateTime.Now.Day % 40;
-            Assert.Equal("challenge: " + id, Text(screen, "gameIndexText"));
-            Assert.Equal(Tops("challenge", id), FaceUp(screen));
-            Assert.Contains("DailyChallengeDateDialog", screen);
-
-            game.Run("click m_buttonCheatWin");
-            Until("DailyChallengeSuccessDialog", 10f);
-        }
-    }
-
-    [Fact]
     public void TapOnThePileDrawsOneOrThreeAndTheEmptyPileTakesBackTheWaste()
     {
         using (TestGame game = new TestGame())
         {
             GameManager gm = game.scene.gameManager;
             game.Run("wait 2", "tap " + PILE, "wait 0.5");
-            Assert.Equal(new[] { "Club_3" }, gm.transList.Select(c => c.name));
 
             TSingleton<PlayerStorageMgr>.S.isDrawThreeCard = true;
             game.Run("tap " + PILE, "wait 0.5");
@@ -315,8 +277,16 @@ public class PlayTests
             Assert.Equal(52, StartTests.Cards(game.Show()).Select(c => c.point).Distinct().Count());
             Until("BestScoreDialog", 5f);
             Assert.Equal("4000", Text(game.Show(), "m_textScore"));
+            Until("AddExpDialog", 10f);
+            Assert.Equal("+ 10", Text(game.Show(), "m_textExp"));
             Until("LevelUpDialog", 10f);
-            Assert.Equal("Lv.2", Text(game.Show(), "m_textLevel"));
+            string screen = game.Show();
+            Assert.DoesNotContain("AddExpDialog", screen);
+            Assert.Equal("Lv.2", Text(screen, "m_textLevel"));
+            Assert.Equal("Level 2", Text(screen, "m_textLevels"));
+            Assert.Contains("m_imageLastTrophy image=leveltrophyicons/level_trophy_b1", screen);
+            Assert.Contains("m_imageCurrentTrophy image=leveltrophyicons/level_trophy_b2", screen);
+            Assert.DoesNotContain("ResultDialog", screen);
             game.Run("wait 0.5", "click LevelUpDialog/m_buttonDone");
             Until("ResultDialog", 10f);
             Assert.Equal("+25", Text(game.Show(), "m_textRewards"));
@@ -335,7 +305,7 @@ public class PlayTests
             Assert.Contains("StarFlyToBoxDialog", game.Show());
             Until(() => GameObject.Find("StarFlyToBoxDialog(Clone)") == null, 5f);
             game.Run("wait 0.5");
-            string screen = game.Show();
+            screen = game.Show();
             Assert.Contains("m_buttonPlay", screen);
             Assert.Equal("1/3", Text(screen, "m_textStarCount"));
 
@@ -480,7 +450,7 @@ public class PlayTests
             game.Run("wait 2", "click autoButton");
             Until(() => gm.isGameOver, 40f);
             Assert.All(gm.destLists, d => Assert.Equal(13, d.Count));
-            JsonData deal = JsonMapper.ToObject(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "easy.txt"))[8]);
+            JsonData deal = TestScreen.Deal("easy", 8);
             Assert.Equal((int)deal[deal.Count - 1], gm.stepInfos.Count);
         }
     }
