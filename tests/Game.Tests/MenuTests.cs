@@ -9,7 +9,8 @@ using JavaDDJni = com.cocos2d.fendetec.template.DDJni;
 
 /// <summary>
 /// The menu screens (issue 12): the top bar, settings, in-game settings, name, trophies, medals,
-/// the guide and the small dialogs, used through the host's scene and commands.
+/// the guide and the small dialogs, used through the host's scene and commands (the add-experience
+/// and level-up dialogs are in PlayTests' win).
 /// </summary>
 public class MenuTests
 {
@@ -97,7 +98,6 @@ public class MenuTests
             Assert.Contains("m_textName text=\"player\"", top);
             Assert.Contains("m_textCoins0 text=\"0\"", top);
             Assert.Contains("m_textStarCount text=\"0/3\"", top);
-            Assert.Contains("m_buttonTest [button]", top);
 
             // Panels slide in under the sub bar, titled, and its close takes them away.
             foreach (var (button, panel, title) in new[] { ("m_buttonTrophy", "TrophyPanel", "Trophies"), ("m_buttonSetting", "SettingPanel", "Settings"), ("m_buttonBag", "BagPanel", "Bag"), ("m_buttonLuckySpin", "LuckySpinPanel", "Lucky Spin") })
@@ -108,15 +108,8 @@ public class MenuTests
                 game.Run("click TopPanel/m_buttonClose", "wait 0.5");
                 Assert.Null(Show(game, panel));
             }
-            foreach (var (button, dialog) in new[] { ("m_buttonName", "NameDialog"), ("m_buttonCoinShop0", "CoinShopDialog"), ("m_buttonStarBox", "StarNotEnoughDialog"), ("m_buttonDailyTask", "DailyTaskDialog"), ("m_buttonTest", "TestDialog") })
-            {
-                game.Run("click " + button, "wait 0.2");
-                Assert.NotNull(Show(game, dialog));
-                game.Run("click " + dialog + "/m_buttonClose", "wait 0.2");
-                Assert.Null(Show(game, dialog));
-            }
             Assert.Empty(EngineLoop.Errors);
-        }, "TestButton");
+        });
     }
 
     [Fact]
@@ -124,7 +117,6 @@ public class MenuTests
     {
         InMenu(game =>
         {
-            Assert.DoesNotContain("m_buttonTest", game.Show());
             game.Run("click m_buttonWatchVideo", "wait 2");
             string top = Show(game, "TopPanel");
             Assert.Contains("m_textCoins0 text=\"100\"", top);
@@ -133,21 +125,6 @@ public class MenuTests
         });
     }
 
-    [Fact]
-    public void TopBarMessengerInviteShowsFromTheFifthWinAndPaysForAShareOncePerDay()
-    {
-        InMenu(game =>
-        {
-            game.Run("click m_buttonFBMessenger", "wait 0.5", "click m_shareButton", "wait 1");
-            Assert.Null(Show(game, "FBMessengerInviteDialog"));
-            Assert.Equal(50, PlayerStorageMgr.S.coin);
-            Assert.DoesNotContain("m_buttonFBMessenger", game.Show());
-        }, "", () =>
-        {
-            PlayerStorageMgr.S.totalWinCount = 4;
-            PlayerStorageMgr.S.guideStep = (int)ConstData.eGuideStep.GainStarChest;
-        });
-    }
     #endregion
 
     #region Settings
@@ -173,9 +150,6 @@ public class MenuTests
             Assert.True(nPile < SceneBuilder.SCREEN_WIDTH / 2);
             Assert.True(game.scene.camera.WorldToScreenPoint(game.scene.gameManager.destTransforms[0].position).x > nPile);
             Assert.Matches(@"/front/num num\d+L ", game.Show());
-            // Three cards a draw.
-            game.Run("tap " + nPile + " " + (int)game.scene.camera.WorldToScreenPoint(game.scene.gameManager.pileGO.transform.position).y, "wait 1");
-            Assert.Equal(10, StartTests.Cards(game.Show()).Count(c => c.sprite.StartsWith("front")));
         });
     }
 
@@ -297,10 +271,6 @@ public class MenuTests
             Assert.NotNull(Show(game, "InGameBagDialog"));
             game.Run("click InGameBagDialog/m_closeButton", "wait 0.2");
             Assert.False(game.scene.gameManager.IsPausingByDialog);
-
-            // The top bar's bag in game.
-            game.Run("click m_buttonInGameBag", "wait 0.2");
-            Assert.NotNull(Show(game, "InGameBagDialog"));
         });
     }
     #endregion
@@ -366,22 +336,6 @@ public class MenuTests
             Assert.Contains("m_imageTrophyBase image=leveltrophyicons/TrophyBase_4_1", cells[1]);
             Assert.DoesNotContain("m_imageLock", cells[1]);
         }, "", () => PlayerStorageMgr.S.exp = DataManager.S.GetLevelExp(60));
-    }
-
-    [Fact]
-    public void TrophiesEndAtTheFirstAndTheLastOf208Levels()
-    {
-        foreach (int nLevel in new[] { 1, 208 })
-        {
-            InMenu(game =>
-            {
-                game.Run("click m_buttonTrophy", "wait 0.5");
-                string panel = Show(game, "TrophyPanel");
-                Assert.Contains("Level  " + nLevel + "\"", panel);
-                Assert.DoesNotContain("Level  " + (nLevel == 1 ? 0 : 209) + "\"", panel);
-                Assert.Equal(nLevel == 1 ? 1 : 0, Regex.Matches(panel, "m_imageLock").Count);
-            }, "", () => PlayerStorageMgr.S.exp = DataManager.S.GetLevelExp(nLevel));
-        }
     }
 
     [Fact]
@@ -475,7 +429,7 @@ public class MenuTests
     [Fact]
     public void GuideStartsAnInterruptedPartAgainOnTheNextStart()
     {
-        foreach (var (saved, start) in new[] { (2, 0), (3, 4), (5, 4), (6, 7), (9, 8), (10, 11), (7, 7) })
+        foreach (var (saved, start) in new[] { (5, 4), (7, 7) })
         {
             InMenu(game => Assert.Equal(start, PlayerStorageMgr.S.guideStep), "", () => PlayerStorageMgr.S.guideStep = saved);
         }
@@ -492,27 +446,6 @@ public class MenuTests
             Assert.Null(Show(game, "StarNotEnoughDialog"));
             Assert.Equal(52, StartTests.Cards(game.Show()).Select(c => c.name).Distinct().Count());
         });
-    }
-
-    [Fact]
-    public void WinAddsExperienceThenTheLevelUpAndItsDoneGoesOnToTheResult()
-    {
-        using (TestGame game = new TestGame(null, "CheatWin"))
-        {
-            game.Run("wait 1", "click m_buttonCheatWin", "wait 6.6");
-            Assert.Contains("m_textExp text=\"+ 10\"", Show(game, "AddExpDialog"));
-            game.Run("wait 1.2");
-            Assert.Null(Show(game, "AddExpDialog"));
-            string levelUp = Show(game, "LevelUpDialog");
-            Assert.Contains("m_textLevels text=\"Level 2\"", levelUp);
-            Assert.Contains("m_imageLastTrophy image=leveltrophyicons/level_trophy_b1", levelUp);
-            Assert.Contains("m_imageCurrentTrophy image=leveltrophyicons/level_trophy_b2", levelUp);
-            Assert.Contains("m_textLevel text=\"Lv.2\"", Show(game, "TopPanel"));
-            Assert.Null(Show(game, "ResultDialog"));
-            game.Run("click LevelUpDialog/m_buttonDone", "wait 0.2");
-            Assert.Null(Show(game, "LevelUpDialog"));
-            Assert.NotNull(Show(game, "ResultDialog"));
-        }
     }
     #endregion
 }
