@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestScreen;
 
 /// <summary>
 /// Daily sign-in, daily tasks, the daily challenge panel and its success dialog, and the reminders
@@ -151,7 +152,7 @@ public class DailyTests
             game.Run("click TopPanel/m_buttonClose", "wait 1", "click m_buttonDailyTask", "wait 1");
             ClickGo(game, "Win 3 games");
             game.Run("wait 2");
-            Assert.Equal(52, StartTests.Cards(game.Show()).Count);
+            Assert.Equal(52, Cards(game.Show()).Count);
             Assert.Equal(DealType.Play, GameManager.Instance.dealType);
         }
     }
@@ -203,12 +204,12 @@ public class DailyTests
 
             game.Run("click DailyChallengePanel/m_goCalendar/6", "click DailyChallengePanel/m_buttonPlay", "wait 2");
             screen = game.Show();
-            Assert.Equal(52, StartTests.Cards(screen).Count);
+            Assert.Equal(52, Cards(screen).Count);
             Assert.Equal(DealType.Challenge, GameManager.Instance.dealType);
             Assert.Equal(Date(s_lastMonth.AddDays(5)), DataManager.S.challengeDateStr);
             int nLine = s_lastMonth.Month * 6 % FileMgr.ReadResourcesFile("challenge").Count;
             Assert.Contains("gameIndexText text=\"challenge: " + nLine + "\"", screen);
-            Assert.Equal(TestScreen.Tops("challenge", nLine), TestScreen.FaceUp(screen));
+            Assert.Equal(Tops("challenge", nLine), FaceUp(screen));
             Assert.Contains("DailyChallengeDateDialog", screen);
             Assert.Contains(" 6/" + s_lastMonth.Month + "/" + s_lastMonth.Year + "\"", screen);
         }
@@ -267,20 +268,6 @@ public class DailyTests
     }
 
     /// <summary>
-    /// Waits until the screen shows the text, for at most that many seconds.
-    /// </summary>
-    private static string WaitFor(TestGame game, string strText, float fSeconds)
-    {
-        string screen = game.Show();
-        for (float f = 0f; f < fSeconds && !screen.Contains(strText); f += 0.5f)
-        {
-            game.Run("wait 0.5");
-            screen = game.Show();
-        }
-        return screen;
-    }
-
-    /// <summary>
     /// Day 10 of last month won, with that many crowns in the month before: a day not won yet shows
     /// the success dialog, with the medal at 10, 20 and every day of the month; the crown is
     /// recorded once the dialog closes. A day already won shows the result at once.
@@ -302,7 +289,8 @@ public class DailyTests
         {
             game.Run("wait 1", "click m_buttonDailyChallenge", "wait 1", "click m_buttonLeft", "click DailyChallengePanel/m_goCalendar/10",
                 "click DailyChallengePanel/m_buttonPlay", "wait 2", "click m_buttonCheatWin");
-            string screen = WaitFor(game, bWon ? "ResultDialog" : "DailyChallengeSuccessDialog", 30);
+            Until(bWon ? "ResultDialog" : "DailyChallengeSuccessDialog", 30f);
+            string screen = game.Show();
             if (bWon)
             {
                 Assert.DoesNotContain("DailyChallengeSuccessDialog", screen);
@@ -313,7 +301,8 @@ public class DailyTests
             screen = game.Show();
             Assert.Contains("m_SprtieTrophxText text=\"" + (strMedal == null ? string.Empty : "You won the " + strMedal + " medal!") + "\"", screen);
             Assert.Equal(strMedal == null ? 0 : 1, PlayerStorageMgr.S.newMedalCount);
-            screen = WaitFor(game, "ResultDialog", 10);
+            Until("ResultDialog", 10f);
+            screen = game.Show();
             Assert.DoesNotContain("DailyChallengeSuccessDialog", screen);
             Assert.Equal(Json(strMonth + "-" + (nCrowns + 1)), PlayerPrefs.GetString(PlayerStorageMgr.MEDAL_LIST));
             Assert.True(DataManager.S.HaveDailyChallengeRecord(s_lastMonth.Year.ToString(), s_lastMonth.Month.ToString(), "10"));

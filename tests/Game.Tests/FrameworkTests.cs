@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -12,16 +11,6 @@ using Xunit;
 /// </summary>
 public class FrameworkTests
 {
-    /// <summary>
-    /// The screen point of the pile (the spot most cards share) and how many cards lie on it.
-    /// </summary>
-    private static (string tap, int count) Pile(TestGame game)
-    {
-        var pile = StartTests.Cards(game.Show()).GroupBy(c => c.point).OrderByDescending(g => g.Count()).First();
-        string[] point = Regex.Matches(pile.Key, @"\d+").Select(m => m.Value).ToArray();
-        return ("tap " + point[0] + " " + point[1], pile.Count());
-    }
-
     [Fact]
     public void TimerFiresOnceRepeatsOrIsCancelledInScaledOrRealTime()
     {
@@ -103,7 +92,8 @@ public class FrameworkTests
         {
             game.Run("wait 1");
             Assert.Equal(0, UIDialog.GetPops());
-            var pile = Pile(game);
+            var pile = TestScreen.Pile(game.Show());
+            string tap = "tap " + pile.x + " " + pile.y;
 
             game.scene.uiMgr.ShowNotEnoughCoin();
             GameObject goName = game.scene.uiMgr.OpenUIDialog(eUIClassName.NameDialog);
@@ -111,13 +101,13 @@ public class FrameworkTests
             Assert.Equal(2, UIDialog.GetPops());
             goName.SetActive(false);
             Assert.Equal(1, UIDialog.GetPops());
-            game.Run(pile.tap, "wait 0.5");
-            Assert.Equal(pile.count, Pile(game).count);
+            game.Run(tap, "wait 0.5");
+            Assert.Equal(pile.count, TestScreen.Pile(game.Show()).count);
 
             game.Run("click CommonDialog/m_buttonClose", "wait 0.1");
             Assert.Equal(0, UIDialog.GetPops());
-            game.Run(pile.tap, "wait 0.5");
-            Assert.Equal(pile.count - 1, Pile(game).count);
+            game.Run(tap, "wait 0.5");
+            Assert.Equal(pile.count - 1, TestScreen.Pile(game.Show()).count);
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static TestScreen;
 using JavaDDJni = com.cocos2d.fendetec.template.DDJni;
 
 /// <summary>
@@ -16,74 +17,15 @@ public class MenuTests
 {
     #region Helpers
     /// <summary>
-    /// The menu as a player who has won once finds it on the next start (the first start deals at
-    /// once); arrange runs on the first start, before the saved data is read again.
+    /// Runs the test on the menu of a later start (TestScreen.Menu).
     /// </summary>
     private static void InMenu(Action<TestGame> test, string switches = "", Action arrange = null)
     {
         using (TestGame first = new TestGame(null, switches))
+        using (TestGame game = Menu(first, switches, arrange))
         {
-            first.Run("wait 1");
-            PlayerStorageMgr.S.totalWinCount = 1;
-            if (arrange != null)
-            {
-                arrange();
-            }
-            using (TestGame game = first.Restart(switches))
-            {
-                game.Run("wait 1");
-                test(game);
-            }
+            test(game);
         }
-    }
-
-    /// <summary>
-    /// The lines of `show` from the first object of that name down through its children, or null.
-    /// </summary>
-    private static string Part(string screen, string name)
-    {
-        string[] lines = screen.Split('\n');
-        for (int i = 0; i < lines.Length; i++)
-        {
-            string trimmed = lines[i].TrimStart();
-            if (trimmed == name || trimmed.StartsWith(name + " ") || trimmed.StartsWith(name + "(Clone)"))
-            {
-                int indent = lines[i].Length - trimmed.Length;
-                int end = i + 1;
-                while (end < lines.Length && lines[end].Length - lines[end].TrimStart().Length > indent)
-                {
-                    end++;
-                }
-                return string.Join("\n", lines, i, end - i);
-            }
-        }
-        return null;
-    }
-
-    /// <summary>
-    /// Runs frames until the game server's answer has come (in real time, at most 10 s).
-    /// </summary>
-    private static void WaitForServer(TestGame game, Func<bool> answered)
-    {
-        System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
-        while (!answered() && watch.ElapsedMilliseconds < 10000)
-        {
-            game.Run("wait 0.1");
-        }
-    }
-
-    private static string Show(TestGame game, string name)
-    {
-        return Part(game.Show(), name);
-    }
-
-    /// <summary>
-    /// The screen point of the most stacked place on the board (the pile at a deal).
-    /// </summary>
-    private static int PileX(TestGame game)
-    {
-        string point = StartTests.Cards(game.Show()).GroupBy(c => c.point).OrderByDescending(g => g.Count()).First().Key;
-        return int.Parse(Regex.Match(point, @"\d+").Value);
     }
     #endregion
 
@@ -93,7 +35,7 @@ public class MenuTests
     {
         InMenu(game =>
         {
-            string top = Show(game, "TopPanel");
+            string top = Part(game, "TopPanel");
             Assert.Contains("m_textLevel text=\"Lv.1\"", top);
             Assert.Contains("m_textName text=\"player\"", top);
             Assert.Contains("m_textCoins0 text=\"0\"", top);
@@ -103,10 +45,10 @@ public class MenuTests
             foreach (var (button, panel, title) in new[] { ("m_buttonTrophy", "TrophyPanel", "Trophies"), ("m_buttonSetting", "SettingPanel", "Settings"), ("m_buttonBag", "BagPanel", "Bag"), ("m_buttonLuckySpin", "LuckySpinPanel", "Lucky Spin") })
             {
                 game.Run("click " + button, "wait 0.5");
-                Assert.NotNull(Show(game, panel));
-                Assert.Contains("m_textOpenPanelTitle text=\"" + title + "\"", Show(game, "TopPanel"));
+                Assert.NotNull(Part(game, panel));
+                Assert.Contains("m_textOpenPanelTitle text=\"" + title + "\"", Part(game, "TopPanel"));
                 game.Run("click TopPanel/m_buttonClose", "wait 0.5");
-                Assert.Null(Show(game, panel));
+                Assert.Null(Part(game, panel));
             }
             Assert.Empty(EngineLoop.Errors);
         });
@@ -118,7 +60,7 @@ public class MenuTests
         InMenu(game =>
         {
             game.Run("click m_buttonWatchVideo", "wait 2");
-            string top = Show(game, "TopPanel");
+            string top = Part(game, "TopPanel");
             Assert.Contains("m_textCoins0 text=\"100\"", top);
             Assert.Contains("m_textWatchVideoRemainTimes text=\"4\"", top);
             Assert.Equal(100, PlayerStorageMgr.S.coin);
@@ -135,7 +77,7 @@ public class MenuTests
         {
             game.Run("click m_buttonSetting", "wait 0.5", "click m_buttonSound", "click m_buttonDraw", "click m_buttonHand",
                 "click m_togglesCardSize1", "click m_togglesAnimationSpeed2", "wait 0.2");
-            string panel = Show(game, "SettingPanel");
+            string panel = Part(game, "SettingPanel");
             Assert.Contains("m_togglesCardSize1 [toggle on]", panel);
             Assert.Contains("m_togglesAnimationSpeed2 [toggle on]", panel);
             Assert.Contains("m_buttonSound [button]\n        buttonBg image=m_spriteOff\n        buttonOff", panel);
@@ -146,7 +88,7 @@ public class MenuTests
 
             // Left hand: the pile goes to the left and the foundations to the right.
             game.Run("click TopPanel/m_buttonClose", "wait 0.5", "click m_buttonPlay", "wait 2");
-            int nPile = PileX(game);
+            int nPile = Pile(game.Show()).x;
             Assert.True(nPile < SceneBuilder.SCREEN_WIDTH / 2);
             Assert.True(game.scene.camera.WorldToScreenPoint(game.scene.gameManager.destTransforms[0].position).x > nPile);
             Assert.Matches(@"/front/num num\d+L ", game.Show());
@@ -159,19 +101,19 @@ public class MenuTests
         InMenu(game =>
         {
             game.Run("click m_buttonSetting", "wait 0.5", "click m_buttonShowRate", "wait 0.2");
-            string rate = Show(game, "RatePanel");
+            string rate = Part(game, "RatePanel");
             Assert.DoesNotContain("m_buttonDone", rate);
             game.Run("click m_buttonStars4", "click m_buttonStars1", "wait 0.2");
-            rate = Show(game, "RatePanel");
+            rate = Part(game, "RatePanel");
             Assert.Equal(5, Regex.Matches(rate, @"m_buttonStars\d \[button\]\n\s+Image\n").Count);
             Assert.Contains("Go to Store", rate);
             game.Run("click RatePanel/m_buttonDone", "wait 0.2");
-            Assert.Null(Show(game, "RatePanel"));
+            Assert.Null(Part(game, "RatePanel"));
             Assert.Contains("rate-app", JavaDDJni.OpenedPages);
 
             // Shown once: the button goes.
             game.Run("click TopPanel/m_buttonClose", "wait 0.5", "click m_buttonSetting", "wait 0.5");
-            Assert.DoesNotContain("m_buttonShowRate", Show(game, "SettingPanel"));
+            Assert.DoesNotContain("m_buttonShowRate", Part(game, "SettingPanel"));
         }, "", () => PlayerStorageMgr.S.totalPlayCount = 3);
     }
 
@@ -181,11 +123,11 @@ public class MenuTests
         InMenu(game =>
         {
             game.Run("click m_buttonSetting", "wait 0.5");
-            Assert.DoesNotContain("m_buttonShowRate", Show(game, "SettingPanel"));
+            Assert.DoesNotContain("m_buttonShowRate", Part(game, "SettingPanel"));
             // The rate dialog as the guide's end opens it.
             UIMgr.Current.OpenUIDialog(Ixberex.eUIClassName.RateDialog);
             game.Run("wait 0.2", "click m_buttonStars3", "wait 0.2");
-            string rate = Show(game, "RatePanel");
+            string rate = Part(game, "RatePanel");
             Assert.Contains("m_textHint text=\"Thanks for your rating!\"", rate);
             Assert.Contains("Text text=\"Done\"", rate);
             game.Run("click RatePanel/m_buttonDone", "wait 0.2");
@@ -202,7 +144,7 @@ public class MenuTests
             using (TestGame game = first.Restart())
             {
                 game.Run("wait 1", "click m_buttonSetting", "wait 0.5", "click m_buttonStat", "wait 0.2");
-                string stats = Show(game, "StatisticsDialog");
+                string stats = Part(game, "StatisticsDialog");
                 Assert.Contains("win1 text=\"1\"", stats);
                 Assert.Contains("play1 text=\"1\"", stats);
                 Assert.Matches("score1 text=\"[1-9]", stats);
@@ -210,15 +152,15 @@ public class MenuTests
 
                 // The confirm's close keeps them, its done clears them.
                 game.Run("click m_buttonResetStatistics", "wait 0.2");
-                string confirm = Show(game, "CommonDialog");
+                string confirm = Part(game, "CommonDialog");
                 Assert.Contains("m_textContent text=\"Are you sure you want to reset your statistics?\"", confirm);
                 Assert.Contains("m_textTitle text=\"Message\"", confirm);
                 Assert.DoesNotContain("m_textCoins", confirm);
                 game.Run("click CommonDialog/m_buttonClose", "wait 0.2");
-                Assert.Null(Show(game, "CommonDialog"));
-                Assert.Contains("win1 text=\"1\"", Show(game, "StatisticsDialog"));
+                Assert.Null(Part(game, "CommonDialog"));
+                Assert.Contains("win1 text=\"1\"", Part(game, "StatisticsDialog"));
                 game.Run("click m_buttonResetStatistics", "wait 0.2", "click CommonDialog/m_buttonDone", "wait 0.2");
-                stats = Show(game, "StatisticsDialog");
+                stats = Part(game, "StatisticsDialog");
                 Assert.Contains("win1 text=\"0\"", stats);
                 Assert.Contains("score1 text=\"0\"", stats);
                 Assert.Equal(0, PlayerPrefs.GetInt("keyTotalPlays_1"));
@@ -236,10 +178,10 @@ public class MenuTests
             {
                 // Each shows its banner after half a second, and takes it away.
                 game.Run("click " + (dialog == "GameRuleDialog" ? "m_buttonRule" : "m_buttonScoreRule"), "wait 0.6");
-                Assert.NotNull(Show(game, dialog));
+                Assert.NotNull(Part(game, dialog));
                 Assert.True(JavaDDJni.BbannerShown);
                 game.Run("click " + dialog + "/m_buttonClose", "wait 0.2");
-                Assert.Null(Show(game, dialog));
+                Assert.Null(Part(game, dialog));
                 Assert.False(JavaDDJni.BbannerShown);
             }
             game.Run("click m_buttonPrivacyPolicy");
@@ -255,20 +197,20 @@ public class MenuTests
         InMenu(game =>
         {
             game.Run("click m_buttonPlay", "wait 2");
-            int nRightPile = PileX(game);
+            int nRightPile = Pile(game.Show()).x;
             game.Run("click m_buttonSettings", "wait 0.2");
             Assert.True(game.scene.gameManager.IsPausingByDialog);
             game.Run("click InGameSettingDialog/m_buttonHand", "click InGameSettingDialog/m_togglesCardSize1", "click InGameSettingDialog/m_buttonSound",
                 "click InGameSettingDialog/m_togglesAnimationSpeed0", "wait 1");
-            Assert.True(PileX(game) < SceneBuilder.SCREEN_WIDTH / 2 && nRightPile > SceneBuilder.SCREEN_WIDTH / 2);
+            Assert.True(Pile(game.Show()).x < SceneBuilder.SCREEN_WIDTH / 2 && nRightPile > SceneBuilder.SCREEN_WIDTH / 2);
             Assert.Matches(@"/front/num num\d+L ", game.Show());
             Assert.DoesNotMatch(@"/front/num num\d+ ", game.Show());
             PlayerStorageMgr storage = PlayerStorageMgr.S;
             Assert.Equal((false, true, true, 0.5f), (storage.isOpenSound, storage.isUseLeftHand, storage.isLargerTextCard, storage.animationSpeed));
 
             game.Run("click InGameSettingDialog/m_buttonBag", "wait 0.2");
-            Assert.Null(Show(game, "InGameSettingDialog"));
-            Assert.NotNull(Show(game, "InGameBagDialog"));
+            Assert.Null(Part(game, "InGameSettingDialog"));
+            Assert.NotNull(Part(game, "InGameBagDialog"));
             game.Run("click InGameBagDialog/m_closeButton", "wait 0.2");
             Assert.False(game.scene.gameManager.IsPausingByDialog);
         });
@@ -282,11 +224,11 @@ public class MenuTests
         InMenu(game =>
         {
             game.Run("click m_buttonName", "wait 0.2");
-            Assert.Contains("m_buttonOK [button off]", Show(game, "NameDialog"));
+            Assert.Contains("m_buttonOK [button off]", Part(game, "NameDialog"));
             game.Run("type m_inputFieldName Alice", "click m_buttonOK");
-            WaitForServer(game, () => Show(game, "NameDialog") == null);
-            Assert.Null(Show(game, "NameDialog"));
-            Assert.Contains("m_textName text=\"Alice\"", Show(game, "TopPanel"));
+            UntilAnswered(game, () => Part(game, "NameDialog") == null);
+            Assert.Null(Part(game, "NameDialog"));
+            Assert.Contains("m_textName text=\"Alice\"", Part(game, "TopPanel"));
             Assert.Equal("Alice", PlayerStorageMgr.S.name);
 
             // Another player's name.
@@ -296,10 +238,10 @@ public class MenuTests
                 client.PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER_URL") + SaConst.set_name, new StringContent(body, Encoding.UTF8, "application/json")).Result.Dispose();
             }
             game.Run("click m_buttonSetting", "wait 0.5", "click SettingPanel/m_buttonName", "wait 0.2", "type m_inputFieldName Bob", "click m_buttonOK");
-            WaitForServer(game, () => Show(game, "CommonDialog") != null);
-            Assert.Contains("m_textContent text=\"This nickname is already taken.\"", Show(game, "CommonDialog"));
-            Assert.NotNull(Show(game, "NameDialog"));
-            Assert.Contains("m_textName text=\"Alice\"", Show(game, "SettingPanel"));
+            UntilAnswered(game, () => Part(game, "CommonDialog") != null);
+            Assert.Contains("m_textContent text=\"This nickname is already taken.\"", Part(game, "CommonDialog"));
+            Assert.NotNull(Part(game, "NameDialog"));
+            Assert.Contains("m_textName text=\"Alice\"", Part(game, "SettingPanel"));
         });
     }
 
@@ -309,12 +251,12 @@ public class MenuTests
         InMenu(game =>
         {
             game.Run("click m_buttonName", "wait 0.2", "type m_inputFieldName 名字名字名字名字");
-            Assert.Contains("[input \"名字名字名字\"]", Show(game, "NameDialog"));
+            Assert.Contains("[input \"名字名字名字\"]", Part(game, "NameDialog"));
             game.Run("type m_inputFieldName ab名字名字名字");
-            Assert.Contains("[input \"ab名字名字名\"]", Show(game, "NameDialog"));
-            Assert.Contains("m_buttonOK [button]", Show(game, "NameDialog"));
+            Assert.Contains("[input \"ab名字名字名\"]", Part(game, "NameDialog"));
+            Assert.Contains("m_buttonOK [button]", Part(game, "NameDialog"));
             game.Run("type m_inputFieldName");
-            Assert.Contains("m_buttonOK [button off]", Show(game, "NameDialog"));
+            Assert.Contains("m_buttonOK [button off]", Part(game, "NameDialog"));
         });
     }
     #endregion
@@ -326,7 +268,7 @@ public class MenuTests
         InMenu(game =>
         {
             game.Run("click m_buttonTrophy", "wait 0.5");
-            string[] cells = Regex.Split(Show(game, "TrophyPanel"), @"\n\s+TrophyCell\(Clone\)").Skip(1).ToArray();
+            string[] cells = Regex.Split(Part(game, "TrophyPanel"), @"\n\s+TrophyCell\(Clone\)").Skip(1).ToArray();
             Assert.Equal(2, cells.Length);
             Assert.Contains("m_textLevel text=\"Level  61\"", cells[0]);
             Assert.Contains("m_imageTrophy image=leveltrophyicons/level_trophy_b1", cells[0]);
@@ -345,7 +287,7 @@ public class MenuTests
         InMenu(game =>
         {
             game.Run("click m_buttonDailyChallenge", "wait 0.5", "click m_buttonShowMedalDialog", "wait 0.2");
-            string room = Show(game, "MedalRoomDialog");
+            string room = Part(game, "MedalRoomDialog");
             Assert.Contains("m_textShowYear text=\"" + now.Year + "\"", room);
             Assert.Equal(now.Month, Regex.Matches(room, @"Month\d+\n").Count);
             Assert.Contains("12/" + DateTime.DaysInMonth(now.Year, now.Month) + " crowns this month. 8 more for Silver.", room);
@@ -354,7 +296,7 @@ public class MenuTests
             Assert.DoesNotContain("m_buttonNextYear", room);
 
             game.Run("click m_buttonLastYear", "click Month11/m_buttonMainButton", "wait 0.2");
-            room = Show(game, "MedalRoomDialog");
+            room = Part(game, "MedalRoomDialog");
             Assert.Contains("m_textShowYear text=\"" + (now.Year - 1) + "\"", room);
             Assert.Equal(new[] { "Month12", "Month11" }, Regex.Matches(room, @"(Month\d+)\n").Select(m => m.Groups[1].Value));
             Assert.Contains("m_textMedalInfo text=\"30/30\"\n          m_imageMedal image=medal3", room);
@@ -362,7 +304,7 @@ public class MenuTests
             Assert.Contains("m_buttonNextYear", room);
             Assert.DoesNotContain("m_buttonLastYear", room);
             game.Run("click MedalRoomDialog/m_buttonClose", "wait 0.2");
-            Assert.Null(Show(game, "MedalRoomDialog"));
+            Assert.Null(Part(game, "MedalRoomDialog"));
         }, "", () =>
         {
             for (int day = 1; day <= 30; day++)
@@ -384,23 +326,23 @@ public class MenuTests
         using (TestGame game = new TestGame(null, "CheatWin"))
         {
             game.Run("wait 1", "click m_buttonCheatWin", "wait 8", "click LevelUpDialog/m_buttonDone", "wait 0.5");
-            Assert.Contains("m_buttonDones1 [button]", Show(game, "GuideDialog"));
+            Assert.Contains("m_buttonDones1 [button]", Part(game, "GuideDialog"));
             game.Run("click GuideDialog/m_buttonDones1", "wait 2");
-            Assert.Contains("m_buttonShop [button]", Show(game, "GuideDialog"));
+            Assert.Contains("m_buttonShop [button]", Part(game, "GuideDialog"));
             // The game's star reached the star box.
-            Assert.Contains("m_sliderStarBar [slider 0.33]\n          m_textStarCount text=\"1/3\"", Show(game, "TopPanel"));
+            Assert.Contains("m_sliderStarBar [slider 0.33]\n          m_textStarCount text=\"1/3\"", Part(game, "TopPanel"));
             game.Run("click GuideDialog/m_buttonShop", "wait 1");
-            Assert.NotNull(Show(game, "ShopPanel"));
-            Assert.Contains("m_buttonBuy [button]", Show(game, "GuideDialog"));
+            Assert.NotNull(Part(game, "ShopPanel"));
+            Assert.Contains("m_buttonBuy [button]", Part(game, "GuideDialog"));
             game.Run("click GuideDialog/m_buttonBuy", "wait 2");
-            Assert.Contains("m_buttonClose [button]", Show(game, "GuideDialog"));
+            Assert.Contains("m_buttonClose [button]", Part(game, "GuideDialog"));
             game.Run("click GuideDialog/m_buttonClose", "wait 1");
-            Assert.Null(Show(game, "GuideDialog"));
-            Assert.Null(Show(game, "ShopPanel"));
+            Assert.Null(Part(game, "GuideDialog"));
+            Assert.Null(Part(game, "ShopPanel"));
             Assert.Equal((int)ConstData.eGuideStep.OpenShopAgain, PlayerStorageMgr.S.guideStep);
             // The guided buttons are back in their bars.
-            Assert.Contains("m_buttonShop [button]", Show(game, "BottomPanel"));
-            Assert.Contains("m_buttonClose [button]", Show(game, "TopPanel"));
+            Assert.Contains("m_buttonShop [button]", Part(game, "BottomPanel"));
+            Assert.Contains("m_buttonClose [button]", Part(game, "TopPanel"));
         }
     }
 
@@ -410,15 +352,15 @@ public class MenuTests
         InMenu(game =>
         {
             game.Run("click m_buttonTest", "wait 0.2", "click m_buttonAddStar", "wait 2");
-            Assert.Contains("m_textStarCount text=\"3/3\"", Show(game, "GuideDialog"));
+            Assert.Contains("m_textStarCount text=\"3/3\"", Part(game, "GuideDialog"));
             game.Run("click GuideDialog/m_buttonStarBox", "wait 3", "click m_buttonClaim", "wait 2.5");
-            Assert.Contains("m_buttonBag [button]", Show(game, "GuideDialog"));
+            Assert.Contains("m_buttonBag [button]", Part(game, "GuideDialog"));
             game.Run("click GuideDialog/m_buttonBag", "wait 1");
-            Assert.Contains("m_mainButton [button]", Show(game, "GuideDialog"));
+            Assert.Contains("m_mainButton [button]", Part(game, "GuideDialog"));
             game.Run("click GuideDialog/m_mainButton", "wait 1.5", "click GuideDialog/m_buttonClose", "wait 1");
-            Assert.Null(Show(game, "BagPanel"));
+            Assert.Null(Part(game, "BagPanel"));
             Assert.Equal((int)ConstData.eGuideStep.GainStarChest, PlayerStorageMgr.S.guideStep);
-            Assert.NotNull(Show(game, "RatePanel"));
+            Assert.NotNull(Part(game, "RatePanel"));
         }, "TestButton", () =>
         {
             PlayerStorageMgr.S.guideStep = (int)ConstData.eGuideStep.OpenStarBox;
@@ -441,10 +383,10 @@ public class MenuTests
         InMenu(game =>
         {
             game.Run("click m_buttonStarBox", "wait 0.2");
-            Assert.Contains("m_textHint text=\"Collect 3 stars to open the star box!\"", Show(game, "StarNotEnoughDialog"));
+            Assert.Contains("m_textHint text=\"Collect 3 stars to open the star box!\"", Part(game, "StarNotEnoughDialog"));
             game.Run("click StarNotEnoughDialog/m_buttonPlay", "wait 1");
-            Assert.Null(Show(game, "StarNotEnoughDialog"));
-            Assert.Equal(52, StartTests.Cards(game.Show()).Select(c => c.name).Distinct().Count());
+            Assert.Null(Part(game, "StarNotEnoughDialog"));
+            Assert.Equal(52, Cards(game.Show()).Select(c => c.name).Distinct().Count());
         });
     }
     #endregion

@@ -6,6 +6,7 @@ using Ixberex;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static TestScreen;
 
 /// <summary>
 /// Game play (issue 11) through the host's scene and commands. The first start deals line 8 of
@@ -36,28 +37,7 @@ public class PlayTests
 
     private static string Point(string screen, string card)
     {
-        return StartTests.Cards(screen).Single(c => c.name == card).point;
-    }
-
-    /// <summary>
-    /// Frames of 0.1 s until the condition holds (at most the given game seconds).
-    /// </summary>
-    private static void Until(Func<bool> condition, float seconds)
-    {
-        for (float t = 0f; t < seconds && !condition(); t += 0.1f)
-        {
-            EngineLoop.Step(0.1f);
-        }
-        Assert.True(condition());
-    }
-
-    /// <summary>
-    /// Until that screen is open, and one more frame for its Start.
-    /// </summary>
-    private static void Until(string screen, float seconds)
-    {
-        Until(() => GameObject.Find(screen + "(Clone)") != null, seconds);
-        EngineLoop.Step(0.1f);
+        return Cards(screen).Single(c => c.name == card).point;
     }
 
     /// <summary>
@@ -91,8 +71,8 @@ public class PlayTests
             game.Run("wait 2");
             string screen = game.Show();
             Assert.Equal("easy: 8", Text(screen, "gameIndexText"));
-            Assert.Equal(TestScreen.Tops("easy", 8), TestScreen.FaceUp(screen));
-            var cards = StartTests.Cards(screen);
+            Assert.Equal(Tops("easy", 8), FaceUp(screen));
+            var cards = Cards(screen);
 
             game.Run("tap 410 756", "wait 1", "click m_buttonPause", "wait 0.5");
             screen = game.Show();
@@ -100,7 +80,7 @@ public class PlayTests
             Assert.DoesNotContain("m_buttonBacks", screen);
             game.Run("click BackDialog/m_buttonReplays1", "wait 2");
             screen = game.Show();
-            Assert.Equal(cards, StartTests.Cards(screen));
+            Assert.Equal(cards, Cards(screen));
             Assert.Equal(0, Number(screen, "m_textMove"));
         }
     }
@@ -128,7 +108,7 @@ public class PlayTests
                 game.Run("wait 1", "click m_buttonPlay", "wait 1");
                 string screen = game.Show();
                 Assert.Equal("random deal", Text(screen, "gameIndexText"));
-                Assert.Equal(52, StartTests.Cards(screen).Select(c => c.name).Distinct().Count());
+                Assert.Equal(52, Cards(screen).Select(c => c.name).Distinct().Count());
             }
         }
     }
@@ -206,7 +186,7 @@ public class PlayTests
             game.Run("wait 2", "click m_buttonUndo", "wait 1");
             string screen = game.Show();
             Assert.Equal("(410, 756)", Point(screen, "Heart_10"));
-            Assert.StartsWith("CardBacks/", StartTests.Cards(screen).Single(c => c.name == "Club_8").sprite);
+            Assert.StartsWith("CardBacks/", Cards(screen).Single(c => c.name == "Club_8").sprite);
             Assert.Equal((0, 2), (Number(screen, "m_textScore"), Number(screen, "m_textMove")));
 
             // Auto-play until every table card is up; the next card turned up offers auto-finish.
@@ -274,7 +254,7 @@ public class PlayTests
             TSingleton<PlayerStorageMgr>.S.guideStep = (int)ConstData.eGuideStep.GainStarChest;
             game.Run("wait 2", "click m_buttonCheatWin", "wait 1.5");
             // The first 2D animation spreads the 52 cards over a circle.
-            Assert.Equal(52, StartTests.Cards(game.Show()).Select(c => c.point).Distinct().Count());
+            Assert.Equal(52, Cards(game.Show()).Select(c => c.point).Distinct().Count());
             Until("BestScoreDialog", 5f);
             Assert.Equal("4000", Text(game.Show(), "m_textScore"));
             Until("AddExpDialog", 10f);
@@ -450,7 +430,7 @@ public class PlayTests
             game.Run("wait 2", "click autoButton");
             Until(() => gm.isGameOver, 40f);
             Assert.All(gm.destLists, d => Assert.Equal(13, d.Count));
-            JsonData deal = TestScreen.Deal("easy", 8);
+            JsonData deal = Deal("easy", 8);
             Assert.Equal((int)deal[deal.Count - 1], gm.stepInfos.Count);
         }
     }

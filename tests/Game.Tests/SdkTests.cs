@@ -8,6 +8,7 @@ using Ixberex;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static TestScreen;
 using com.cocos2d.fendetec.template;
 using JDDJni = com.cocos2d.fendetec.template.DDJni;
 
@@ -46,19 +47,6 @@ public class SdkTests
     private static void Send(string strMethod, string strText)
     {
         UnityPlayer.UnitySendMessage(Platform.kMessengerName, strMethod, strText);
-    }
-
-    /// <summary>
-    /// Runs frames until the condition holds (server answers take real time).
-    /// </summary>
-    private static void Until(TestGame game, Func<bool> condition)
-    {
-        for (int i = 0; i < 300 && !condition(); i++)
-        {
-            game.Run("wait 0.05");
-            Thread.Sleep(2);
-        }
-        Assert.True(condition());
     }
 
     #region ADMgr
@@ -234,7 +222,7 @@ public class SdkTests
             data.eventLogoutAccount += () => bLoggedOut = true;
 
             data.Login();
-            Until(game, () => SaMailData.ShareInstance.Mails != null);
+            UntilAnswered(game, () => SaMailData.ShareInstance.Mails != null);
             Assert.Equal(new[] { true }, logins);
             Assert.True(data.IsLogin());
             Assert.Equal("fb:device-1", data.account.uid);
@@ -246,7 +234,7 @@ public class SdkTests
 
             string key = data.account.key;
             data.Login();
-            Until(game, () => logins.Count == 2);
+            UntilAnswered(game, () => logins.Count == 2);
             game.Run("wait 0.5");
             Assert.Equal(key, data.account.key);
             Assert.Single(SaMailData.ShareInstance.Mails);
@@ -354,7 +342,7 @@ public class SdkTests
             List<string> results = new List<string>();
             SaIServer.Current.eventReadMail += (r, e, p) => results.Add((r == null ? "null" : r.ToJson()) + " " + e + " " + p["key"]);
             SaIServer.Current.ReadMail("no-such-key");
-            Until(game, () => results.Count == 1);
+            UntilAnswered(game, () => results.Count == 1);
             Assert.Equal("null " + SaConst.err_key_invalid + " no-such-key", results[0]);
 
             string strUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
@@ -374,7 +362,7 @@ public class SdkTests
                     bool? bLogin = null;
                     data.eventLoginAccount += b => bLogin = b;
                     data.Login();
-                    Until(next, () => bLogin != null && results.Count == 2);
+                    UntilAnswered(next, () => bLogin != null && results.Count == 2);
                     Assert.Equal("null True", results[1]);
                     Assert.False(bLogin.Value);
                     Assert.False(data.IsAuth());

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using com.cocos2d.fendetec.template;
 using UnityEngine;
 using Xunit;
+using static TestScreen;
 
 /// <summary>
 /// The shop, the bag and the coin screens, used from the start as a player does, and the rules
@@ -18,20 +19,22 @@ public class ShopTests
     #region Helpers
 
     /// <summary>
-    /// The menu of a player who has won nWins games and finished the guide, with nCoins coins;
-    /// setup changes the saved data before the start.
+    /// The menu (TestScreen.Menu) of a player who has won nWins games and finished the guide, with
+    /// nCoins coins; setup changes the saved data before the start.
     /// </summary>
     private static TestGame Menu(TestGame first, int nCoins, int nWins = 1, Action setup = null)
     {
-        PlayerStorageMgr.S.totalWinCount = nWins;
-        PlayerStorageMgr.S.guideStep = (int)ConstData.eGuideStep.GainStarChest;
-        PlayerStorageMgr.S.coin = nCoins;
-        if (setup != null)
+        TestGame game = TestScreen.Menu(first, SWITCHES, () =>
         {
-            setup();
-        }
-        TestGame game = first.Restart(SWITCHES);
-        game.Run("wait 2");
+            PlayerStorageMgr.S.totalWinCount = nWins;
+            PlayerStorageMgr.S.guideStep = (int)ConstData.eGuideStep.GainStarChest;
+            PlayerStorageMgr.S.coin = nCoins;
+            if (setup != null)
+            {
+                setup();
+            }
+        });
+        game.Run("wait 1");
         return game;
     }
 
@@ -49,19 +52,11 @@ public class ShopTests
     }
 
     /// <summary>
-    /// Whether `show` lists an object of that name (a screen, a mark).
-    /// </summary>
-    private static bool Shows(TestGame game, string name)
-    {
-        return Regex.IsMatch(game.Show(), @"^\s*" + Regex.Escape(name) + @"(\(Clone\))?( |$)", RegexOptions.Multiline);
-    }
-
-    /// <summary>
     /// The sprites of the cards on the table, one a card.
     /// </summary>
     private static List<string> CardSprites(TestGame game)
     {
-        return StartTests.Cards(game.Show()).Select(c => c.sprite).ToList();
+        return Cards(game.Show()).Select(c => c.sprite).ToList();
     }
 
     /// <summary>
