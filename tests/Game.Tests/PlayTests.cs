@@ -50,16 +50,6 @@ public class PlayTests
         game.Run("click autoButton", "wait 1");
     }
 
-    /// <summary>
-    /// A start that shows the menu, as after a first win.
-    /// </summary>
-    private static TestGame MenuGame(string strSwitches = "")
-    {
-        TestGame game = new TestGame(null, strSwitches);
-        TSingleton<PlayerStorageMgr>.S.totalWinCount = 1;
-        game.Run("wait 1");
-        return game;
-    }
     #endregion
 
     #region Jobs
@@ -88,7 +78,8 @@ public class PlayTests
     [Fact]
     public void LaterDealsAreEasyThenWithinTheDifficultyBandThenRandom()
     {
-        using (TestGame first = MenuGame())
+        using (TestGame start = new TestGame())
+        using (TestGame first = Menu(start))
         {
             first.Run("click m_buttonPlay", "wait 1");
             Assert.Matches(@"^easy: \d+$", Text(first.Show(), "gameIndexText"));
@@ -298,7 +289,8 @@ public class PlayTests
     [Fact]
     public void PauseBackDialogPausePanelAndQuitPanel()
     {
-        using (TestGame game = MenuGame())
+        using (TestGame first = new TestGame())
+        using (TestGame game = Menu(first))
         {
             GameManager gm = game.scene.gameManager;
             game.Run("click m_buttonPlay", "wait 1", "tap " + PILE, "wait 0.5", "click m_buttonPause", "wait 0.5", "click BackDialog/ButtonClose", "wait 0.5");
