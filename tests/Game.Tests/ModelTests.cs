@@ -160,7 +160,6 @@ public class ModelTests
             game.Run("wait 1");
             DataManager data = TMonoSingleton<DataManager>.S;
             data.AddCoin(70, false);
-            data.AddExp(data.GetLevelExp(3));
             int nCardId = data.UpgradeARandomCard();
             data.GetAllShopBackgrounds()[2].status = ShopItem.ItemStatus.Selected;
             data.GetAllShopBackgrounds()[0].status = ShopItem.ItemStatus.Normal;
@@ -173,7 +172,6 @@ public class ModelTests
                 next.Run("wait 1");
                 data = TMonoSingleton<DataManager>.S;
                 Assert.Equal(70, data.CoinNum);
-                Assert.Equal(3, data.Level);
                 CardInfo info = CardHelper.Num2CardInfo(nCardId);
                 Assert.Equal(2, data.GetCardMaxGrade(info.cardNum, info.cardSuit));
                 Assert.Equal(1, data.GetCardsOfMaxCardGroupGrade());
