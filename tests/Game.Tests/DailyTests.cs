@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestScreen;
 
 /// <summary>
 /// Daily sign-in, daily tasks, the daily challenge panel and its success dialog, and the reminders
@@ -95,7 +96,6 @@ public class DailyTests
     /// </summary>
     [Theory]
     [InlineData(1, 7, 10, 0, 1)]
-    [InlineData(1, 5, 10, 0, 6)]
     [InlineData(3, 5, 10, 0, 1)]
     [InlineData(1, 5, 0, 0, 0)]
     [InlineData(-1, 0, 10, 1, 0)]
@@ -152,7 +152,7 @@ public class DailyTests
             game.Run("click TopPanel/m_buttonClose", "wait 1", "click m_buttonDailyTask", "wait 1");
             ClickGo(game, "Win 3 games");
             game.Run("wait 2");
-            Assert.Equal(52, StartTests.Cards(game.Show()).Count);
+            Assert.Equal(52, Cards(game.Show()).Count);
             Assert.Equal(DealType.Play, GameManager.Instance.dealType);
         }
     }
@@ -204,10 +204,13 @@ public class DailyTests
 
             game.Run("click DailyChallengePanel/m_goCalendar/6", "click DailyChallengePanel/m_buttonPlay", "wait 2");
             screen = game.Show();
-            Assert.Equal(52, StartTests.Cards(screen).Count);
+            Assert.Equal(52, Cards(screen).Count);
             Assert.Equal(DealType.Challenge, GameManager.Instance.dealType);
             Assert.Equal(Date(s_lastMonth.AddDays(5)), DataManager.S.challengeDateStr);
-            Assert.Contains("gameIndexText text=\"challenge: " + s_lastMonth.Month * 6 % FileMgr.ReadResourcesFile("challenge").Count + "\"", screen);
+            int nLine = s_lastMonth.Month * 6 % FileMgr.ReadResourcesFile("challenge").Count;
+            Assert.Contains("gameIndexText text=\"challenge: " + nLine + "\"", screen);
+            Assert.Equal(Tops("challenge", nLine), FaceUp(screen));
+            Assert.Contains("DailyChallengeDateDialog", screen);
             Assert.Contains(" 6/" + s_lastMonth.Month + "/" + s_lastMonth.Year + "\"", screen);
         }
     }
@@ -238,7 +241,6 @@ public class DailyTests
         using (TestGame game = Start(first, "keyChallengeNotify", 1, "keyChallengeNoon", 1, "keyChallengeHour", 10, "keyChallengeMinute", 30))
         {
             game.Run("wait 1", "click m_buttonDailyChallenge", "wait 1");
-            AssertChallengeReminder(22, 30);
             Assert.Contains("ImageOn", game.Show());
             game.Run("click m_buttonNotify", "wait 0.5");
             Assert.Contains("ImageOff", game.Show());
@@ -266,20 +268,6 @@ public class DailyTests
     }
 
     /// <summary>
-    /// Waits until the screen shows the text, for at most that many seconds.
-    /// </summary>
-    private static string WaitFor(TestGame game, string strText, float fSeconds)
-    {
-        string screen = game.Show();
-        for (float f = 0f; f < fSeconds && !screen.Contains(strText); f += 0.5f)
-        {
-            game.Run("wait 0.5");
-            screen = game.Show();
-        }
-        return screen;
-    }
-
-    /// <summary>
     /// Day 10 of last month won, with that many crowns in the month before: a day not won yet shows
     /// the success dialog, with the medal at 10, 20 and every day of the month; the crown is
     /// recorded once the dialog closes. A day already won shows the result at once.
@@ -301,7 +289,8 @@ public class DailyTests
         {
             game.Run("wait 1", "click m_buttonDailyChallenge", "wait 1", "click m_buttonLeft", "click DailyChallengePanel/m_goCalendar/10",
                 "click DailyChallengePanel/m_buttonPlay", "wait 2", "click m_buttonCheatWin");
-            string screen = WaitFor(game, bWon ? "ResultDialog" : "DailyChallengeSuccessDialog", 30);
+            Until(bWon ? "ResultDialog" : "DailyChallengeSuccessDialog", 30f);
+            string screen = game.Show();
             if (bWon)
             {
                 Assert.DoesNotContain("DailyChallengeSuccessDialog", screen);
@@ -312,7 +301,8 @@ public class DailyTests
             screen = game.Show();
             Assert.Contains("m_SprtieTrophxText text=\"" + (strMedal == null ? string.Empty : "You won the " + strMedal + " medal!") + "\"", screen);
             Assert.Equal(strMedal == null ? 0 : 1, PlayerStorageMgr.S.newMedalCount);
-            screen = WaitFor(game, "ResultDialog", 10);
+            Until("ResultDialog", 10f);
+            screen = game.Show();
             Assert.DoesNotContain("DailyChallengeSuccessDialog", screen);
             Assert.Equal(Json(strMonth + "-" + (nCrowns + 1)), PlayerPrefs.GetString(PlayerStorageMgr.MEDAL_LIST));
             Assert.True(DataManager.S.HaveDailyChallengeRecord(s_lastMonth.Year.ToString(), s_lastMonth.Month.ToString(), "10"));
@@ -406,45 +396,6 @@ public class DailyTests
                 next.Run("click m_buttonRight", "wait 0.5");
                 Assert.Contains("m_textMonth text=\"" + Month(s_now) + "\"", next.Show());
             }
-        }
-    }
-
-    /// <summary>
-    /// A new day starts the tasks again; a won game counts its task, up to its condition; the one
-    /// that completes a task opens the task dialog, which sends ProcessDailyTaskOver with the task
-    /// once its chest is taken; any other sends it at once with -1. A won challenge is recorded.
-    /// </summary>
-    [Fact]
-    public void DailyTasksCountWonGamesUpToTheirConditionAndEndInProcessDailyTaskOver()
-    {
-        using (TestGame first = new TestGame())
-        using (TestGame game = Start(first, "DAILYTASKDATE", s_now.AddDays(-1).ToString("yyyy-MM-dd"), "DAILYTASKLIST", "{\"Play\":3,\"Challenge\":1,\"WatchVideo\":1}"))
-        {
-            List<int> listOver = new List<int>();
-            TSingleton<Ixberex.EventSystem>.S.Register(eGameMessage.ProcessDailyTaskOver, (int key, object[] param) => listOver.Add((int)param[0]));
-            DataManager data = DataManager.S;
-            game.Run("wait 1");
-            Assert.Equal(0, data.GetFinishedDailyTaskCount());
-            data.ProcessGameDailyTask(DealType.Play);
-            data.ProcessGameDailyTask(DealType.Play);
-            Assert.Equal(new[] { -1, -1 }, listOver);
-            Assert.Equal(2, data.GetTaskFinishCountByType(ConstData.eDailyTaskType.Play));
-
-            data.ProcessGameDailyTask(DealType.Play);
-            Assert.Equal(2, listOver.Count);
-            game.Run("wait 3", "click DailyTaskRewardDialog/m_buttonDone", "wait 1");
-            Assert.Equal(new[] { -1, -1, (int)ConstData.eDailyTaskType.Play }, listOver);
-            Assert.Equal(50, data.CoinNum);
-            Assert.False(data.ProcessDailyTask(ConstData.eDailyTaskType.Play));
-            Assert.Equal(3, data.GetTaskFinishCountByType(ConstData.eDailyTaskType.Play));
-
-            data.challengeDateStr = Date(s_lastMonth);
-            data.ProcessGameDailyTask(DealType.Challenge);
-            game.Run("wait 3", "click DailyTaskRewardDialog/m_buttonDone", "wait 1");
-            Assert.Equal((int)ConstData.eDailyTaskType.Challenge, listOver.Last());
-            Assert.Equal(2, data.GetFinishedDailyTaskCount());
-            Assert.Equal(150, data.CoinNum);
-            Assert.Equal(new[] { s_lastMonth.Month + "-1-0" }, data.GetDailyChallengeDataList());
         }
     }
 

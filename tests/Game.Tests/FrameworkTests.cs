@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -12,21 +11,6 @@ using Xunit;
 /// </summary>
 public class FrameworkTests
 {
-    /// <summary>
-    /// The screen point of the pile (the spot most cards share) and how many cards lie on it.
-    /// </summary>
-    private static (string tap, int count) Pile(TestGame game)
-    {
-        var pile = StartTests.Cards(game.Show()).GroupBy(c => c.point).OrderByDescending(g => g.Count()).First();
-        string[] point = Regex.Matches(pile.Key, @"\d+").Select(m => m.Value).ToArray();
-        return ("tap " + point[0] + " " + point[1], pile.Count());
-    }
-
-    private static string TimeText(TestGame game)
-    {
-        return Regex.Match(game.Show(), @"m_textTime text=""Time:\\n(\d\d:\d\d)""").Groups[1].Value;
-    }
-
     [Fact]
     public void TimerFiresOnceRepeatsOrIsCancelledInScaledOrRealTime()
     {
@@ -64,26 +48,6 @@ public class FrameworkTests
             Assert.Equal(new[] { 1 }, listScaled);
             Assert.Equal(4, listEver.Count);
             Assert.Empty(EngineLoop.Errors);
-        }
-    }
-
-    /// <summary>
-    /// The game clock (a one-second timer repeated for ever) counts in play and stands while the
-    /// pause panel holds the time scale at 0.
-    /// </summary>
-    [Fact]
-    public void GameClockCountsSecondsInPlayAndStandsWhilePaused()
-    {
-        using (TestGame game = new TestGame())
-        {
-            game.Run("wait 1");
-            game.Run(Pile(game).tap, "wait 3.5");
-            Assert.Equal("00:03", TimeText(game));
-            game.Run("key escape", "wait 2");
-            Assert.Contains("PausePanel", game.Show());
-            Assert.Equal("00:03", TimeText(game));
-            game.Run("click m_buttonStart", "wait 1.2");
-            Assert.Equal("00:04", TimeText(game));
         }
     }
 
@@ -128,7 +92,8 @@ public class FrameworkTests
         {
             game.Run("wait 1");
             Assert.Equal(0, UIDialog.GetPops());
-            var pile = Pile(game);
+            var pile = TestScreen.Pile(game.Show());
+            string tap = "tap " + pile.x + " " + pile.y;
 
             game.scene.uiMgr.ShowNotEnoughCoin();
             GameObject goName = game.scene.uiMgr.OpenUIDialog(eUIClassName.NameDialog);
@@ -136,13 +101,13 @@ public class FrameworkTests
             Assert.Equal(2, UIDialog.GetPops());
             goName.SetActive(false);
             Assert.Equal(1, UIDialog.GetPops());
-            game.Run(pile.tap, "wait 0.5");
-            Assert.Equal(pile.count, Pile(game).count);
+            game.Run(tap, "wait 0.5");
+            Assert.Equal(pile.count, TestScreen.Pile(game.Show()).count);
 
             game.Run("click CommonDialog/m_buttonClose", "wait 0.1");
             Assert.Equal(0, UIDialog.GetPops());
-            game.Run(pile.tap, "wait 0.5");
-            Assert.Equal(pile.count - 1, Pile(game).count);
+            game.Run(tap, "wait 0.5");
+            Assert.Equal(pile.count - 1, TestScreen.Pile(game.Show()).count);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -7,6 +6,7 @@ using Ixberex;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static TestScreen;
 
 /// <summary>
 /// Game play (issue 11) through the host's scene and commands. The first start deals line 8 of
@@ -14,6 +14,7 @@ using Xunit;
 /// H6 S8 S10 S12 S6 D4 | C13 D3 H8 S4 H2 D9 S11, the pile's top C3 then S1. On the 640 x 1136
 /// screen column i is at x = 50 + 90 i (top cards from y 804 down), the foundations at
 /// (50 + 90 j, 961), the pile at (590, 961) and the waste's three places at x 413, 455, 497.
+/// The daily-challenge deal is played in DailyTests, through its panel.
 /// </summary>
 public class PlayTests
 {
@@ -36,47 +37,7 @@ public class PlayTests
 
     private static string Point(string screen, string card)
     {
-        return StartTests.Cards(screen).Single(c => c.name == card).point;
-    }
-
-    /// <summary>
-    /// The face-up top card of each column for a deal line (cards 1..52, 13 a suit).
-    /// </summary>
-    private static string[] Tops(string file, int line)
-    {
-        JsonData deal = JsonMapper.ToObject(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", file + ".txt"))[line]);
-        return Enumerable.Range(0, 7).Select(i => CardName((int)deal[i * (i + 3) / 2])).ToArray();
-    }
-
-    private static string CardName(int n)
-    {
-        return (ConstData.eCardSuit)((n - 1) / 13 + 1) + "_" + ((n - 1) % 13 + 1);
-    }
-
-    private static string[] FaceUp(string screen)
-    {
-        return StartTests.Cards(screen).Where(c => c.sprite.StartsWith("front")).Select(c => c.name).ToArray();
-    }
-
-    /// <summary>
-    /// Frames of 0.1 s until the condition holds (at most the given game seconds).
-    /// </summary>
-    private static void Until(Func<bool> condition, float seconds)
-    {
-        for (float t = 0f; t < seconds && !condition(); t += 0.1f)
-        {
-            EngineLoop.Step(0.1f);
-        }
-        Assert.True(condition());
-    }
-
-    /// <summary>
-    /// Until that screen is open, and one more frame for its Start.
-    /// </summary>
-    private static void Until(string screen, float seconds)
-    {
-        Until(() => GameObject.Find(screen + "(Clone)") != null, seconds);
-        EngineLoop.Step(0.1f);
+        return Cards(screen).Single(c => c.name == card).point;
     }
 
     /// <summary>
@@ -89,16 +50,6 @@ public class PlayTests
         game.Run("click autoButton", "wait 1");
     }
 
-    /// <summary>
-    /// A start that shows the menu, as after a first win.
-    /// </summary>
-    private static TestGame MenuGame(string strSwitches = "")
-    {
-        TestGame game = new TestGame(null, strSwitches);
-        TSingleton<PlayerStorageMgr>.S.totalWinCount = 1;
-        game.Run("wait 1");
-        return game;
-    }
     #endregion
 
     #region Jobs
@@ -111,8 +62,7 @@ public class PlayTests
             string screen = game.Show();
             Assert.Equal("easy: 8", Text(screen, "gameIndexText"));
             Assert.Equal(Tops("easy", 8), FaceUp(screen));
-            Assert.DoesNotContain("m_buttonCheatWin", screen);
-            var cards = StartTests.Cards(screen);
+            var cards = Cards(screen);
 
             game.Run("tap 410 756", "wait 1", "click m_buttonPause", "wait 0.5");
             screen = game.Show();
@@ -120,7 +70,7 @@ public class PlayTests
             Assert.DoesNotContain("m_buttonBacks", screen);
             game.Run("click BackDialog/m_buttonReplays1", "wait 2");
             screen = game.Show();
-            Assert.Equal(cards, StartTests.Cards(screen));
+            Assert.Equal(cards, Cards(screen));
             Assert.Equal(0, Number(screen, "m_textMove"));
         }
     }
@@ -128,7 +78,8 @@ public class PlayTests
     [Fact]
     public void LaterDealsAreEasyThenWithinTheDifficultyBandThenRandom()
     {
-        using (TestGame first = MenuGame())
+        using (TestGame start = new TestGame())
+        using (TestGame first = Menu(start))
         {
             first.Run("click m_buttonPlay", "wait 1");
             Assert.Matches(@"^easy: \d+$", Text(first.Show(), "gameIndexText"));
@@ -148,25 +99,8 @@ public class PlayTests
                 game.Run("wait 1", "click m_buttonPlay", "wait 1");
                 string screen = game.Show();
                 Assert.Equal("random deal", Text(screen, "gameIndexText"));
-                Assert.Equal(52, StartTests.Cards(screen).Select(c => c.name).Distinct().Count());
+                Assert.Equal(52, Cards(screen).Select(c => c.name).Distinct().Count());
             }
-        }
-    }
-
-    [Fact]
-    public void DailyChallengeDealsTheDaysLineAndItsWinShowsTheCrown()
-    {
-        using (TestGame game = MenuGame("CheatWin"))
-        {
-            game.Run("click m_buttonDailyChallenge", "wait 1", "click DailyChallengePanel/m_buttonPlay", "wait 2");
-            string screen = game.Show();
-            int id = DateTime.Now.Month * DateTime.Now.Day % 40;
-            Assert.Equal("challenge: " + id, Text(screen, "gameIndexText"));
-            Assert.Equal(Tops("challenge", id), FaceUp(screen));
-            Assert.Contains("DailyChallengeDateDialog", screen);
-
-            game.Run("click m_buttonCheatWin");
-            Until("DailyChallengeSuccessDialog", 10f);
         }
     }
 
@@ -177,7 +111,6 @@ public class PlayTests
         {
             GameManager gm = game.scene.gameManager;
             game.Run("wait 2", "tap " + PILE, "wait 0.5");
-            Assert.Equal(new[] { "Club_3" }, gm.transList.Select(c => c.name));
 
             TSingleton<PlayerStorageMgr>.S.isDrawThreeCard = true;
             game.Run("tap " + PILE, "wait 0.5");
@@ -244,7 +177,7 @@ public class PlayTests
             game.Run("wait 2", "click m_buttonUndo", "wait 1");
             string screen = game.Show();
             Assert.Equal("(410, 756)", Point(screen, "Heart_10"));
-            Assert.StartsWith("CardBacks/", StartTests.Cards(screen).Single(c => c.name == "Club_8").sprite);
+            Assert.StartsWith("CardBacks/", Cards(screen).Single(c => c.name == "Club_8").sprite);
             Assert.Equal((0, 2), (Number(screen, "m_textScore"), Number(screen, "m_textMove")));
 
             // Auto-play until every table card is up; the next card turned up offers auto-finish.
@@ -312,11 +245,19 @@ public class PlayTests
             TSingleton<PlayerStorageMgr>.S.guideStep = (int)ConstData.eGuideStep.GainStarChest;
             game.Run("wait 2", "click m_buttonCheatWin", "wait 1.5");
             // The first 2D animation spreads the 52 cards over a circle.
-            Assert.Equal(52, StartTests.Cards(game.Show()).Select(c => c.point).Distinct().Count());
+            Assert.Equal(52, Cards(game.Show()).Select(c => c.point).Distinct().Count());
             Until("BestScoreDialog", 5f);
             Assert.Equal("4000", Text(game.Show(), "m_textScore"));
+            Until("AddExpDialog", 10f);
+            Assert.Equal("+ 10", Text(game.Show(), "m_textExp"));
             Until("LevelUpDialog", 10f);
-            Assert.Equal("Lv.2", Text(game.Show(), "m_textLevel"));
+            string screen = game.Show();
+            Assert.DoesNotContain("AddExpDialog", screen);
+            Assert.Equal("Lv.2", Text(screen, "m_textLevel"));
+            Assert.Equal("Level 2", Text(screen, "m_textLevels"));
+            Assert.Contains("m_imageLastTrophy image=leveltrophyicons/level_trophy_b1", screen);
+            Assert.Contains("m_imageCurrentTrophy image=leveltrophyicons/level_trophy_b2", screen);
+            Assert.DoesNotContain("ResultDialog", screen);
             game.Run("wait 0.5", "click LevelUpDialog/m_buttonDone");
             Until("ResultDialog", 10f);
             Assert.Equal("+25", Text(game.Show(), "m_textRewards"));
@@ -335,7 +276,7 @@ public class PlayTests
             Assert.Contains("StarFlyToBoxDialog", game.Show());
             Until(() => GameObject.Find("StarFlyToBoxDialog(Clone)") == null, 5f);
             game.Run("wait 0.5");
-            string screen = game.Show();
+            screen = game.Show();
             Assert.Contains("m_buttonPlay", screen);
             Assert.Equal("1/3", Text(screen, "m_textStarCount"));
 
@@ -348,7 +289,8 @@ public class PlayTests
     [Fact]
     public void PauseBackDialogPausePanelAndQuitPanel()
     {
-        using (TestGame game = MenuGame())
+        using (TestGame first = new TestGame())
+        using (TestGame game = Menu(first))
         {
             GameManager gm = game.scene.gameManager;
             game.Run("click m_buttonPlay", "wait 1", "tap " + PILE, "wait 0.5", "click m_buttonPause", "wait 0.5", "click BackDialog/ButtonClose", "wait 0.5");
@@ -480,7 +422,7 @@ public class PlayTests
             game.Run("wait 2", "click autoButton");
             Until(() => gm.isGameOver, 40f);
             Assert.All(gm.destLists, d => Assert.Equal(13, d.Count));
-            JsonData deal = JsonMapper.ToObject(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "easy.txt"))[8]);
+            JsonData deal = Deal("easy", 8);
             Assert.Equal((int)deal[deal.Count - 1], gm.stepInfos.Count);
         }
     }

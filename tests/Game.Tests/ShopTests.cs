@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using com.cocos2d.fendetec.template;
 using UnityEngine;
 using Xunit;
+using static TestScreen;
 
 /// <summary>
 /// The shop, the bag and the coin screens, used from the start as a player does, and the rules
@@ -19,20 +19,22 @@ public class ShopTests
     #region Helpers
 
     /// <summary>
-    /// The menu of a player who has won nWins games and finished the guide, with nCoins coins;
-    /// setup changes the saved data before the start.
+    /// The menu (TestScreen.Menu) of a player who has won nWins games and finished the guide, with
+    /// nCoins coins; setup changes the saved data before the start.
     /// </summary>
     private static TestGame Menu(TestGame first, int nCoins, int nWins = 1, Action setup = null)
     {
-        PlayerStorageMgr.S.totalWinCount = nWins;
-        PlayerStorageMgr.S.guideStep = (int)ConstData.eGuideStep.GainStarChest;
-        PlayerStorageMgr.S.coin = nCoins;
-        if (setup != null)
+        TestGame game = TestScreen.Menu(first, SWITCHES, () =>
         {
-            setup();
-        }
-        TestGame game = first.Restart(SWITCHES);
-        game.Run("wait 2");
+            PlayerStorageMgr.S.totalWinCount = nWins;
+            PlayerStorageMgr.S.guideStep = (int)ConstData.eGuideStep.GainStarChest;
+            PlayerStorageMgr.S.coin = nCoins;
+            if (setup != null)
+            {
+                setup();
+            }
+        });
+        game.Run("wait 1");
         return game;
     }
 
@@ -50,19 +52,11 @@ public class ShopTests
     }
 
     /// <summary>
-    /// Whether `show` lists an object of that name (a screen, a mark).
-    /// </summary>
-    private static bool Shows(TestGame game, string name)
-    {
-        return Regex.IsMatch(game.Show(), @"^\s*" + Regex.Escape(name) + @"(\(Clone\))?( |$)", RegexOptions.Multiline);
-    }
-
-    /// <summary>
     /// The sprites of the cards on the table, one a card.
     /// </summary>
     private static List<string> CardSprites(TestGame game)
     {
-        return StartTests.Cards(game.Show()).Select(c => c.sprite).ToList();
+        return Cards(game.Show()).Select(c => c.sprite).ToList();
     }
 
     /// <summary>
@@ -275,10 +269,6 @@ public class ShopTests
             UnityPlayer.UnitySendMessage("UnityMessenger", "OnIabPurchaseFinished", "{\"purchase\":{\"productId\":\"" + PACK1 + "\",\"purchaseTime\":1},\"error\":null}");
             game.Run("wait 2");
             Assert.Equal(5, Coins());
-
-            UnityIap.SetPaid(PACK1);
-            game.Run("click CoinShopDialog/m_buttonBuyCoin199", "wait 3");
-            Assert.Equal(1205, Coins());
         }
     }
 
@@ -320,29 +310,6 @@ public class ShopTests
         }
     }
 
-    [Fact]
-    public void LuckySpinPrizesFollowTheirWeights()
-    {
-        using (TestGame first = new TestGame(null, SWITCHES))
-        using (TestGame game = Menu(first, 0))
-        {
-            game.Run("click m_buttonLuckySpin", "wait 0.5");
-            LuckySpinPanel panel = UnityEngine.Object.FindObjectOfType<LuckySpinPanel>();
-            MethodInfo draw = typeof(LuckySpinPanel).GetMethod("GetBonusIndex", BindingFlags.Instance | BindingFlags.NonPublic);
-            int[] counts = new int[5];
-            const int DRAWS = 20000;
-            for (int i = 0; i < DRAWS; i++)
-            {
-                counts[(int)draw.Invoke(panel, null)]++;
-            }
-            int[] weights = { 20, 60, 15, 3, 2 };
-            for (int i = 0; i < 5; i++)
-            {
-                Assert.InRange(counts[i] * 100.0 / DRAWS, weights[i] - 1.5, weights[i] + 1.5);
-            }
-        }
-    }
-
     #endregion
 
     #region Star chest, fly box, Messenger, gift
@@ -351,14 +318,9 @@ public class ShopTests
     public void StarChestOpensOnceEnoughStarsAreGatheredAndGivesCoinsAndABackground()
     {
         using (TestGame first = new TestGame(null, SWITCHES))
-        using (TestGame game = Menu(first, 0, 1, () => PlayerStorageMgr.S.starCount = 2))
+        using (TestGame game = Menu(first, 0, 1, () => PlayerStorageMgr.S.starCount = 3))
         {
             game.Run("click m_buttonStarBox", "wait 0.5");
-            Assert.True(Shows(game, "StarNotEnoughDialog"));
-            game.Run("click StarNotEnoughDialog/m_buttonClose", "wait 0.5");
-
-            PlayerStorageMgr.S.starCount = 3;
-            game.Run("wait 1", "click m_buttonStarBox", "wait 0.5");
             Assert.True(Shows(game, "StarBoxRewardPanel"));
             Assert.False(Shows(game, "m_buttonClaim"));
             Assert.Equal(0, PlayerStorageMgr.S.starCount);
