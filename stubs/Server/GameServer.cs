@@ -17,46 +17,85 @@ using System.Threading.Tasks;
 ///   /user/set_name  {"name", "device"}             -> 1, or 0 when another device holds the name
 ///   /user/mail      {"key"}                        -> {"status": 1, "mails": [{"id", "from", "type", "coins", "time"}]}
 ///   /user/send_mail {"key", "to", "type", "coins"} -> 1; the mail waits for user "to"
-/// Start() runs it on a free port and gives its base URL.
+///   /user/del_mail  {"key", "id"}                  -> 1, or 0 when that user has no such mail
+/// Start() runs it on a free port and gives its base URL; Stop() ends it.
 /// </summary>
 public static class GameServer
 {
     private const string kErrKeyInvalid = "key invalid";
     private const string kErrBadRequest = "bad request";
 
-    private static readonly Dictionary<string, string> s_dicKeyByUser = new Dictionary<string, string>();
-    private static readonly Dictionary<string, string> s_dicUserByKey = new Dictionary<string, string>();
-    private static readonly Dictionary<string, string> s_dicDeviceByName = new Dictionary<string, string>();
-    private static readonly Dictionary<string, string> s_dicNameByDevice = new Dictionary<string, string>();
-    private static readonly Dictionary<string, List<JsonObject>> s_dicMailsByUser = new Dictionary<string, List<JsonObject>>();
-    private static int s_nNextMailId = 1;
+    private static readonly object m_lock = new object();
+    private static HttpListener m_listener;
+    private static string m_strUrl;
+
+    private static Dictionary<string, string> m_dicKeyByUser;
+    private static Dictionary<string, string> m_dicUserByKey;
+    private static Dictionary<string, string> m_dicDeviceByName;
+    private static Dictionary<string, string> m_dicNameByDevice;
+    private static Dictionary<string, List<JsonObject>> m_dicMailsByUser;
+    private static int m_nNextMailId;
 
     /// <summary>
-    /// Starts the server and gives its base URL: "http://127.0.0.1:PORT".
+    /// Starts the server with empty state (or gives the running one's URL): "http://127.0.0.1:PORT".
     /// </summary>
     public static string Start()
     {
-        // A port that was free a moment ago can be taken before the listener binds it: try again.
-        for (int nTry = 0; ; ++nTry)
+        lock (m_lock)
         {
-            string strUrl = "http://127.0.0.1:" + FreePort();
-            HttpListener listener = new HttpListener();
-            listener.Prefixes.Add(strUrl + "/");
-            try
+            if (m_listener != null)
             {
-                listener.Start();
+                return m_strUrl;
             }
-            catch (HttpListenerException)
+
+            m_dicKeyByUser = new Dictionary<string, string>();
+            m_dicUserByKey = new Dictionary<string, string>();
+            m_dicDeviceByName = new Dictionary<string, string>();
+            m_dicNameByDevice = new Dictionary<string, string>();
+            m_dicMailsByUser = new Dictionary<string, List<JsonObject>>();
+            m_nNextMailId = 1;
+
+            // A port that was free a moment ago can be taken before the listener binds it: try again.
+            for (int nTry = 0; ; ++nTry)
             {
-                listener.Close();
-                if (nTry >= 4)
+                string strUrl = "http://127.0.0.1:" + FreePort();
+                HttpListener listener = new HttpListener();
+                listener.Prefixes.Add(strUrl + "/");
+                try
                 {
-                    throw;
+                    listener.Start();
                 }
-                continue;
+                catch (HttpListenerException)
+                {
+                    listener.Close();
+                    if (nTry >= 4)
+                    {
+                        throw;
+                    }
+                    continue;
+                }
+                m_listener = listener;
+                m_strUrl = strUrl;
+                break;
             }
-            Task.Run(() => Serve(listener));
-            return strUrl;
+
+            HttpListener running = m_listener;
+            Task.Run(() => Serve(running));
+            return m_strUrl;
+        }
+    }
+
+    public static void Stop()
+    {
+        lock (m_lock)
+        {
+            if (m_listener == null)
+            {
+                return;
+            }
+            m_listener.Close();
+            m_listener = null;
+            m_strUrl = null;
         }
     }
 
@@ -69,14 +108,20 @@ public static class GameServer
         return nPort;
     }
 
-    /// <summary>
-    /// One request at a time, for as long as the program runs.
-    /// </summary>
     private static async Task Serve(HttpListener listener)
     {
-        while (true)
+        while (listener.IsListening)
         {
-            Answer(await listener.GetContextAsync().ConfigureAwait(false));
+            HttpListenerContext context;
+            try
+            {
+                context = await listener.GetContextAsync().ConfigureAwait(false);
+            }
+            catch (Exception ex) when (ex is HttpListenerException || ex is ObjectDisposedException || ex is InvalidOperationException)
+            {
+                return;
+            }
+            Answer(context);
         }
     }
 
@@ -85,10 +130,34 @@ public static class GameServer
         HttpListenerResponse response = context.Response;
         try
         {
-            JsonObject body = ReadBody(context.Request);
-            JsonObject answer = body == null ? Error(kErrBadRequest) : Handle(context.Request.Url.AbsolutePath, body);
+            int nStatus = 200;
+            JsonObject answer = null;
+            string strPath = context.Request.Url.AbsolutePath;
+            if (context.Request.HttpMethod != "POST")
+            {
+                nStatus = 405;
+            }
+            else
+            {
+                JsonObject body = ReadBody(context.Request);
+                if (body == null)
+                {
+                    answer = Error(kErrBadRequest);
+                }
+                else
+                {
+                    lock (m_lock)
+                    {
+                        answer = Handle(strPath, body);
+                    }
+                    if (answer == null)
+                    {
+                        nStatus = 404;
+                    }
+                }
+            }
 
-            response.StatusCode = answer != null ? 200 : 404;
+            response.StatusCode = nStatus;
             if (answer != null)
             {
                 byte[] arrBytes = Encoding.UTF8.GetBytes(answer.ToJsonString());
@@ -133,6 +202,8 @@ public static class GameServer
                 return ReadMail(body);
             case "/user/send_mail":
                 return SendMail(body);
+            case "/user/del_mail":
+                return DeleteMail(body);
             default:
                 return null;
         }
@@ -147,11 +218,11 @@ public static class GameServer
         }
 
         string strKey;
-        if (!s_dicKeyByUser.TryGetValue(strUser, out strKey))
+        if (!m_dicKeyByUser.TryGetValue(strUser, out strKey))
         {
             strKey = Guid.NewGuid().ToString("N");
-            s_dicKeyByUser[strUser] = strKey;
-            s_dicUserByKey[strKey] = strUser;
+            m_dicKeyByUser[strUser] = strKey;
+            m_dicUserByKey[strKey] = strUser;
         }
         JsonObject answer = Status(1);
         answer["key"] = strKey;
@@ -171,18 +242,18 @@ public static class GameServer
         }
 
         string strHolder;
-        if (s_dicDeviceByName.TryGetValue(strName, out strHolder) && strHolder != strDevice)
+        if (m_dicDeviceByName.TryGetValue(strName, out strHolder) && strHolder != strDevice)
         {
             return Status(0);
         }
 
         string strOldName;
-        if (s_dicNameByDevice.TryGetValue(strDevice, out strOldName))
+        if (m_dicNameByDevice.TryGetValue(strDevice, out strOldName))
         {
-            s_dicDeviceByName.Remove(strOldName);
+            m_dicDeviceByName.Remove(strOldName);
         }
-        s_dicNameByDevice[strDevice] = strName;
-        s_dicDeviceByName[strName] = strDevice;
+        m_dicNameByDevice[strDevice] = strName;
+        m_dicDeviceByName[strName] = strDevice;
         return Status(1);
     }
 
@@ -219,7 +290,7 @@ public static class GameServer
         }
 
         JsonObject mail = new JsonObject();
-        mail["id"] = (s_nNextMailId++).ToString();
+        mail["id"] = (m_nNextMailId++).ToString();
         mail["from"] = strUser;
         mail["type"] = GetString(body, "type") ?? string.Empty;
         mail["coins"] = nCoins;
@@ -228,11 +299,23 @@ public static class GameServer
         return Status(1);
     }
 
+    private static JsonObject DeleteMail(JsonObject body)
+    {
+        string strUser = UserOf(body);
+        if (strUser == null)
+        {
+            return Error(kErrKeyInvalid);
+        }
+        string strId = GetString(body, "id");
+        int nRemoved = MailsOf(strUser).RemoveAll((JsonObject mail) => (string)mail["id"] == strId);
+        return Status(nRemoved > 0 ? 1 : 0);
+    }
+
     private static string UserOf(JsonObject body)
     {
         string strKey = GetString(body, "key");
         string strUser;
-        if (strKey != null && s_dicUserByKey.TryGetValue(strKey, out strUser))
+        if (strKey != null && m_dicUserByKey.TryGetValue(strKey, out strUser))
         {
             return strUser;
         }
@@ -242,10 +325,10 @@ public static class GameServer
     private static List<JsonObject> MailsOf(string strUser)
     {
         List<JsonObject> listMails;
-        if (!s_dicMailsByUser.TryGetValue(strUser, out listMails))
+        if (!m_dicMailsByUser.TryGetValue(strUser, out listMails))
         {
             listMails = new List<JsonObject>();
-            s_dicMailsByUser[strUser] = listMails;
+            m_dicMailsByUser[strUser] = listMails;
         }
         return listMails;
     }
