@@ -8,9 +8,8 @@ namespace com.cocos2d.fendetec.template
     /// <summary>
     /// The native helper that DDJni_Android and DGAd_Android call by name. Every ad kind is always
     /// loaded (only a disabled placement has none). A shown interstitial or rewarded video ends at
-    /// once and answers the game's messenger object. What tests read (banners shown, ads and pages
-    /// shown, the progress text, notifications) is kept in the static properties below; the rest
-    /// (alerts, events, native ads, the stickee) shows nothing here. Device facts and the test
+    /// once and answers the game's messenger object; banners, native ads and the stickee keep their
+    /// shown state, which tests read through the static properties below. Device facts and the test
     /// switches come from the settings (environment variables).
     /// </summary>
     [JavaClass("com.cocos2d.fendetec.template.DDJni")]
@@ -23,16 +22,24 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         private const float kBannerHeight = 50f;
 
-        private static readonly List<LocalNotification> s_listNotifications = new List<LocalNotification>();
-        private static readonly List<string> s_listOpenedPages = new List<string>();
-        private static readonly HashSet<string> s_setDisabledPlacements = new HashSet<string>();
-        private static bool s_bNativeAdXShown;
-        private static string s_strBbannerToken;
+        private static readonly List<LocalNotification> m_listNotifications = new List<LocalNotification>();
+        private static readonly List<string> m_listOpenedPages = new List<string>();
+        private static readonly List<string> m_listAlerts = new List<string>();
+        private static readonly List<string> m_listLoggedEvents = new List<string>();
+        private static readonly HashSet<string> m_setDisabledPlacements = new HashSet<string>();
 
         #region test-facing state
 
         public static bool BannerShown { get; private set; }
+        public static bool BannerTop { get; private set; }
+        public static string BannerToken { get; private set; }
+        public static bool StickeeShown { get; private set; }
+        public static bool NativeAdShown { get; private set; }
+        public static string NativeAdToken { get; private set; }
+        public static bool NativeAdExitShown { get; private set; }
+        public static bool NativeAdXShown { get; private set; }
         public static bool BbannerShown { get; private set; }
+        public static string BbannerToken { get; private set; }
 
         /// <summary>
         /// Full-screen ads shown so far (each ended at once).
@@ -44,13 +51,14 @@ namespace com.cocos2d.fendetec.template
         /// The text of the progress dialog on screen, or null when none is.
         /// </summary>
         public static string ProgressText { get; private set; }
+        public static bool LoadingIndicatorShown { get; private set; }
 
         /// <summary>
         /// The scheduled local notifications, in the order they were set.
         /// </summary>
         public static IReadOnlyList<LocalNotification> Notifications
         {
-            get { return s_listNotifications; }
+            get { return m_listNotifications; }
         }
 
         /// <summary>
@@ -59,7 +67,46 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static IReadOnlyList<string> OpenedPages
         {
-            get { return s_listOpenedPages; }
+            get { return m_listOpenedPages; }
+        }
+
+        /// <summary>
+        /// System alerts shown, as "title|message".
+        /// </summary>
+        public static IReadOnlyList<string> Alerts
+        {
+            get { return m_listAlerts; }
+        }
+
+        public static IReadOnlyList<string> LoggedEvents
+        {
+            get { return m_listLoggedEvents; }
+        }
+
+        /// <summary>
+        /// Forgets every state above (for a test's start).
+        /// </summary>
+        public static void Reset()
+        {
+            BannerShown = false;
+            BannerTop = false;
+            BannerToken = null;
+            StickeeShown = false;
+            NativeAdShown = false;
+            NativeAdToken = null;
+            NativeAdExitShown = false;
+            NativeAdXShown = false;
+            BbannerShown = false;
+            BbannerToken = null;
+            InterstitialShowCount = 0;
+            RewardedVideoShowCount = 0;
+            ProgressText = null;
+            LoadingIndicatorShown = false;
+            m_listNotifications.Clear();
+            m_listOpenedPages.Clear();
+            m_listAlerts.Clear();
+            m_listLoggedEvents.Clear();
+            m_setDisabledPlacements.Clear();
         }
 
         #endregion
@@ -149,7 +196,7 @@ namespace com.cocos2d.fendetec.template
 
         private static bool IsPlacementOn(string placement)
         {
-            return !s_setDisabledPlacements.Contains(placement ?? string.Empty);
+            return !m_setDisabledPlacements.Contains(placement ?? string.Empty);
         }
 
         public static bool isInterstritialReady()
@@ -326,17 +373,17 @@ namespace com.cocos2d.fendetec.template
         {
             if (enable)
             {
-                s_setDisabledPlacements.Remove(placement);
+                m_setDisabledPlacements.Remove(placement);
             }
             else
             {
-                s_setDisabledPlacements.Add(placement);
+                m_setDisabledPlacements.Add(placement);
             }
         }
 
         public static void enablePlacementSubs(string placement)
         {
-            s_setDisabledPlacements.Remove(placement);
+            m_setDisabledPlacements.Remove(placement);
         }
 
         public static void overrideSchedualInterval(long intervalMs)
@@ -369,7 +416,7 @@ namespace com.cocos2d.fendetec.template
 
         public static bool isAdPresent()
         {
-            return s_bNativeAdXShown;
+            return NativeAdXShown;
         }
 
         #endregion
@@ -379,6 +426,8 @@ namespace com.cocos2d.fendetec.template
         public static void showAD(bool show, bool top, int tracker, string token)
         {
             BannerShown = show;
+            BannerTop = top;
+            BannerToken = token;
         }
 
         /// <summary>
@@ -387,6 +436,8 @@ namespace com.cocos2d.fendetec.template
         public static void showBanner(float hBannerTime, bool show, bool top, int tracker, string nToken, string hToken)
         {
             BannerShown = show;
+            BannerTop = top;
+            BannerToken = nToken;
         }
 
         /// <summary>
@@ -405,7 +456,7 @@ namespace com.cocos2d.fendetec.template
         public static void showBbanner(string token, string placement, float x, float y, float w, float h, bool opengl)
         {
             BbannerShown = true;
-            s_strBbannerToken = token;
+            BbannerToken = token;
         }
 
         /// <summary>
@@ -416,13 +467,13 @@ namespace com.cocos2d.fendetec.template
             BbannerShown = false;
             if (clean)
             {
-                s_strBbannerToken = null;
+                BbannerToken = null;
             }
         }
 
         public static void resumeBbanner(string placement, string token)
         {
-            if (s_strBbannerToken != null)
+            if (BbannerToken != null)
             {
                 BbannerShown = true;
             }
@@ -430,6 +481,7 @@ namespace com.cocos2d.fendetec.template
 
         public static void showStickee(int position, string token)
         {
+            StickeeShown = true;
         }
 
         public static void cacheStickee()
@@ -438,6 +490,7 @@ namespace com.cocos2d.fendetec.template
 
         public static void hideStickee()
         {
+            StickeeShown = false;
         }
 
         #endregion
@@ -482,8 +535,16 @@ namespace com.cocos2d.fendetec.template
         {
         }
 
+        /// <summary>
+        /// An empty token shows again the ad kept by a hide without cleanup.
+        /// </summary>
         public static void showNativeAd(string theme, string token)
         {
+            NativeAdShown = true;
+            if (!string.IsNullOrEmpty(token))
+            {
+                NativeAdToken = token;
+            }
         }
 
         public static void doPresentAnimation(int anim, float duration)
@@ -492,18 +553,26 @@ namespace com.cocos2d.fendetec.template
 
         public static void showNativeAdExit()
         {
+            NativeAdExitShown = true;
         }
 
         public static void showNativeAdExit(string theme, string token)
         {
+            NativeAdExitShown = true;
         }
 
         public static void hideNativeAd(bool cleanup)
         {
+            NativeAdShown = false;
+            if (cleanup)
+            {
+                NativeAdToken = null;
+            }
         }
 
         public static void hideNativeAdExit(bool cleanup)
         {
+            NativeAdExitShown = false;
         }
 
         public static bool hasNativeAdX()
@@ -523,12 +592,12 @@ namespace com.cocos2d.fendetec.template
 
         public static void showNativeAdX(string theme, string token, int anchor)
         {
-            s_bNativeAdXShown = true;
+            NativeAdXShown = true;
         }
 
         public static void closeNativeAdX()
         {
-            s_bNativeAdXShown = false;
+            NativeAdXShown = false;
         }
 
         public static void setInnerNativeTokens(string exitToken, string pauseToken)
@@ -546,7 +615,7 @@ namespace com.cocos2d.fendetec.template
 
         public static void showMore(string token)
         {
-            s_listOpenedPages.Add("more-games");
+            m_listOpenedPages.Add("more-games");
         }
 
         public static void cacheMore()
@@ -560,11 +629,12 @@ namespace com.cocos2d.fendetec.template
 
         public static void showChargingBoostAlert()
         {
+            m_listAlerts.Add("charging-boost|");
         }
 
         public static void openChargingBoostDirectly()
         {
-            s_listOpenedPages.Add("charging-boost");
+            m_listOpenedPages.Add("charging-boost");
         }
 
         public static bool hasTapjoyRewards()
@@ -597,17 +667,17 @@ namespace com.cocos2d.fendetec.template
         public static void setNotificationNew(string body, string title, int seconds, int nid)
         {
             cancelNotificationNew(nid);
-            s_listNotifications.Add(new LocalNotification(body, nid, DateTime.Now.AddSeconds(seconds)));
+            m_listNotifications.Add(new LocalNotification(body, title, seconds, nid, DateTime.Now.AddSeconds(seconds)));
         }
 
         public static void cancelNotificationNew(int nid)
         {
-            s_listNotifications.RemoveAll((LocalNotification n) => n.Id == nid);
+            m_listNotifications.RemoveAll((LocalNotification n) => n.Id == nid);
         }
 
         public static void cancelAllNotificationNew()
         {
-            s_listNotifications.Clear();
+            m_listNotifications.Clear();
         }
 
         #endregion
@@ -616,12 +686,12 @@ namespace com.cocos2d.fendetec.template
 
         public static void gotoRateApp()
         {
-            s_listOpenedPages.Add("rate-app");
+            m_listOpenedPages.Add("rate-app");
         }
 
         public static void showPrivacyPolicy()
         {
-            s_listOpenedPages.Add("privacy-policy");
+            m_listOpenedPages.Add("privacy-policy");
         }
 
         /// <summary>
@@ -634,19 +704,22 @@ namespace com.cocos2d.fendetec.template
 
         public static void gotoAppStore(string pkg)
         {
-            s_listOpenedPages.Add("app-store:" + pkg);
+            m_listOpenedPages.Add("app-store:" + pkg);
         }
 
         public static void logEvent(string eventId)
         {
+            m_listLoggedEvents.Add(eventId);
         }
 
         public static void showSystemAlert(string title, string msg, string ok)
         {
+            m_listAlerts.Add(title + "|" + msg);
         }
 
         public static void showSystemAlertV2(string title, string msg, string cancel, string others, string tag)
         {
+            m_listAlerts.Add(title + "|" + msg);
         }
 
         public static void showProgress(string message)
@@ -661,10 +734,12 @@ namespace com.cocos2d.fendetec.template
 
         public static void showLoadingIndicator()
         {
+            LoadingIndicatorShown = true;
         }
 
         public static void hideLoadingIndicator()
         {
+            LoadingIndicatorShown = false;
         }
 
         #endregion

@@ -9,16 +9,20 @@ namespace com.cocos2d.fendetec.template
     public class LocalNotification
     {
         public string Body { get; }
+        public string Title { get; }
+        public int Seconds { get; }
         public int Id { get; }
 
         /// <summary>
-        /// The local time at which it fires (the time it was set plus its seconds).
+        /// The local time at which it fires (the time it was set plus Seconds).
         /// </summary>
         public DateTime FireTime { get; }
 
-        public LocalNotification(string body, int id, DateTime fireTime)
+        public LocalNotification(string body, string title, int seconds, int id, DateTime fireTime)
         {
             Body = body;
+            Title = title;
+            Seconds = seconds;
             Id = id;
             FireTime = fireTime;
         }

@@ -1,5 +1,6 @@
 // Stand-in for the Java class com.cocos2d.fendetec.template.UnityFB (Facebook sign-in, graph, requests, sharing).
 using System;
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using UnityEngine;
 
@@ -15,7 +16,22 @@ namespace com.cocos2d.fendetec.template
     {
         private const string kMessenger = "UnityMessenger";
 
-        private static bool s_bLogin;
+        private static bool m_bLogin;
+        private static readonly List<string> m_listLoggedEvents = new List<string>();
+
+        /// <summary>
+        /// App events logged, as "eventId" or "eventId paramsJson".
+        /// </summary>
+        public static IReadOnlyList<string> LoggedEvents
+        {
+            get { return m_listLoggedEvents; }
+        }
+
+        public static void Reset()
+        {
+            m_bLogin = false;
+            m_listLoggedEvents.Clear();
+        }
 
         private static string UserId
         {
@@ -35,7 +51,7 @@ namespace com.cocos2d.fendetec.template
 
         public static bool isLogin()
         {
-            return s_bLogin;
+            return m_bLogin;
         }
 
         public static bool isMessengerInstalled()
@@ -48,7 +64,7 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static string getToken()
         {
-            return s_bLogin ? TokenJson() : string.Empty;
+            return m_bLogin ? TokenJson() : string.Empty;
         }
 
         /// <summary>
@@ -61,13 +77,13 @@ namespace com.cocos2d.fendetec.template
 
         public static void login(string perms)
         {
-            s_bLogin = true;
+            m_bLogin = true;
             UnityPlayer.UnitySendMessage(kMessenger, "OnPlatformLogin", TokenJson());
         }
 
         public static void logout()
         {
-            s_bLogin = false;
+            m_bLogin = false;
         }
 
         /// <summary>
@@ -78,7 +94,7 @@ namespace com.cocos2d.fendetec.template
         {
             JsonObject answer = new JsonObject();
             answer["path"] = path;
-            if (!s_bLogin)
+            if (!m_bLogin)
             {
                 answer["err"] = "not logged in";
             }
@@ -143,19 +159,19 @@ namespace com.cocos2d.fendetec.template
             UnityPlayer.UnitySendMessage(kMessenger, "OnPlatformShare", "{}");
         }
 
-        /// <summary>
-        /// App events go to no analytics service here.
-        /// </summary>
         public static void logEvent(string eventId, string paramsJson)
         {
+            m_listLoggedEvents.Add(string.IsNullOrEmpty(paramsJson) ? eventId : eventId + " " + paramsJson);
         }
 
         public static void logEventAchievedLevel(string levelId)
         {
+            m_listLoggedEvents.Add("fb_mobile_level_achieved " + levelId);
         }
 
         public static void logEventCompletedTutorial(bool success, string contentId)
         {
+            m_listLoggedEvents.Add("fb_mobile_tutorial_completion " + contentId + " " + (success ? "1" : "0"));
         }
     }
 }

@@ -1,16 +1,32 @@
 // Stand-in for the Java class com.cocos2d.fendetec.template.UnityFirebase (dynamic links, analytics).
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace com.cocos2d.fendetec.template
 {
     /// <summary>
     /// Firebase without its servers: links are built in the long form (no shortening service), the
-    /// game was never opened through a link, and analytics go nowhere.
+    /// game was never opened through a link, and analytics events are kept in a list.
     /// </summary>
     [JavaClass("com.cocos2d.fendetec.template.UnityFirebase")]
     public static class UnityFirebase
     {
+        private static readonly List<string> m_listLoggedEvents = new List<string>();
+
+        /// <summary>
+        /// Analytics events logged, as "eventId" or "eventId paramsJson".
+        /// </summary>
+        public static IReadOnlyList<string> LoggedEvents
+        {
+            get { return m_listLoggedEvents; }
+        }
+
+        public static void Reset()
+        {
+            m_listLoggedEvents.Clear();
+        }
+
         /// <summary>
         /// The long dynamic link: https://DOMAIN/?link=LINK&amp;apn=PACKAGE&amp;isi=APPSTOREID.
         /// </summary>
@@ -38,11 +54,9 @@ namespace com.cocos2d.fendetec.template
         {
         }
 
-        /// <summary>
-        /// Analytics events go to no service here.
-        /// </summary>
         public static void analyticsLogEvent(string eventId, string paramsJson)
         {
+            m_listLoggedEvents.Add(string.IsNullOrEmpty(paramsJson) ? eventId : eventId + " " + paramsJson);
         }
     }
 }

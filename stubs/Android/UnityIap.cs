@@ -8,7 +8,7 @@ namespace com.cocos2d.fendetec.template
 {
     /// <summary>
     /// Billing that answers unpaid: a purchase or subscription ends with an error, no subscription is
-    /// held and no-ads is not owned. Only a test's own call (SetPaid) changes that. The
+    /// held and no-ads is not owned. Only a test's own call (SetPaid, SetNoAds) changes that. The
     /// store knows the prices that a test gives it with SetPrice and no others. Answers go to the
     /// game's messenger object.
     /// </summary>
@@ -18,9 +18,10 @@ namespace com.cocos2d.fendetec.template
         private const string kMessenger = "UnityMessenger";
         private const string kUnpaidError = "Purchase not paid";
 
-        private static readonly HashSet<string> s_setPaid = new HashSet<string>();
-        private static readonly Dictionary<string, string> s_dicPrices = new Dictionary<string, string>();
-        private static readonly Dictionary<string, long> s_dicSubscriptions = new Dictionary<string, long>();
+        private static readonly HashSet<string> m_setPaid = new HashSet<string>();
+        private static readonly Dictionary<string, string> m_dicPrices = new Dictionary<string, string>();
+        private static readonly Dictionary<string, long> m_dicSubscriptions = new Dictionary<string, long>();
+        private static bool m_bNoAds;
 
         #region test-facing calls
 
@@ -29,7 +30,15 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static void SetPaid(string productId)
         {
-            s_setPaid.Add(productId);
+            m_setPaid.Add(productId);
+        }
+
+        /// <summary>
+        /// Whether the player owns no-ads.
+        /// </summary>
+        public static void SetNoAds(bool bNoAds)
+        {
+            m_bNoAds = bNoAds;
         }
 
         /// <summary>
@@ -37,17 +46,22 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static void SetPrice(string productId, string price)
         {
-            s_dicPrices[productId] = price;
+            m_dicPrices[productId] = price;
+        }
+
+        public static void Reset()
+        {
+            m_setPaid.Clear();
+            m_dicPrices.Clear();
+            m_dicSubscriptions.Clear();
+            m_bNoAds = false;
         }
 
         #endregion
 
-        /// <summary>
-        /// Billing answers unpaid: the player does not own no-ads.
-        /// </summary>
         public static bool isIAPNoAD()
         {
-            return false;
+            return m_bNoAds;
         }
 
         public static bool isIAPSupported()
@@ -78,7 +92,7 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static void restore()
         {
-            foreach (KeyValuePair<string, long> pair in s_dicSubscriptions)
+            foreach (KeyValuePair<string, long> pair in m_dicSubscriptions)
             {
                 UnityPlayer.UnitySendMessage(kMessenger, "OnIabRestoreFinished", ToJson(pair.Key, pair.Value, true).ToJsonString());
             }
@@ -95,7 +109,7 @@ namespace com.cocos2d.fendetec.template
             for (int i = 0; i < arrIds.Length; ++i)
             {
                 string price;
-                if (s_dicPrices.TryGetValue(arrIds[i], out price))
+                if (m_dicPrices.TryGetValue(arrIds[i], out price))
                 {
                     prices[arrIds[i]] = price;
                 }
@@ -109,7 +123,7 @@ namespace com.cocos2d.fendetec.template
         public static string getSubscriptions()
         {
             JsonArray subs = new JsonArray();
-            foreach (KeyValuePair<string, long> pair in s_dicSubscriptions)
+            foreach (KeyValuePair<string, long> pair in m_dicSubscriptions)
             {
                 subs.Add(ToJson(pair.Key, pair.Value, true));
             }
@@ -119,12 +133,12 @@ namespace com.cocos2d.fendetec.template
         private static void Finish(string pid, bool bSubscription)
         {
             JsonObject result = new JsonObject();
-            if (pid != null && s_setPaid.Remove(pid))
+            if (pid != null && m_setPaid.Remove(pid))
             {
                 long lTimeMs = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 if (bSubscription)
                 {
-                    s_dicSubscriptions[pid] = lTimeMs;
+                    m_dicSubscriptions[pid] = lTimeMs;
                 }
                 result["purchase"] = ToJson(pid, lTimeMs, bSubscription);
                 result["error"] = null;
