@@ -69,9 +69,20 @@ public class DataManager : TMonoSingleton<DataManager>
     /// </summary>
     private List<string> m_listMedal;
 
-    private int m_nChallengeID;
-    private string m_strChallengeDate = string.Empty;
-    private bool m_bShowFreeCoin;
+    /// <summary>
+    /// The line of Resources/challenge that the chosen daily challenge deals.
+    /// </summary>
+    public int challengeID;
+
+    /// <summary>
+    /// The chosen daily challenge's date as "year-month-day", unpadded; empty before any is chosen.
+    /// </summary>
+    public string challengeDateStr = string.Empty;
+
+    /// <summary>
+    /// Set once the player has run short of coins; GameManager offers the free-coin gift only then.
+    /// </summary>
+    public bool showFreeCoin;
 
     #region Properties
 
@@ -103,33 +114,6 @@ public class DataManager : TMonoSingleton<DataManager>
             }
             return nLevel;
         }
-    }
-
-    /// <summary>
-    /// The line of Resources/challenge that the chosen daily challenge deals.
-    /// </summary>
-    public int challengeID
-    {
-        get { return m_nChallengeID; }
-        set { m_nChallengeID = value; }
-    }
-
-    /// <summary>
-    /// The chosen daily challenge's date as "year-month-day", unpadded; empty before any is chosen.
-    /// </summary>
-    public string challengeDateStr
-    {
-        get { return m_strChallengeDate; }
-        set { m_strChallengeDate = value; }
-    }
-
-    /// <summary>
-    /// Set once the player has run short of coins; GameManager offers the free-coin gift only then.
-    /// </summary>
-    public bool showFreeCoin
-    {
-        get { return m_bShowFreeCoin; }
-        set { m_bShowFreeCoin = value; }
     }
 
     #endregion
