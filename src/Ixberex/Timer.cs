@@ -26,18 +26,10 @@ namespace Ixberex
         private List<TimerItem> m_listItems = new List<TimerItem>();
 
         /// <summary>
-        /// Fires once after delay seconds of scaled time.
+        /// Fires every delay seconds of scaled time, repeat times (once by default); a repeat of 0
+        /// or less repeats until cancelled.
         /// </summary>
-        public int Post2Scale(Action<int> callback, float delay)
-        {
-            return Post(callback, delay, 1, false);
-        }
-
-        /// <summary>
-        /// Fires every delay seconds of scaled time, repeat times; a repeat of 0 or less repeats
-        /// until cancelled.
-        /// </summary>
-        public int Post2Scale(Action<int> callback, float delay, int repeat)
+        public int Post2Scale(Action<int> callback, float delay, int repeat = 1)
         {
             return Post(callback, delay, repeat, false);
         }
