@@ -15,8 +15,6 @@ public class WaterfallAni : MonoBehaviour
     private const float BOUNCE = 0.7f;
     private const float MAX_UP_SPEED = 3.0f;
 
-    private static int m_nZOrder;
-
     private float m_fTime;
     private int m_nEmitted;
     private bool m_bPlaying = false;
@@ -29,11 +27,7 @@ public class WaterfallAni : MonoBehaviour
     /// <summary>
     /// Sorting order of the next card that leaves; each card draws above the ones before it.
     /// </summary>
-    public static int ZOrder
-    {
-        get { return m_nZOrder; }
-        set { m_nZOrder = value; }
-    }
+    public static int ZOrder { get; set; }
 
     /// <summary>
     /// One suit, ace first.
@@ -143,8 +137,8 @@ public class WaterfallAni : MonoBehaviour
         Motion2d motion = Motion2dCacheMgr.Instance.Get();
         CardLimit cardLimit = motion.GetComponent<CardLimit>();
         cardLimit.CardInfo = card.cardInfo;
-        cardLimit.SortingOrder = m_nZOrder;
-        m_nZOrder += 2;
+        cardLimit.SortingOrder = ZOrder;
+        ZOrder += 2;
         motion.transform.position = card.transform.position;
         card.gameObject.SetActive(false);
 
