@@ -7,6 +7,26 @@ using LitJson;
 /// </summary>
 public static class JsonHelper
 {
+    /// <summary>
+    /// The JSON object the text holds; null for an empty text, bad JSON or another kind of value.
+    /// </summary>
+    public static JsonData ParseObject(string text)
+    {
+        if (string.IsNullOrEmpty(text))
+        {
+            return null;
+        }
+        try
+        {
+            JsonData data = JsonMapper.ToObject(text);
+            return data != null && data.IsObject ? data : null;
+        }
+        catch (JsonException)
+        {
+            return null;
+        }
+    }
+
     public static bool ContainsKey(JsonData data, string key)
     {
         return data != null && data.IsObject && data.ContainsKey(key);

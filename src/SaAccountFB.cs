@@ -28,20 +28,8 @@ public class SaAccountFB : SaAccount, SaIJson
 
     public void ReadOnLocal()
     {
-        string jsonString = PlayerPrefs.GetString(SaConst.kSaAccount, string.Empty);
-        if (string.IsNullOrEmpty(jsonString))
-        {
-            return;
-        }
-        JsonData data = null;
-        try
-        {
-            data = JsonMapper.ToObject(jsonString);
-        }
-        catch (JsonException)
-        {
-        }
-        if (data != null && data.IsObject)
+        JsonData data = JsonHelper.ParseObject(PlayerPrefs.GetString(SaConst.kSaAccount, string.Empty));
+        if (data != null)
         {
             SetJsonData(data);
         }

@@ -34,17 +34,17 @@ public class SaGameConfig
     private SaGameConfig()
     {
         TextAsset asset = Resources.Load(kDefaultConfigPath) as TextAsset;
-        m_jdDefault = asset != null ? ParseObject(asset.text) : null;
+        m_jdDefault = asset != null ? JsonHelper.ParseObject(asset.text) : null;
         if (m_jdDefault == null)
         {
             m_jdDefault = new JsonData();
             m_jdDefault.SetJsonType(JsonType.Object);
         }
 
-        m_jdConfig = ParseObject(PlayerPrefs.GetString(SaConst.kSaGameConfig, string.Empty));
+        m_jdConfig = JsonHelper.ParseObject(PlayerPrefs.GetString(SaConst.kSaGameConfig, string.Empty));
         if (m_jdConfig == null)
         {
-            m_jdConfig = ParseObject(m_jdDefault.ToJson());
+            m_jdConfig = JsonHelper.ParseObject(m_jdDefault.ToJson());
             Save();
         }
     }
@@ -404,22 +404,5 @@ public class SaGameConfig
     {
         PlayerPrefs.SetString(SaConst.kSaGameConfig, m_jdConfig.ToJson());
         PlayerPrefs.Save();
-    }
-
-    private static JsonData ParseObject(string text)
-    {
-        if (string.IsNullOrEmpty(text))
-        {
-            return null;
-        }
-        try
-        {
-            JsonData data = JsonMapper.ToObject(text);
-            return data != null && data.IsObject ? data : null;
-        }
-        catch (JsonException)
-        {
-            return null;
-        }
     }
 }

@@ -12,8 +12,6 @@ public class SaMailData : SaIJson
 
     private static SaMailData s_shareInstance;
 
-    private SaMail[] m_mails;
-
     public static SaMailData ShareInstance
     {
         get
@@ -27,13 +25,7 @@ public class SaMailData : SaIJson
         }
     }
 
-    public SaMail[] Mails
-    {
-        get
-        {
-            return m_mails;
-        }
-    }
+    public SaMail[] Mails { get; private set; }
 
     public void ReadMail()
     {
@@ -93,21 +85,10 @@ public class SaMailData : SaIJson
 
     private void ReadOnLocal()
     {
-        string jsonString = PlayerPrefs.GetString(SaConst.kSaMailData, string.Empty);
-        if (string.IsNullOrEmpty(jsonString))
+        JsonData data = JsonHelper.ParseObject(PlayerPrefs.GetString(SaConst.kSaMailData, string.Empty));
+        if (data != null)
         {
-            return;
-        }
-        try
-        {
-            JsonData data = JsonMapper.ToObject(jsonString);
-            if (data != null && data.IsObject)
-            {
-                SetJsonData(data);
-            }
-        }
-        catch (JsonException)
-        {
+            SetJsonData(data);
         }
     }
 
@@ -122,19 +103,19 @@ public class SaMailData : SaIJson
     /// </summary>
     public void SetJsonData(JsonData data)
     {
-        m_mails = null;
+        Mails = null;
         if (!data.ContainsKey("mails") || data["mails"] == null || !data["mails"].IsArray)
         {
             return;
         }
         JsonData node = data["mails"];
-        m_mails = new SaMail[node.Count];
+        Mails = new SaMail[node.Count];
         for (int i = 0; i < node.Count; i++)
         {
-            m_mails[i] = new SaMail();
+            Mails[i] = new SaMail();
             if (node[i] != null && node[i].IsObject)
             {
-                m_mails[i].SetJsonData(node[i]);
+                Mails[i].SetJsonData(node[i]);
             }
         }
     }
@@ -144,11 +125,11 @@ public class SaMailData : SaIJson
         JsonData data = new JsonData();
         JsonData node = new JsonData();
         node.SetJsonType(JsonType.Array);
-        if (m_mails != null)
+        if (Mails != null)
         {
-            for (int i = 0; i < m_mails.Length; i++)
+            for (int i = 0; i < Mails.Length; i++)
             {
-                node.Add(m_mails[i].ToJsonData());
+                node.Add(Mails[i].ToJsonData());
             }
         }
         data["mails"] = node;

@@ -12,8 +12,6 @@ public class SaRecovery : MonoBehaviour
 {
     private static SaRecovery s_instance;
 
-    private double m_dTimeStamp;
-
     public static SaRecovery Current
     {
         get
@@ -29,24 +27,14 @@ public class SaRecovery : MonoBehaviour
     /// <summary>
     /// Setting it only moves the clock; the data source is told of changes the clock makes itself.
     /// </summary>
-    public double TimeStamp
-    {
-        get
-        {
-            return m_dTimeStamp;
-        }
-        set
-        {
-            m_dTimeStamp = value;
-        }
-    }
+    public double TimeStamp { get; set; }
 
     private void Awake()
     {
         SaGameData data = SaGameData.ShareInstance;
         if (data != null)
         {
-            m_dTimeStamp = data.GetNextTimeStamp();
+            TimeStamp = data.GetNextTimeStamp();
         }
     }
 
@@ -65,29 +53,29 @@ public class SaRecovery : MonoBehaviour
         if (nTimes >= SaConst.maxTimes)
         {
             // Full: the clock stops.
-            if (m_dTimeStamp != 0)
+            if (TimeStamp != 0)
             {
-                m_dTimeStamp = 0;
+                TimeStamp = 0;
                 data.OnNextTimeStampChanged(0);
             }
             return;
         }
-        if (m_dTimeStamp <= 0)
+        if (TimeStamp <= 0)
         {
             // A heart is missing: the clock starts now.
-            m_dTimeStamp = dNow + SaConst.recorveySecs;
-            data.OnNextTimeStampChanged(m_dTimeStamp);
+            TimeStamp = dNow + SaConst.recorveySecs;
+            data.OnNextTimeStampChanged(TimeStamp);
             return;
         }
-        if (dNow < m_dTimeStamp)
+        if (dNow < TimeStamp)
         {
             return;
         }
         // Every whole period since the due time gives one more heart (time spent away counts).
-        int nBack = 1 + (int)((dNow - m_dTimeStamp) / SaConst.recorveySecs);
+        int nBack = 1 + (int)((dNow - TimeStamp) / SaConst.recorveySecs);
         int nTo = Math.Min(SaConst.maxTimes, nTimes + nBack);
-        m_dTimeStamp = nTo >= SaConst.maxTimes ? 0 : m_dTimeStamp + (double)(nTo - nTimes) * SaConst.recorveySecs;
+        TimeStamp = nTo >= SaConst.maxTimes ? 0 : TimeStamp + (double)(nTo - nTimes) * SaConst.recorveySecs;
         data.OnTimesChanged(nTo);
-        data.OnNextTimeStampChanged(m_dTimeStamp);
+        data.OnNextTimeStampChanged(TimeStamp);
     }
 }
