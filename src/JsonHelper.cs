@@ -1,4 +1,3 @@
-using System.Globalization;
 using LitJson;
 
 /// <summary>
@@ -45,61 +44,30 @@ public static class JsonHelper
 
     public static int GetInt(JsonData data, string key, int defaultValue = 0)
     {
-        JsonData value = GetValue(data, key);
-        if (value == null)
-        {
-            return defaultValue;
-        }
-        if (value.IsInt)
-        {
-            return (int)value;
-        }
-        if (value.IsLong)
-        {
-            return (int)(long)value;
-        }
-        if (value.IsDouble)
-        {
-            return (int)(double)value;
-        }
-        int nResult;
-        if (value.IsString && int.TryParse((string)value, NumberStyles.Integer, CultureInfo.InvariantCulture, out nResult))
-        {
-            return nResult;
-        }
-        return defaultValue;
+        return (int)ToDouble(GetValue(data, key), defaultValue);
     }
 
     public static long GetLong(JsonData data, string key, long defaultValue = 0)
     {
-        JsonData value = GetValue(data, key);
-        if (value == null)
-        {
-            return defaultValue;
-        }
-        if (value.IsLong)
-        {
-            return (long)value;
-        }
-        if (value.IsInt)
-        {
-            return (int)value;
-        }
-        if (value.IsDouble)
-        {
-            return (long)(double)value;
-        }
-        long lResult;
-        if (value.IsString && long.TryParse((string)value, NumberStyles.Integer, CultureInfo.InvariantCulture, out lResult))
-        {
-            return lResult;
-        }
-        return defaultValue;
+        return (long)ToDouble(GetValue(data, key), defaultValue);
     }
 
     public static double GetDouble(JsonData data, string key, double defaultValue = 0)
     {
+        return ToDouble(GetValue(data, key), defaultValue);
+    }
+
+    public static bool GetBool(JsonData data, string key, bool defaultValue = false)
+    {
         JsonData value = GetValue(data, key);
+        return value != null && value.IsBoolean ? (bool)value : defaultValue;
+    }
+
+    /// <summary>
+    /// The value of a JSON number; the default for null or any other kind of value.
+    /// </summary>
+    public static double ToDouble(JsonData value, double defaultValue)
+    {
         if (value == null)
         {
             return defaultValue;
@@ -115,34 +83,6 @@ public static class JsonHelper
         if (value.IsLong)
         {
             return (long)value;
-        }
-        double dResult;
-        if (value.IsString && double.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out dResult))
-        {
-            return dResult;
-        }
-        return defaultValue;
-    }
-
-    public static bool GetBool(JsonData data, string key, bool defaultValue = false)
-    {
-        JsonData value = GetValue(data, key);
-        if (value == null)
-        {
-            return defaultValue;
-        }
-        if (value.IsBoolean)
-        {
-            return (bool)value;
-        }
-        if (value.IsInt)
-        {
-            return (int)value != 0;
-        }
-        bool bResult;
-        if (value.IsString && bool.TryParse((string)value, out bResult))
-        {
-            return bResult;
         }
         return defaultValue;
     }

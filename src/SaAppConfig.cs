@@ -10,7 +10,7 @@ public static class SaAppConfig
     /// </summary>
     public static float GetCBInterstitialRate()
     {
-        double rate = SaGameConfig.ToDouble(SaGameConfig.Current.GetValue("cbInterstitialRate"), 0);
+        double rate = JsonHelper.ToDouble(SaGameConfig.Current.GetValue("cbInterstitialRate"), 0);
         return Mathf.Clamp01((float)rate);
     }
 }

@@ -70,7 +70,7 @@ public class SaGameConfig
         {
             foreach (string key in node.Keys)
             {
-                dic[key] = ToInt(node[key], 0);
+                dic[key] = (int)JsonHelper.ToDouble(node[key], 0);
             }
         }
         return dic;
@@ -130,7 +130,7 @@ public class SaGameConfig
     /// </summary>
     public int GetAdOpenLevelConfig(int adId)
     {
-        return ToInt(GetById("adOpenLevel", adId), 1);
+        return (int)JsonHelper.ToDouble(GetById("adOpenLevel", adId), 1);
     }
 
     /// <summary>
@@ -138,7 +138,7 @@ public class SaGameConfig
     /// </summary>
     public float GetAdDelay(int adId)
     {
-        return (float)ToDouble(GetById("adDelay", adId), 0);
+        return (float)JsonHelper.ToDouble(GetById("adDelay", adId), 0);
     }
 
     public string GetNativeThemeById(int id)
@@ -185,7 +185,7 @@ public class SaGameConfig
                 continue;
             }
             policy.sortedAdTypes.Add(adType);
-            policy.sortedAdGrades.Add((ADMgr.AdGrade)ToInt(item.ContainsKey("grade") ? item["grade"] : null, 0));
+            policy.sortedAdGrades.Add((ADMgr.AdGrade)(int)JsonHelper.ToDouble(item.ContainsKey("grade") ? item["grade"] : null, 0));
         }
         return policy;
     }
@@ -293,7 +293,7 @@ public class SaGameConfig
     {
         get
         {
-            return ToDouble(GetValue("lastSharestamp"), 0);
+            return JsonHelper.ToDouble(GetValue("lastSharestamp"), 0);
         }
         set
         {
@@ -341,7 +341,7 @@ public class SaGameConfig
 
     private int GetInt(string key, int defaultValue)
     {
-        return ToInt(GetValue(key), defaultValue);
+        return (int)JsonHelper.ToDouble(GetValue(key), defaultValue);
     }
 
     private List<int> GetIntList(string key)
@@ -352,52 +352,10 @@ public class SaGameConfig
         {
             for (int i = 0; i < node.Count; i++)
             {
-                list.Add(ToInt(node[i], 0));
+                list.Add((int)JsonHelper.ToDouble(node[i], 0));
             }
         }
         return list;
-    }
-
-    private static int ToInt(JsonData v, int defaultValue)
-    {
-        if (v == null)
-        {
-            return defaultValue;
-        }
-        if (v.IsInt)
-        {
-            return (int)v;
-        }
-        if (v.IsLong)
-        {
-            return (int)(long)v;
-        }
-        if (v.IsDouble)
-        {
-            return (int)(double)v;
-        }
-        return defaultValue;
-    }
-
-    internal static double ToDouble(JsonData v, double defaultValue)
-    {
-        if (v == null)
-        {
-            return defaultValue;
-        }
-        if (v.IsDouble)
-        {
-            return (double)v;
-        }
-        if (v.IsInt)
-        {
-            return (int)v;
-        }
-        if (v.IsLong)
-        {
-            return (long)v;
-        }
-        return defaultValue;
     }
 
     private void Save()
