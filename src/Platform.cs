@@ -8,8 +8,6 @@ public static class Platform
 {
     public const string kMessengerName = "UnityMessenger";
 
-    private static UnityMessenger s_unityMessenger;
-
     /// <summary>
     /// True while the messenger object lives; it is kept across loads, so once Init has run this
     /// stays true for the rest of the run.
@@ -18,17 +16,11 @@ public static class Platform
     {
         get
         {
-            return s_unityMessenger != null;
+            return UnityMessenger != null;
         }
     }
 
-    public static UnityMessenger UnityMessenger
-    {
-        get
-        {
-            return s_unityMessenger;
-        }
-    }
+    public static UnityMessenger UnityMessenger { get; private set; }
 
     public static void Init()
     {
@@ -38,7 +30,7 @@ public static class Platform
         }
         GameObject goMessenger = new GameObject(kMessengerName);
         Object.DontDestroyOnLoad(goMessenger);
-        s_unityMessenger = goMessenger.AddComponent<UnityMessenger>();
+        UnityMessenger = goMessenger.AddComponent<UnityMessenger>();
     }
 
     /// <summary>
