@@ -73,7 +73,8 @@ public class ShopItem
     }
 
     /// <summary>
-    /// The small picture the shop and the bag show for the item.
+    /// The small picture a cell of the shop or the bag shows for a background, card back or win
+    /// animation.
     /// </summary>
     public Sprite itemThumbnailSprite
     {
@@ -85,11 +86,8 @@ public class ShopItem
                     return TMonoSingleton<ResMgr>.S.GetBackgroundThumbnail(index);
                 case ItemType.CardBack:
                     return TMonoSingleton<ResMgr>.S.GetCardBackThumbnail(index);
-                case ItemType.WinAnimation:
-                    return TMonoSingleton<ResMgr>.S.GetWinAnimationThumbnail(index);
                 default:
-                    // Card-face grades are 1-based and the list starts at grade 1.
-                    return TMonoSingleton<ResMgr>.S.GetCardFrontUnlockedPreviewSprite(index + 1);
+                    return TMonoSingleton<ResMgr>.S.GetWinAnimationThumbnail(index);
             }
         }
     }
