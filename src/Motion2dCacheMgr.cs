@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Pool of copies of Prefab, each carrying a Motion2d, for the cards of the waterfall win
-/// animation. Purge destroys every copy.
+/// Pool of copies of Prefab (the card limit), each given a Motion2d, for the cards of the
+/// waterfall win animation. Purge destroys every copy.
 /// </summary>
 public class Motion2dCacheMgr
 {
@@ -87,11 +87,7 @@ public class Motion2dCacheMgr
     {
         GameObject go = Object.Instantiate(Prefab, m_tfParent);
         go.SetActive(false);
-        Motion2d motion = go.GetComponent<Motion2d>();
-        if (motion == null)
-        {
-            motion = go.AddComponent<Motion2d>();
-        }
+        Motion2d motion = go.AddComponent<Motion2d>();
         m_listAll.Add(motion);
         return motion;
     }
