@@ -34,12 +34,7 @@ public static class JsonHelper
     public static string GetString(JsonData data, string key, string defaultValue = null)
     {
         JsonData value = GetValue(data, key);
-        if (value == null)
-        {
-            return defaultValue;
-        }
-        // A number or a bool comes back as its JSON text.
-        return value.IsString ? (string)value : value.ToJson();
+        return value != null && value.IsString ? (string)value : defaultValue;
     }
 
     public static int GetInt(JsonData data, string key, int defaultValue = 0)
