@@ -18,6 +18,9 @@ using Xunit;
 public sealed class TestGame : IDisposable
 {
     private static readonly List<KeyValuePair<FieldInfo, object>> s_listStatics = new List<KeyValuePair<FieldInfo, object>>();
+    // What the statics held before a restore stays reachable: a finalizer (ADMgr's) would otherwise
+    // run on the finalizer thread while the next test changes the statics it reads.
+    private static readonly List<object> s_listRetired = new List<object>();
     private static bool s_bServerStarted = false;
 
     public readonly GameScene scene;
@@ -107,6 +110,7 @@ public sealed class TestGame : IDisposable
         foreach (KeyValuePair<FieldInfo, object> pair in s_listStatics)
         {
             FieldInfo field = pair.Key;
+            s_listRetired.Add(field.GetValue(null));
             if (pair.Value is object[] items && field.FieldType != typeof(object[]))
             {
                 object collection = field.IsInitOnly ? field.GetValue(null) : Activator.CreateInstance(field.FieldType);
