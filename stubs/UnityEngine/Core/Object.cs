@@ -21,8 +21,6 @@ namespace UnityEngine
         internal virtual string GetName() { return m_strName; }
         internal virtual void SetName(string value) { m_strName = value ?? string.Empty; }
 
-        public int GetInstanceID() { return m_nId; }
-
         /// <summary>A copy of an asset (not a GameObject or Component) with its own identity.</summary>
         internal Object CloneAsset()
         {

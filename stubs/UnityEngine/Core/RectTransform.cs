@@ -10,12 +10,6 @@ namespace UnityEngine
         internal Vector2 m_vPivot = new Vector2(0.5f, 0.5f);
         internal Vector2 m_vSizeDelta = new Vector2(100f, 100f);
 
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
         private Rect ParentRect
         {
             get
@@ -118,17 +112,6 @@ namespace UnityEngine
                 Vector2 vSize = Vector2.Scale(r.size, m_vAnchorMax - m_vAnchorMin) + m_vSizeDelta;
                 return new Rect(-Vector2.Scale(m_vPivot, vSize), vSize);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Rect r = ParentRect;
-            int i = (int)axis;
-            Vector2 vPos = anchoredPosition;
-            Vector2 v = m_vSizeDelta;
-            v[i] = size - r.size[i] * (m_vAnchorMax[i] - m_vAnchorMin[i]);
-            m_vSizeDelta = v;
-            anchoredPosition = vPos;
         }
 
         /// <summary>Bottom left, top left, top right, bottom right, in world space.</summary>

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: what a coroutine may yield.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -60,29 +59,5 @@ namespace UnityEngine
                 return bWait;
             }
         }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_predicate = predicate;
-        }
-
-        public override bool keepWaiting { get { return !m_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_predicate = predicate;
-        }
-
-        public override bool keepWaiting { get { return m_predicate(); } }
     }
 }

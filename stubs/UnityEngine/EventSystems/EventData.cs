@@ -23,10 +23,8 @@ namespace UnityEngine.EventSystems
 
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public int pointerId { get; set; }
         public InputButton button { get; set; }
         public Camera pressEventCamera { get; set; }
-        public GameObject pointerEnter { get; set; }
     }
 
     public interface IEventSystemHandler

@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public Vector3 center { get { return m_vCenter; } set { m_vCenter = value; } }
         public Vector3 size { get { return m_vExtents * 2f; } set { m_vExtents = value * 0.5f; } }
-        public Vector3 extents { get { return m_vExtents; } set { m_vExtents = value; } }
         public Vector3 min { get { return m_vCenter - m_vExtents; } }
         public Vector3 max { get { return m_vCenter + m_vExtents; } }
 

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random s_random = new System.Random();
+        private static readonly System.Random s_random = new System.Random();
 
         /// <summary>Float range: both ends included.</summary>
         public static float Range(float minInclusive, float maxInclusive)
@@ -22,10 +22,5 @@ namespace UnityEngine
         }
 
         public static float value { get { return (float)s_random.NextDouble(); } }
-
-        public static void InitState(int seed)
-        {
-            s_random = new System.Random(seed);
-        }
     }
 }

@@ -68,11 +68,6 @@ namespace UnityEngine
             return s_arrTouches[index];
         }
 
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return s_setKeys.Contains(key) && !s_setKeysBefore.Contains(key);
-        }
-
         public static bool GetKeyUp(KeyCode key)
         {
             return !s_setKeys.Contains(key) && s_setKeysBefore.Contains(key);

@@ -107,21 +107,6 @@ namespace UnityEngine
             Set(key, "string", value ?? string.Empty);
         }
 
-        public static bool HasKey(string key)
-        {
-            return Prefs.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Prefs.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
-        }
-
         public static void Save()
         {
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));

@@ -48,7 +48,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
 
         /// <summary>The sprite's box (100 pixels a unit) through the transform.</summary>
         public override Bounds bounds
