@@ -62,7 +62,6 @@ namespace UnityEngine
             GameObject g = new GameObject(goOrig.name, null, goOrig.m_transform is RectTransform, false);
             g.m_bActiveSelf = goOrig.m_bActiveSelf;
             g.tag = goOrig.tag;
-            g.layer = goOrig.layer;
             g.m_transform.CopyFrom(goOrig.m_transform);
             map[goOrig] = g;
             map[goOrig.m_transform] = g.m_transform;

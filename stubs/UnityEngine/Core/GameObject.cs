@@ -11,7 +11,6 @@ namespace UnityEngine
         [NonSerialized] internal bool m_bActiveSelf = true;
         [NonSerialized] internal bool m_bPrefab;
         [NonSerialized] internal bool m_bAsleep;
-        [NonSerialized] internal bool m_bDontDestroyOnLoad;
         [NonSerialized] private string m_strTag = "Untagged";
 
         public GameObject() : this("New Game Object")
@@ -55,8 +54,6 @@ namespace UnityEngine
             get { return m_strTag; }
             set { m_strTag = value; }
         }
-
-        public int layer { get; set; }
 
         public bool CompareTag(string tag) { return m_strTag == tag; }
 

@@ -97,17 +97,9 @@ namespace UnityEngine
             World.DestroyNow(obj);
         }
 
+        /// <summary>The one scene is never unloaded, so every object already lasts.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject;
-            if ((object)go == null && target is Component)
-            {
-                go = ((Component)target).gameObject;
-            }
-            if ((object)go != null)
-            {
-                go.transform.root.gameObject.m_bDontDestroyOnLoad = true;
-            }
         }
 
         public static Object Instantiate(Object original)

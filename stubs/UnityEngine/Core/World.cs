@@ -82,12 +82,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type reqType in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                if ((object)go.GetComponent(req.m_Type0) == null)
                 {
-                    if (reqType != null && (object)go.GetComponent(reqType) == null)
-                    {
-                        AddComponent(go, reqType);
-                    }
+                    AddComponent(go, req.m_Type0);
                 }
             }
             Component c = (Component)Activator.CreateInstance(type, true);

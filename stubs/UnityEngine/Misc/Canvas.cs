@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Canvas and CanvasGroup (sorting and group flags are kept; nothing is drawn).
+// Stand-in for the Unity engine: Canvas and CanvasGroup (sorting and the group's interactable flag are kept; nothing is drawn).
 namespace UnityEngine
 {
     public enum RenderMode
@@ -19,9 +19,7 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
     public static class RectTransformUtility

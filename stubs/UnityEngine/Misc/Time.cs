@@ -8,7 +8,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
 
@@ -24,7 +23,6 @@ namespace UnityEngine
             deltaTime = 0f;
             unscaledDeltaTime = 0f;
             time = 0f;
-            unscaledTime = 0f;
             realtimeSinceStartup = 0f;
             frameCount = 0;
         }
@@ -34,7 +32,6 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = dt;
             deltaTime = dt * s_fTimeScale;
-            unscaledTime += dt;
             realtimeSinceStartup += dt;
             time += deltaTime;
         }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
-        private readonly Task m_task;
         private volatile bool m_bDone;
         private byte[] m_arrBytes = new byte[0];
         private string m_strError;
@@ -22,7 +21,7 @@ namespace UnityEngine
         public WWW(string url, byte[] postData)
         {
             this.url = url;
-            m_task = Task.Run(() => Fetch(url, postData));
+            Task.Run(() => Fetch(url, postData));
         }
 
         private async Task Fetch(string strUrl, byte[] arrPost)

@@ -1,16 +1,7 @@
-// Stand-in for the Unity engine: UnityEngine.SceneManagement (one scene, built by the host).
+// Stand-in for the Unity engine: UnityEngine.SceneManagement (a script names the namespace and calls nothing in it).
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get { return "Main"; } }
-    }
-
     public static class SceneManager
     {
-        public static Scene GetActiveScene()
-        {
-            return new Scene();
-        }
     }
 }

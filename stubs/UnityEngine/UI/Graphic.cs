@@ -24,14 +24,6 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-
-        /// <summary>Nothing is drawn: the fade ends at once.</summary>
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            Color c = m_color;
-            c.a = alpha;
-            color = c;
-        }
     }
 
     public abstract class MaskableGraphic : Graphic

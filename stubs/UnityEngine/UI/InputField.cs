@@ -18,7 +18,6 @@ namespace UnityEngine.UI
 
         internal string m_strText = string.Empty;
         internal int m_nCharacterLimit;
-        internal Text m_textComponent;
         internal OnChangeEvent m_onValueChanged = new OnChangeEvent();
         internal SubmitEvent m_onEndEdit = new SubmitEvent();
 
@@ -34,12 +33,6 @@ namespace UnityEngine.UI
             set { m_onEndEdit = value; }
         }
 
-        public Text textComponent
-        {
-            get { return m_textComponent; }
-            set { m_textComponent = value; }
-        }
-
         /// <summary>0 means no limit; a shorter limit cuts the text.</summary>
         public int characterLimit
         {
@@ -51,7 +44,7 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Cut to the limit; the shown Text follows; a change raises onValueChanged.</summary>
+        /// <summary>Cut to the limit; a change raises onValueChanged.</summary>
         public string text
         {
             get { return m_strText; }
@@ -67,10 +60,6 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_strText = s;
-                if (m_textComponent != null)
-                {
-                    m_textComponent.text = s;
-                }
                 m_onValueChanged.Invoke(s);
             }
         }

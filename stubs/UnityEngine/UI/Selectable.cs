@@ -26,7 +26,7 @@ namespace UnityEngine.UI
             set { m_targetGraphic = value; }
         }
 
-        /// <summary>Interactable itself, and every CanvasGroup above it (up to one that ignores its parents) lets it.</summary>
+        /// <summary>Interactable itself, and every enabled CanvasGroup above it lets it.</summary>
         public virtual bool IsInteractable()
         {
             if (!m_bInteractable)
@@ -37,17 +37,9 @@ namespace UnityEngine.UI
             {
                 foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
                 {
-                    if (!group.enabled)
-                    {
-                        continue;
-                    }
-                    if (!group.interactable)
+                    if (group.enabled && !group.interactable)
                     {
                         return false;
-                    }
-                    if (group.ignoreParentGroups)
-                    {
-                        return true;
                     }
                 }
             }

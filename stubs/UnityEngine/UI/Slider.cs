@@ -11,9 +11,6 @@ namespace UnityEngine.UI
         {
         }
 
-        internal float m_fMinValue;
-        internal float m_fMaxValue = 1f;
-        internal bool m_bWholeNumbers;
         internal float m_fValue;
         internal SliderEvent m_onValueChanged = new SliderEvent();
 
@@ -23,45 +20,18 @@ namespace UnityEngine.UI
             set { m_onValueChanged = value; }
         }
 
-        public float minValue
-        {
-            get { return m_fMinValue; }
-            set { m_fMinValue = value; Set(m_fValue, true); }
-        }
-
-        public float maxValue
-        {
-            get { return m_fMaxValue; }
-            set { m_fMaxValue = value; Set(m_fValue, true); }
-        }
-
-        public bool wholeNumbers
-        {
-            get { return m_bWholeNumbers; }
-            set { m_bWholeNumbers = value; Set(m_fValue, true); }
-        }
-
+        /// <summary>Clamped to 0..1; a change raises onValueChanged.</summary>
         public virtual float value
         {
-            get { return m_bWholeNumbers ? Mathf.Round(m_fValue) : m_fValue; }
-            set { Set(value, true); }
-        }
-
-        /// <summary>Clamped to the range (rounded for whole numbers); a change raises onValueChanged.</summary>
-        private void Set(float input, bool bSendCallback)
-        {
-            float f = Mathf.Clamp(input, Mathf.Min(m_fMinValue, m_fMaxValue), Mathf.Max(m_fMinValue, m_fMaxValue));
-            if (m_bWholeNumbers)
+            get { return m_fValue; }
+            set
             {
-                f = Mathf.Round(f);
-            }
-            if (m_fValue == f)
-            {
-                return;
-            }
-            m_fValue = f;
-            if (bSendCallback)
-            {
+                float f = Mathf.Clamp01(value);
+                if (m_fValue == f)
+                {
+                    return;
+                }
+                m_fValue = f;
                 m_onValueChanged.Invoke(f);
             }
         }

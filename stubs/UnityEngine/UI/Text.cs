@@ -7,7 +7,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected string m_Text = string.Empty;
         internal Font m_font;
-        internal int m_nFontSize = 14;
+        private const int FontSize = 14;
 
         public virtual string text
         {
@@ -21,13 +21,7 @@ namespace UnityEngine.UI
             set { m_font = value; }
         }
 
-        public int fontSize
-        {
-            get { return m_nFontSize; }
-            set { m_nFontSize = value; }
-        }
-
-        /// <summary>An estimate: half the font size for each visible character (rich-text tags left out) of the longest line.</summary>
+        /// <summary>An estimate: half the font size (14) for each visible character (rich-text tags left out) of the longest line.</summary>
         public virtual float preferredWidth
         {
             get
@@ -38,7 +32,7 @@ namespace UnityEngine.UI
                 {
                     nLongest = Mathf.Max(nLongest, strLine.Length);
                 }
-                return nLongest * m_nFontSize * 0.5f;
+                return nLongest * FontSize * 0.5f;
             }
         }
     }

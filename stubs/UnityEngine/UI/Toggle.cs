@@ -15,7 +15,6 @@ namespace UnityEngine.UI
         internal bool m_bIsOn;
         internal ToggleGroup m_group;
         internal ToggleEvent m_onValueChanged = new ToggleEvent();
-        public Graphic graphic;
 
         public ToggleEvent onValueChanged
         {
@@ -26,12 +25,7 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get { return m_bIsOn; }
-            set { Set(value, true); }
-        }
-
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            Set(value, false);
+            set { Set(value); }
         }
 
         public ToggleGroup group
@@ -40,8 +34,8 @@ namespace UnityEngine.UI
             set { SetToggleGroup(value, true); }
         }
 
-        /// <summary>In an active group, turning on turns the others off; the last one on stays on unless the group allows none.</summary>
-        private void Set(bool value, bool bSendCallback)
+        /// <summary>In an active group, turning on turns the others off; the last one on stays on.</summary>
+        private void Set(bool value)
         {
             if (m_bIsOn == value)
             {
@@ -50,20 +44,13 @@ namespace UnityEngine.UI
             m_bIsOn = value;
             if (m_group != null && m_group.isActiveAndEnabled && IsActive())
             {
-                if (m_bIsOn || (!m_group.AnyTogglesOn() && !m_group.allowSwitchOff))
+                if (m_bIsOn || !m_group.AnyTogglesOn())
                 {
                     m_bIsOn = true;
-                    m_group.NotifyToggleOn(this, bSendCallback);
+                    m_group.NotifyToggleOn(this);
                 }
             }
-            if (graphic != null)
-            {
-                graphic.CrossFadeAlpha(m_bIsOn ? 1f : 0f, 0f, true);
-            }
-            if (bSendCallback)
-            {
-                m_onValueChanged.Invoke(m_bIsOn);
-            }
+            m_onValueChanged.Invoke(m_bIsOn);
         }
 
         private void SetToggleGroup(ToggleGroup newGroup, bool bSetMember)
@@ -81,7 +68,7 @@ namespace UnityEngine.UI
                 newGroup.RegisterToggle(this);
                 if (m_bIsOn)
                 {
-                    newGroup.NotifyToggleOn(this, true);
+                    newGroup.NotifyToggleOn(this);
                 }
             }
         }

@@ -7,31 +7,16 @@ namespace UnityEngine.UI
 {
     public class ToggleGroup : UIBehaviour
     {
-        internal bool m_bAllowSwitchOff;
         [NonSerialized] private List<Toggle> m_listToggles = new List<Toggle>();
 
-        public bool allowSwitchOff
-        {
-            get { return m_bAllowSwitchOff; }
-            set { m_bAllowSwitchOff = value; }
-        }
-
         /// <summary>Turns the group's other toggles off.</summary>
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        public void NotifyToggleOn(Toggle toggle)
         {
             foreach (Toggle t in m_listToggles.ToArray())
             {
-                if (t == toggle)
-                {
-                    continue;
-                }
-                if (sendCallback)
+                if (t != toggle)
                 {
                     t.isOn = false;
-                }
-                else
-                {
-                    t.SetIsOnWithoutNotify(false);
                 }
             }
         }
