@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool bWorldSpace, bool bPlace, Vector3 vPos, Quaternion qRot)
+        internal static Object Clone(Object original, Transform parent, bool bWorldSpace)
         {
             if (Object.IsNull(original))
             {
@@ -39,12 +39,7 @@ namespace UnityEngine
             {
                 World.AddRoot(goClone);
             }
-            if (bPlace)
-            {
-                tClone.position = vPos;
-                tClone.rotation = qRot;
-            }
-            else if ((object)parent == null || bWorldSpace)
+            if ((object)parent == null || bWorldSpace)
             {
                 tClone.position = tOrig.position;
                 tClone.rotation = tOrig.rotation;

@@ -151,17 +151,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in s_list.ToArray())
-            {
-                if (c.m_owner == owner && c.m_routine == routine)
-                {
-                    Remove(c);
-                }
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_list.ToArray())

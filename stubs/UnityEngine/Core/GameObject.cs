@@ -13,20 +13,8 @@ namespace UnityEngine
         [NonSerialized] internal bool m_bAsleep;
         [NonSerialized] private string m_strTag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, null, false, true)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, null, false, true)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         /// <summary>Makes an object under a parent, or a scene root (bSceneRoot), or a detached root (prefabs, clones being built).</summary>
@@ -226,19 +214,9 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName)
-        {
-            Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            Messages.Send(this, methodName, value, true, options);
         }
 
         public void SendMessage(string methodName, SendMessageOptions options)
@@ -246,24 +224,9 @@ namespace UnityEngine
             Messages.Send(this, methodName, null, false, options);
         }
 
-        public void BroadcastMessage(string methodName)
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            Messages.Broadcast(this, methodName, parameter, true, options);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            Messages.Broadcast(this, methodName, null, false, options);
+            Messages.Send(this, methodName, value, true, options);
         }
 
         /// <summary>An active scene object by name, or by path "a/b" ("/a/b" from a root).</summary>

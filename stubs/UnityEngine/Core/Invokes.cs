@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Invoke / InvokeRepeating by method name, in scaled time.
+// Stand-in for the Unity engine: Invoke by method name, in scaled time.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,7 +10,6 @@ namespace UnityEngine
             internal MonoBehaviour m_owner;
             internal string m_strMethod;
             internal float m_fDue;
-            internal float m_fRate;
         }
 
         private static List<Entry> s_list = new List<Entry>();
@@ -20,7 +19,7 @@ namespace UnityEngine
             s_list = new List<Entry>();
         }
 
-        internal static void Add(MonoBehaviour owner, string strMethod, float fTime, float fRate)
+        internal static void Add(MonoBehaviour owner, string strMethod, float fTime)
         {
             if (!ScriptCalls.Has(owner, strMethod))
             {
@@ -31,7 +30,6 @@ namespace UnityEngine
             e.m_owner = owner;
             e.m_strMethod = strMethod;
             e.m_fDue = Time.time + fTime;
-            e.m_fRate = fRate;
             s_list.Add(e);
         }
 
@@ -40,12 +38,7 @@ namespace UnityEngine
             s_list.RemoveAll(e => (object)e.m_owner == (object)owner && (strMethod == null || e.m_strMethod == strMethod));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string strMethod)
-        {
-            return s_list.Exists(e => (object)e.m_owner == (object)owner && (strMethod == null || e.m_strMethod == strMethod));
-        }
-
-        /// <summary>Calls what is due, earliest first; a repeating call is moved on by its rate.</summary>
+        /// <summary>Calls what is due, earliest first.</summary>
         internal static void Tick()
         {
             List<Entry> listDue = s_list.FindAll(e => e.m_fDue <= Time.time);
@@ -56,20 +49,11 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (Object.IsNull(e.m_owner))
+                s_list.Remove(e);
+                if (!Object.IsNull(e.m_owner))
                 {
-                    s_list.Remove(e);
-                    continue;
+                    ScriptCalls.Call(e.m_owner, e.m_strMethod);
                 }
-                if (e.m_fRate > 0f)
-                {
-                    e.m_fDue += e.m_fRate;
-                }
-                else
-                {
-                    s_list.Remove(e);
-                }
-                ScriptCalls.Call(e.m_owner, e.m_strMethod);
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: SendMessage and BroadcastMessage by method name.
+// Stand-in for the Unity engine: SendMessage by method name.
 using System;
 using System.Reflection;
 
@@ -16,29 +16,6 @@ namespace UnityEngine
             {
                 Debug.LogError("SendMessage " + strMethod + " has no receiver!");
             }
-        }
-
-        /// <summary>SendMessage to the object and its active descendants.</summary>
-        internal static void Broadcast(GameObject go, string strMethod, object value, bool bHasValue, SendMessageOptions options)
-        {
-            if (!BroadcastToTree(go, strMethod, value, bHasValue) && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + strMethod + " has no receiver!");
-            }
-        }
-
-        private static bool BroadcastToTree(GameObject go, string strMethod, object value, bool bHasValue)
-        {
-            if (Object.IsNull(go) || !go.activeInHierarchy)
-            {
-                return false;
-            }
-            bool bReceived = SendToObject(go, strMethod, value, bHasValue);
-            foreach (Transform child in go.m_transform.m_listChildren.ToArray())
-            {
-                bReceived |= BroadcastToTree(child.m_gameObject, strMethod, value, bHasValue);
-            }
-            return bReceived;
         }
 
         private static bool SendToObject(GameObject go, string strMethod, object value, bool bHasValue)

@@ -104,19 +104,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while ((object)t.m_parent != null)
-                {
-                    t = t.m_parent;
-                }
-                return t;
-            }
-        }
-
         public int childCount { get { return m_listChildren.Count; } }
 
         public Transform GetChild(int index)

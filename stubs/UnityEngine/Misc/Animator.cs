@@ -78,11 +78,6 @@ namespace UnityEngine
             Play(stateName, -1, 0f);
         }
 
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, 0f);
-        }
-
         /// <summary>Enters the state at a normalized time (0 = its start); events before that time are skipped.</summary>
         public void Play(string stateName, int layer, float normalizedTime)
         {

@@ -76,11 +76,6 @@ namespace UnityEngine
             Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             string s = Get(key, "float");
