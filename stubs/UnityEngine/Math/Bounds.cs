@@ -12,7 +12,6 @@ namespace UnityEngine
             m_vExtents = size * 0.5f;
         }
 
-        public Vector3 center { get { return m_vCenter; } set { m_vCenter = value; } }
         public Vector3 size { get { return m_vExtents * 2f; } set { m_vExtents = value * 0.5f; } }
         public Vector3 min { get { return m_vCenter - m_vExtents; } }
         public Vector3 max { get { return m_vCenter + m_vExtents; } }
@@ -24,13 +23,6 @@ namespace UnityEngine
             Vector3 b0 = bounds.min;
             Vector3 b1 = bounds.max;
             return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 a0 = min;
-            Vector3 a1 = max;
-            return point.x >= a0.x && point.x <= a1.x && point.y >= a0.y && point.y <= a1.y && point.z >= a0.z && point.z <= a1.z;
         }
 
         public void Encapsulate(Vector3 point)
