@@ -27,33 +27,4 @@ namespace UnityEngine
 
         public void Reset() { }
     }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float m_fWaitUntil = -1f;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_fWaitUntil < 0f)
-                {
-                    m_fWaitUntil = Time.realtimeSinceStartup + waitTime;
-                }
-                bool bWait = Time.realtimeSinceStartup < m_fWaitUntil;
-                if (!bWait)
-                {
-                    m_fWaitUntil = -1f;
-                }
-                return bWait;
-            }
-        }
-    }
 }

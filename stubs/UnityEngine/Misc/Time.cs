@@ -8,7 +8,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
 
         public static float timeScale
@@ -23,7 +22,6 @@ namespace UnityEngine
             deltaTime = 0f;
             unscaledDeltaTime = 0f;
             time = 0f;
-            realtimeSinceStartup = 0f;
             frameCount = 0;
         }
 
@@ -32,7 +30,6 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = dt;
             deltaTime = dt * s_fTimeScale;
-            realtimeSinceStartup += dt;
             time += deltaTime;
         }
     }
