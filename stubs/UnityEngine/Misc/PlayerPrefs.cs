@@ -76,11 +76,6 @@ namespace UnityEngine
             Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             string s = Get(key, "float");
@@ -105,21 +100,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             Set(key, "string", value ?? string.Empty);
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Prefs.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Prefs.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
         }
 
         public static void Save()
