@@ -83,32 +83,6 @@ namespace com.cocos2d.fendetec.template
             get { return m_listLoggedEvents; }
         }
 
-        /// <summary>
-        /// Forgets every state above (for a test's start).
-        /// </summary>
-        public static void Reset()
-        {
-            BannerShown = false;
-            BannerTop = false;
-            BannerToken = null;
-            StickeeShown = false;
-            NativeAdShown = false;
-            NativeAdToken = null;
-            NativeAdExitShown = false;
-            NativeAdXShown = false;
-            BbannerShown = false;
-            BbannerToken = null;
-            InterstitialShowCount = 0;
-            RewardedVideoShowCount = 0;
-            ProgressText = null;
-            LoadingIndicatorShown = false;
-            m_listNotifications.Clear();
-            m_listOpenedPages.Clear();
-            m_listAlerts.Clear();
-            m_listLoggedEvents.Clear();
-            m_setDisabledPlacements.Clear();
-        }
-
         #endregion
 
         #region settings

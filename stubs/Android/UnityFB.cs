@@ -27,12 +27,6 @@ namespace com.cocos2d.fendetec.template
             get { return m_listLoggedEvents; }
         }
 
-        public static void Reset()
-        {
-            m_bLogin = false;
-            m_listLoggedEvents.Clear();
-        }
-
         private static string UserId
         {
             get { return DDJni.getDeviceId(); }

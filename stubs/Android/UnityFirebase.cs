@@ -22,11 +22,6 @@ namespace com.cocos2d.fendetec.template
             get { return m_listLoggedEvents; }
         }
 
-        public static void Reset()
-        {
-            m_listLoggedEvents.Clear();
-        }
-
         /// <summary>
         /// The long dynamic link: https://DOMAIN/?link=LINK&amp;apn=PACKAGE&amp;isi=APPSTOREID.
         /// </summary>

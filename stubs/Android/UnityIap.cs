@@ -8,7 +8,7 @@ namespace com.cocos2d.fendetec.template
 {
     /// <summary>
     /// Billing that answers unpaid: a purchase or subscription ends with an error, no subscription is
-    /// held and no-ads is not owned. Only a test's own call (SetPaid, SetNoAds) changes that. The
+    /// held and no-ads is not owned. Only a test's own call (SetPaid) changes that. The
     /// store knows the prices that a test gives it with SetPrice and no others. Answers go to the
     /// game's messenger object.
     /// </summary>
@@ -21,7 +21,6 @@ namespace com.cocos2d.fendetec.template
         private static readonly HashSet<string> m_setPaid = new HashSet<string>();
         private static readonly Dictionary<string, string> m_dicPrices = new Dictionary<string, string>();
         private static readonly Dictionary<string, long> m_dicSubscriptions = new Dictionary<string, long>();
-        private static bool m_bNoAds;
 
         #region test-facing calls
 
@@ -34,14 +33,6 @@ namespace com.cocos2d.fendetec.template
         }
 
         /// <summary>
-        /// Whether the player owns no-ads.
-        /// </summary>
-        public static void SetNoAds(bool bNoAds)
-        {
-            m_bNoAds = bNoAds;
-        }
-
-        /// <summary>
         /// The store's localized price text for a product, e.g. "$1.99".
         /// </summary>
         public static void SetPrice(string productId, string price)
@@ -49,19 +40,11 @@ namespace com.cocos2d.fendetec.template
             m_dicPrices[productId] = price;
         }
 
-        public static void Reset()
-        {
-            m_setPaid.Clear();
-            m_dicPrices.Clear();
-            m_dicSubscriptions.Clear();
-            m_bNoAds = false;
-        }
-
         #endregion
 
         public static bool isIAPNoAD()
         {
-            return m_bNoAds;
+            return false;
         }
 
         public static bool isIAPSupported()
