@@ -57,7 +57,10 @@ public static class ScreenPrefabs
         LuckySpinPanel(Register<LuckySpinPanel>(ui, "m_prefabLuckySpinPanel"));
         Register<UIFlyBoxRewardDialog>(ui, "m_prefabFlyBoxRewardDialog");
         Register<UIFBMessengerInviteDialog>(ui, "m_prefabFBMessengerInviteDialog");
-        Settings(Register<InGameSettingDialog>(ui, "m_prefabInGameSettingDialog"), "m_buttonSound", "m_buttonHand");
+        InGameSettingDialog inGameSettings = Register<InGameSettingDialog>(ui, "m_prefabInGameSettingDialog");
+        Settings(inGameSettings, "m_buttonSound", "m_buttonHand");
+        // The Bag button sits in the theme row, which shows after the first win.
+        Own(inGameSettings, "m_buttonBag", Own(inGameSettings, "m_goThemeSetting"));
         BagPanel(Register<BagPanel>(ui, "m_prefabInGameBagDialog"));
         Register<MagicWandDialog>(ui, "m_prefabMagicWandDialog");
         NewCardDialog(Register<ShopCardFaceAnimation>(ui, "m_cardFaceNewCommingPrefab"));
@@ -381,7 +384,9 @@ public static class ScreenPrefabs
     {
         Transform noAd = Own(dialog, "m_goNoAD");
         Transform hasAd = Own(dialog, "m_goHasAD");
-        Pairs(dialog, noAd, hasAd, "m_textBack", "m_buttonBacks", "m_buttonReplays", "m_buttonHomes");
+        Pairs(dialog, noAd, hasAd, "m_buttonReplays", "m_buttonHomes");
+        // "New Deal" or "Back" is the label of its button.
+        Elements(dialog, "m_textBack", 2, Elements(dialog, "m_buttonBacks", 2, noAd, hasAd));
         SceneBuilder.Button(dialog.transform, "ButtonClose", dialog, "onClickClose");
     }
 
@@ -584,14 +589,16 @@ public static class ScreenPrefabs
         for (int day = 1; day <= 7; day++)
         {
             Transform tool = SceneBuilder.Child(panel, "ToolPanel" + day).transform;
-            // child(0).child(2).child(0) is the amount's Text.
+            // child(0).child(2).child(0) is the amount's Text, on the tool row that shows once
+            // the day is claimed.
+            Transform bottom = SceneBuilder.Child(tool, "BottomPanel").transform;
+            SceneBuilder.Child(bottom, "duiGou", typeof(Image), typeof(DailySignCheckerCtrl));
+            Kids(bottom, "LightImage:Image");
+            Add<Text>(SceneBuilder.Child(bottom, "Amount").transform, "Text");
+            Kids(bottom, "Image" + day + ":Image");
             Transform title = SceneBuilder.Child(tool, "DayTitlePanel").transform;
             Add<DailySignPaperAnimation>(title, "DayImage" + day);
             SceneBuilder.Child(title, "DayTitle");
-            Add<Text>(SceneBuilder.Child(title, "Amount").transform, "Text");
-            Transform bottom = SceneBuilder.Child(tool, "BottomPanel").transform;
-            SceneBuilder.Child(bottom, "duiGou", typeof(Image), typeof(DailySignCheckerCtrl));
-            Kids(bottom, "LightImage:Image", "Image" + day + ":Image");
         }
         Kids(SceneBuilder.Child(dialog.transform, "popBoxBg").transform, "nativead");
     }

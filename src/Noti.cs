@@ -1,7 +1,7 @@
 /// <summary>
 /// Local notification ids. SaPush schedules the idle reminder as ReminderWakeUp and the daily bonus
-/// reminders as 11000 + i * 100 + ReminderDailyBonus; its CheckRetain looks for 11002 and for
-/// 11000 + i * 10 + 3, which these values meet.
+/// reminders as 11000 + i * 100 + ReminderDailyBonus. Its CheckRetain looks for 11002 and for
+/// 11000 + i * 10 + 3, so of the daily bonus reminders only the first (11003) is among them.
 /// </summary>
 public enum Noti
 {

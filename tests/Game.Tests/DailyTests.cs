@@ -76,8 +76,11 @@ public class DailyTests
         {
             game.Run("wait 1");
             Assert.Equal(4, Find<DailySignDialog>().currentDay);
+            game.Run("wait 4");
             Assert.Contains("Text text=\"130\"", game.Show());
-            game.Run("wait 4", "click videoButton", "wait 1", "click doneButton", "wait 2");
+            game.Run("click videoButton", "wait 1");
+            Assert.Contains("Text text=\"260\"", game.Show());
+            game.Run("click doneButton", "wait 2");
             string screen = game.Show();
             Assert.DoesNotContain("DailySignDialog", screen);
             Assert.Contains("m_textCoins0 text=\"260\"", screen);

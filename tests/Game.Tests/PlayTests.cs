@@ -64,10 +64,14 @@ public class PlayTests
             Assert.Equal(Tops("easy", 8), FaceUp(screen));
             var cards = Cards(screen);
 
-            game.Run("tap 410 756", "wait 1", "click m_buttonPause", "wait 0.5");
+            // Before a first win the in-game settings have no Bag and the back dialog offers
+            // only the replay.
+            game.Run("tap 410 756", "wait 1", "click m_buttonSettings", "wait 0.5");
+            Assert.DoesNotContain("m_buttonBag", Part(game, "InGameSettingDialog"));
+            game.Run("click InGameSettingDialog/m_buttonClose", "wait 0.5", "click m_buttonPause", "wait 0.5");
             screen = game.Show();
-            // Before a first win the back dialog offers only the replay.
             Assert.DoesNotContain("m_buttonBacks", screen);
+            Assert.DoesNotContain("New Deal", screen);
             game.Run("click BackDialog/m_buttonReplays1", "wait 2");
             screen = game.Show();
             Assert.Equal(cards, Cards(screen));
