@@ -148,13 +148,15 @@ namespace com.cocos2d.fendetec.template
         {
             CoverGame();
             InterstitialShowCount++;
+            Debug.Log("DDJni interstitial shown " + token);
             UnityPlayer.UnitySendMessage(kMessenger, strMethod, token ?? string.Empty);
         }
 
-        private static void EndRewardedVideo()
+        private static void EndRewardedVideo(string token)
         {
             CoverGame();
             RewardedVideoShowCount++;
+            Debug.Log("DDJni rewarded video shown " + token);
             UnityPlayer.UnitySendMessage(kMessenger, "OnRewardedVideoResult", "1");
         }
 
@@ -211,7 +213,7 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static void showRewardedInterstritialOnly(string token)
         {
-            EndRewardedVideo();
+            EndRewardedVideo(token);
         }
 
         public static bool hasCBInterstitial()
@@ -278,7 +280,7 @@ namespace com.cocos2d.fendetec.template
 
         public static void showRewardedVideo(string videoToken, string interToken)
         {
-            EndRewardedVideo();
+            EndRewardedVideo(videoToken);
         }
 
         public static bool isVideoOnlyReady()
@@ -288,7 +290,7 @@ namespace com.cocos2d.fendetec.template
 
         public static void showVideoOnly(string token)
         {
-            EndRewardedVideo();
+            EndRewardedVideo(token);
         }
 
         public static bool hasADMobInterstitialOnly(string placement)
@@ -402,6 +404,7 @@ namespace com.cocos2d.fendetec.template
             BannerShown = show;
             BannerTop = top;
             BannerToken = token;
+            Debug.Log("DDJni banner " + (show ? "shown " : "hidden ") + token);
         }
 
         /// <summary>
@@ -412,6 +415,7 @@ namespace com.cocos2d.fendetec.template
             BannerShown = show;
             BannerTop = top;
             BannerToken = nToken;
+            Debug.Log("DDJni banner " + (show ? "shown " : "hidden ") + nToken);
         }
 
         /// <summary>
@@ -431,6 +435,7 @@ namespace com.cocos2d.fendetec.template
         {
             BbannerShown = true;
             BbannerToken = token;
+            Debug.Log("DDJni B-banner shown " + token + " at (" + x + ", " + y + ") size " + w + " x " + h);
         }
 
         /// <summary>
@@ -439,6 +444,7 @@ namespace com.cocos2d.fendetec.template
         public static void hideBbanner(string placement, bool clean)
         {
             BbannerShown = false;
+            Debug.Log("DDJni B-banner hidden " + placement);
             if (clean)
             {
                 BbannerToken = null;
@@ -450,6 +456,7 @@ namespace com.cocos2d.fendetec.template
             if (BbannerToken != null)
             {
                 BbannerShown = true;
+                Debug.Log("DDJni B-banner shown again " + BbannerToken);
             }
         }
 
@@ -640,13 +647,15 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static void setNotificationNew(string body, string title, int seconds, int nid)
         {
-            cancelNotificationNew(nid);
+            m_listNotifications.RemoveAll((LocalNotification n) => n.Id == nid);
             m_listNotifications.Add(new LocalNotification(body, title, seconds, nid, DateTime.Now.AddSeconds(seconds)));
+            Debug.Log("DDJni notification " + nid + " set in " + seconds + " s: " + body);
         }
 
         public static void cancelNotificationNew(int nid)
         {
             m_listNotifications.RemoveAll((LocalNotification n) => n.Id == nid);
+            Debug.Log("DDJni notification " + nid + " cancelled");
         }
 
         public static void cancelAllNotificationNew()
@@ -661,11 +670,13 @@ namespace com.cocos2d.fendetec.template
         public static void gotoRateApp()
         {
             m_listOpenedPages.Add("rate-app");
+            Debug.Log("DDJni page opened: the store's rating page");
         }
 
         public static void showPrivacyPolicy()
         {
             m_listOpenedPages.Add("privacy-policy");
+            Debug.Log("DDJni page opened: privacy policy");
         }
 
         /// <summary>
