@@ -53,7 +53,7 @@ public static class SceneBuilder
         GameScene scene = new GameScene();
         Inits inits = BuildBoot();
         scene.camera = BuildCamera();
-        GameObject canvas = BuildCanvas();
+        GameObject canvas = BuildCanvas(scene.camera);
         BuildResMgr();
         scene.uiMgr = Add<UIMgr>(Root("UIMgr"));
         ScreenPrefabs.Build(scene.uiMgr);
@@ -181,11 +181,13 @@ public static class SceneBuilder
         return cam;
     }
 
-    private static GameObject BuildCanvas()
+    private static GameObject BuildCanvas(Camera camera)
     {
+        // The UI is seen through the main camera, which the game reads UI positions through.
         GameObject go = Root("Canvas", true);
-        Add<Canvas>(go).renderMode = RenderMode.ScreenSpaceOverlay;
-        ((RectTransform)go.transform).sizeDelta = new Vector2(SCREEN_WIDTH, SCREEN_HEIGHT);
+        Canvas canvas = Add<Canvas>(go);
+        canvas.renderMode = RenderMode.ScreenSpaceCamera;
+        canvas.worldCamera = camera;
         Add<AudioSource>(go);
         return go;
     }

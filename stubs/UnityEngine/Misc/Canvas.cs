@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Canvas and CanvasGroup (sorting and the group's interactable flag are kept; nothing is drawn).
+// Stand-in for the Unity engine: Canvas and CanvasGroup (sorting and the group's interactable flag are kept; a canvas seen through a camera is placed to fill its view; nothing is drawn).
 namespace UnityEngine
 {
     public enum RenderMode
@@ -15,6 +15,29 @@ namespace UnityEngine
         public bool overrideSorting { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
+        public Camera worldCamera { get; set; }
+
+        /// <summary>How far in front of its camera a Screen Space - Camera canvas stands (the engine's default).</summary>
+        private const float kPlaneDistance = 100f;
+
+        /// <summary>
+        /// A root canvas seen through a camera fills the camera's view: it faces the camera, as large
+        /// as the screen, one unit to a screen pixel.
+        /// </summary>
+        internal override void EngineOnEnable()
+        {
+            if (renderMode != RenderMode.ScreenSpaceCamera || worldCamera == null || transform.parent != null)
+            {
+                return;
+            }
+            RectTransform rt = (RectTransform)transform;
+            Transform tfCamera = worldCamera.transform;
+            float fScale = 2f * worldCamera.orthographicSize / Screen.height;
+            rt.sizeDelta = new Vector2(Screen.width, Screen.height);
+            rt.localScale = new Vector3(fScale, fScale, fScale);
+            rt.rotation = tfCamera.rotation;
+            rt.position = tfCamera.position + tfCamera.forward * kPlaneDistance;
+        }
     }
 
     public sealed class CanvasGroup : Behaviour
