@@ -54,6 +54,9 @@ public static class SceneBuilder
         Inits inits = BuildBoot();
         scene.camera = BuildCamera();
         GameObject canvas = BuildCanvas(scene.camera);
+        GameObject events = Root("EventSystem");
+        Add<UnityEngine.EventSystems.EventSystem>(events);
+        Add<UnityEngine.EventSystems.StandaloneInputModule>(events);
         BuildResMgr();
         scene.uiMgr = Add<UIMgr>(Root("UIMgr"));
         ScreenPrefabs.Build(scene.uiMgr);

@@ -566,13 +566,14 @@ public static class ScreenPrefabs
 
     private static void NotifyDialog(NotifyDialog dialog)
     {
-        // The three wheels of the reminder time; each wheel's content fits its items (12 hours,
-        // 60 minutes, AM and PM, each as tall as the template text).
+        // The three wheels of the reminder time, side by side; each wheel's content fits its items
+        // (12 hours, 60 minutes, AM and PM, each as tall as the template text).
         int[] items = { 12, 60, 2 };
         for (int i = 0; i < 3; i++)
         {
             TimePicker picker = Add<TimePicker>(dialog.transform, "TimePicker" + i);
             picker.itemType = (TimePicker.ItemType)i;
+            ((RectTransform)picker.transform).anchoredPosition = new Vector2(150f * (i - 1), 0f);
             ((RectTransform)Add<VerticalLayoutGroup>(picker.transform, "Content").transform).sizeDelta = new Vector2(100f, 100f * items[i]);
             Kids(picker.transform.Find("Content"), "Text:Text");
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Ixberex;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static TestScreen;
@@ -78,6 +77,9 @@ public class DailyTests
             Assert.Equal(4, Find<DailySignDialog>().currentDay);
             game.Run("wait 4");
             Assert.Contains("Text text=\"130\"", game.Show());
+            // The B-banner's place on the screen is the dialog's nativead area.
+            Rect rect = SaUI.ToScreenRect((RectTransform)Find<DailySignDialog>().transform.Find("popBoxBg/nativead"));
+            Assert.True(rect.xMin >= 0 && rect.yMin >= 0 && rect.xMax <= SceneBuilder.SCREEN_WIDTH && rect.yMax <= SceneBuilder.SCREEN_HEIGHT && rect.width > 0);
             game.Run("click videoButton", "wait 1");
             Assert.Contains("Text text=\"260\"", game.Show());
             game.Run("click doneButton", "wait 2");
@@ -241,7 +243,7 @@ public class DailyTests
     public void ReminderSwitchAndTimePickerSetTheChallengeReminder()
     {
         using (TestGame first = new TestGame())
-        using (TestGame game = Start(first, "keyChallengeNotify", 1, "keyChallengeNoon", 1, "keyChallengeHour", 10, "keyChallengeMinute", 30))
+        using (TestGame game = Start(first, "keyChallengeNotify", 1, "keyChallengeNoon", 1, "keyChallengeHour", 9, "keyChallengeMinute", 30))
         {
             game.Run("wait 1", "click m_buttonDailyChallenge", "wait 1");
             Assert.Contains("ImageOn", game.Show());
@@ -252,21 +254,17 @@ public class DailyTests
             Assert.Contains("ImageOn", game.Show());
 
             game.Run("click m_buttonNotifySet", "wait 1");
-            Assert.Contains("m_textTime text=\"10:30 PM\"", game.Show());
-            // The hour wheel dragged up by one item, over a few frames.
-            GameObject wheel = GameObject.Find("TimePicker0");
-            PointerEventData data = new PointerEventData(null);
-            data.position = new Vector2(300f, 500f);
-            ExecuteEvents.Execute(wheel, data, ExecuteEvents.beginDragHandler);
-            data.position = new Vector2(300f, 610f);
-            ExecuteEvents.Execute(wheel, data, ExecuteEvents.dragHandler);
-            game.Run("wait 0.1");
-            ExecuteEvents.Execute(wheel, data, ExecuteEvents.endDragHandler);
-            game.Run("wait 0.5", "click NotifySetDialog/m_buttonDone", "wait 0.5");
+            Assert.Contains("m_textTime text=\"09:30 PM\"", game.Show());
+            // The wheels (hour, minute, AM/PM from the left, 100 px an item) turned by drags: the
+            // hour up two items, the minute one; AM/PM takes five items a step. The drag begins
+            // at its first move.
+            game.Run("drag 170 540 170 790", "drag 320 540 320 690", "wait 0.5", "click NotifySetDialog/m_buttonDone", "wait 0.5");
             Assert.DoesNotContain("NotifySetDialog", game.Show());
-            Assert.Equal(11, PlayerPrefs.GetInt("keyChallengeHour"));
-            Assert.Equal(30, PlayerPrefs.GetInt("keyChallengeMinute"));
-            AssertChallengeReminder(23, 30);
+            Assert.Equal(new[] { 11, 31, 1 }, new[] { "keyChallengeHour", "keyChallengeMinute", "keyChallengeNoon" }.Select(k => PlayerPrefs.GetInt(k)));
+            AssertChallengeReminder(23, 31);
+            game.Run("click m_buttonNotifySet", "wait 1", "drag 470 520 470 1130", "wait 0.5", "click NotifySetDialog/m_buttonDone", "wait 0.5");
+            Assert.Equal(0, PlayerPrefs.GetInt("keyChallengeNoon"));
+            AssertChallengeReminder(11, 31);
         }
     }
 

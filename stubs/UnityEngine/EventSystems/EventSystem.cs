@@ -22,9 +22,19 @@ namespace UnityEngine.EventSystems
         {
             Refs.Remove(s_listSystems, this);
         }
+
+        /// <summary>Each frame the input module on this object handles the input.</summary>
+        protected virtual void Update()
+        {
+            BaseInputModule module = GetComponent<BaseInputModule>();
+            if (module != null && module.isActiveAndEnabled)
+            {
+                module.Process();
+            }
+        }
     }
 
-    /// <summary>Base of the input modules; nothing polls them (the host delivers taps and clicks itself).</summary>
+    /// <summary>Base of the input modules; the event system on their object runs one each frame.</summary>
     public abstract class BaseInputModule : UIBehaviour
     {
         protected EventSystem eventSystem { get { return GetComponent<EventSystem>(); } }
