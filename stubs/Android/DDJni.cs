@@ -412,10 +412,7 @@ namespace com.cocos2d.fendetec.template
         /// </summary>
         public static void showBanner(float hBannerTime, bool show, bool top, int tracker, string nToken, string hToken)
         {
-            BannerShown = show;
-            BannerTop = top;
-            BannerToken = nToken;
-            Debug.Log("DDJni banner " + (show ? "shown " : "hidden ") + nToken);
+            showAD(show, top, tracker, nToken);
         }
 
         /// <summary>
