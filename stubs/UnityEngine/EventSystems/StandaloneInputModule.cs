@@ -55,6 +55,7 @@ namespace UnityEngine.EventSystems
         {
             m_goDrag = null;
             m_bDragging = false;
+            Camera camPress = null;
             foreach (Canvas canvas in FindObjectsOfType<Canvas>())
             {
                 if (canvas.transform.parent != null || !canvas.enabled)
@@ -67,12 +68,13 @@ namespace UnityEngine.EventSystems
                     if (TakesDrags(rt.gameObject) && Holds(rt, position, cam))
                     {
                         m_goDrag = rt.gameObject;
-                        m_eventData = new PointerEventData(eventSystem);
-                        m_eventData.position = position;
-                        m_eventData.pressEventCamera = cam;
+                        camPress = cam;
                     }
                 }
             }
+            m_eventData = new PointerEventData(eventSystem);
+            m_eventData.position = position;
+            m_eventData.pressEventCamera = camPress;
         }
 
         private static bool TakesDrags(GameObject go)
