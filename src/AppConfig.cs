@@ -122,7 +122,7 @@ public class AppConfig: MonoBehaviour
         if (show.IsBoolean && (bool)show)
         {
             int times = 3;
-            JsonData v = jsonConfigData["ads"]["advanceplays"];
+            JsonData v = jsonConfigData["ads"].ContainsKey("advanceplays") ? jsonConfigData["ads"]["advanceplays"] : new JsonData();
             if (v.IsInt)
             {
                 times = (int)v;

@@ -27,10 +27,11 @@ public class FileMgr : MonoBehaviour {
 		// If the file cannot be opened, it is left untouched.
 		List<string> list = ReadFile(path, name);
 		if (list != null) {
-			// The file is deleted and then rewritten from the lines held in memory.
-			DeleteFile (path, name);
-
+			// The lines are sorted first, so a line that does not sort leaves the file as it was; the
+			// file is then deleted and rewritten from the lines held in memory.
 			list.Sort (SortFunc);
+
+			DeleteFile (path, name);
 
 			FileInfo t = new FileInfo (path + "//" + name);
 			StreamWriter sr = t.CreateText ();

@@ -94,7 +94,7 @@ public class Inits : MonoBehaviour
         if (null == goGlobal)
         {
             goGlobal = GameObject.Instantiate(m_prefabGlobalRes);
-            goGlobal.name = "Global";
+            goGlobal.name = "GlobalRes";
             DontDestroyOnLoad(goGlobal);
         }
         TMonoSingleton<DataManager>.S.InitData();

@@ -120,6 +120,11 @@ public class NameDialog : SaDialog
 			}
 			else
 			{
+				// A character outside the basic plane is kept whole or not at all.
+				if (str.Length > 0 && char.IsHighSurrogate(str[str.Length - 1]))
+				{
+					str = str.Substring(0, str.Length - 1);
+				}
 				break;
 			}
 		}

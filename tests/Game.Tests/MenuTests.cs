@@ -254,6 +254,9 @@ public class MenuTests
             Assert.Contains("[input \"名字名字名字\"]", Part(game, "NameDialog"));
             game.Run("type m_inputFieldName ab名字名字名字");
             Assert.Contains("[input \"ab名字名字名\"]", Part(game, "NameDialog"));
+            // A character outside the basic plane that crosses the limit goes whole.
+            game.Run("type m_inputFieldName ab名字名字\U0001F600");
+            Assert.Contains("[input \"ab名字名字\"]", Part(game, "NameDialog"));
             Assert.Contains("m_buttonOK [button]", Part(game, "NameDialog"));
             game.Run("type m_inputFieldName");
             Assert.Contains("m_buttonOK [button off]", Part(game, "NameDialog"));

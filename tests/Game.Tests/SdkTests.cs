@@ -411,6 +411,20 @@ public class SdkTests
             Assert.Equal(string.Empty, PlayerPrefs.GetString(AppConfig.kConfigFile) + PlayerPrefs.GetString(AppConfig.kConfigVersion));
             Assert.Equal(2, config.GetNoADTimes());
             Assert.Equal(2, config.GetNewBeePlayTimes());
+
+            // A kept config that turns the advance play on without its count waits 3 games.
+            string strConfig = Resources.Load<TextAsset>("appconfig").text;
+            PlayerPrefs.SetString(AppConfig.kConfigFile, strConfig.Replace("\"showadvanceplay\": false", "\"showadvanceplay\": true").Replace("\"advanceplays\": 3,", string.Empty));
+            using (TestGame next = game.Restart())
+            {
+                next.Run("wait 0.1");
+                config = AppConfig.Instance;
+                config.OnGameOver();
+                config.OnGameOver();
+                Assert.False(config.ShouldShowAdvancePlay());
+                config.OnGameOver();
+                Assert.True(config.ShouldShowAdvancePlay());
+            }
         }
     }
 

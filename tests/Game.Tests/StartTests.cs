@@ -28,6 +28,11 @@ public class StartTests
             {
                 next.Run("wait 2");
                 Assert.Contains("text=\"Lv.2\"", next.Show());
+
+                // The boot scene loaded once more keeps the one global-resources object.
+                UnityEngine.Object.Instantiate(UnityEngine.GameObject.Find("Inits"));
+                next.Run("wait 0.1");
+                Assert.Single(UnityEngine.EngineLoop.SceneObjects(), o => o.GetComponent<IAPMgr>() != null);
             }
         }
     }
