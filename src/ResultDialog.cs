@@ -73,6 +73,8 @@ public class ResultDialog : SaBbannerDlg
 
     private bool m_multipleVideoIsWatched = false;
 
+    private int m_nRewardDialogTimer = -1;
+
     private bool m_bApplicationQuit = false;
 
     void OnApplicationQuit()
@@ -95,6 +97,9 @@ public class ResultDialog : SaBbannerDlg
         }
         // 关掉奖励视频的回调
         TSingleton<ADMgr>.S.RemoveRewardVideoListener(24);
+
+        // The reward box no longer pops up over the menu.
+        Timer.S.Cancel(m_nRewardDialogTimer);
 
         // Closing the results screen also hides the top menu and returns to the menu.
         UIMgr.Current.GetOpenedUIPanelByName(Ixberex.eUIClassName.TopPanel).GetComponent<TopPanel>().AutoHideMenu();
@@ -201,10 +206,11 @@ public class ResultDialog : SaBbannerDlg
                 }
             }
 
-            // The reward box dialog pops up by itself 1.5 s later, and only at multiplier 6.
+            // The reward box dialog pops up by itself 1.5 s later, and only at multiplier 6, unless
+            // the dialog closes or its own video is watched first.
             if (TSingleton<ADMgr>.S.AskForAVideo(30, false) && m_nMultiples > 4)
             {
-                Timer.S.Post2Scale(delegate(int repectCount)
+                m_nRewardDialogTimer = Timer.S.Post2Scale(delegate(int repectCount)
                 {
                     UIMgr.Current.OpenUIDialog(eUIClassName.ResultRewardDialog, delegate (GameObject dialog) 
                     {
@@ -358,6 +364,8 @@ public class ResultDialog : SaBbannerDlg
         m_textShowReward.text = "+" + 25 * m_nMultiples;
 
         hideFreeCoinButton();
+
+        Timer.S.Cancel(m_nRewardDialogTimer);
 
         // Zeroing the multiplier means any later grant of 25 * m_nMultiples - 25 comes out to -25.
         m_nMultiples = 0;

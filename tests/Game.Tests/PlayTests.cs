@@ -291,6 +291,22 @@ public class PlayTests
     }
 
     [Fact]
+    public void ResultClosedBeforeTheRewardBoxPopsUpKeepsItAway()
+    {
+        using (TestGame game = new TestGame(null, "CheatWin"))
+        {
+            TSingleton<PlayerStorageMgr>.S.guideStep = (int)ConstData.eGuideStep.GainStarChest;
+            game.Run("wait 2", "click m_buttonCheatWin");
+            Until("LevelUpDialog", 30f);
+            game.Run("wait 0.5", "click LevelUpDialog/m_buttonDone");
+            Until("ResultDialog", 10f);
+            game.Run("wait 0.3", "click ResultDialog/m_buttonDones1", "wait 2");
+            Assert.DoesNotContain("ResultRewardDialog", game.Show());
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
+    [Fact]
     public void PauseBackDialogPausePanelAndQuitPanel()
     {
         using (TestGame first = new TestGame())
