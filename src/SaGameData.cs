@@ -300,7 +300,10 @@ public class SaGameData : SaIJson {
 
     public void UpdateMe()
     {
-        Platform.UnityMessenger.eventPlatformGraphRequest += OnGraphRequest;
+        if (0 == m_nGraphRequests++)
+        {
+            Platform.UnityMessenger.eventPlatformGraphRequest += OnGraphRequest;
+        }
         account.GetMe();
     }
 
@@ -373,7 +376,10 @@ public class SaGameData : SaIJson {
 
     public void GraphRequest(string path, string param)
     {
-        Platform.UnityMessenger.eventPlatformGraphRequest += OnGraphRequest;
+        if (0 == m_nGraphRequests++)
+        {
+            Platform.UnityMessenger.eventPlatformGraphRequest += OnGraphRequest;
+        }
         account.GraphRequest(path, param);
     }
     #endregion
@@ -404,6 +410,10 @@ public class SaGameData : SaIJson {
     }
 
     JsonData authToken = null;
+
+    // Graph and profile requests waiting for their answer: the handler is subscribed once for
+    // all of them, and each answer is handled once.
+    int m_nGraphRequests = 0;
 
     private void OnLogin(string token)
     {
@@ -611,7 +621,10 @@ public class SaGameData : SaIJson {
 
     void OnGraphRequest(string result)
     {        
-        Platform.UnityMessenger.eventPlatformGraphRequest -= OnGraphRequest;
+        if (0 == --m_nGraphRequests)
+        {
+            Platform.UnityMessenger.eventPlatformGraphRequest -= OnGraphRequest;
+        }
 
         JsonData obj = JsonMapper.ToObject(result);
 

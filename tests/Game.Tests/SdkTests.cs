@@ -265,11 +265,13 @@ public class SdkTests
             data.Invite(SaConst.inviteLink, SaConst.inviteImage);
             data.Share("Solitaire", SaConst.shareQuote, string.Empty, SaConst.shareLink);
             data.GraphRequest("me", "fields=name");
+            // A second request while the first waits: each answer is told once.
+            data.GraphRequest("me/friends", string.Empty);
             // The friends the platform answers with (the local player has none of its own).
             Send("OnPlatformFriends", "[{\"id\":\"7\",\"name\":\"Ann\",\"picture\":{\"data\":{\"url\":\"u7\"}}},{\"id\":\"8\",\"name\":\"Bo\",\"picture\":{\"data\":{\"url\":\"u8\"}}}]");
             data.UpdateFriends();
             game.Run("wait 0.1");
-            Assert.Equal(new[] { "request fb:7,fb:8", "request none", "invite True", "share True", "graph me True", "friends fb:7 Ann,fb:8 Bo" }, answers);
+            Assert.Equal(new[] { "request fb:7,fb:8", "request none", "invite True", "share True", "graph me True", "graph me/friends True", "friends fb:7 Ann,fb:8 Bo" }, answers);
             Assert.True(SaGameConfig.Current.lastSharestamp > 0);
         }
     }
