@@ -694,11 +694,13 @@ public class UIMgr : MonoBehaviour
 		{
 			Canvas canvas = m_dicOpendDiglog[uiName].GetComponent<Canvas>();
 			bool resetSortingOrder = false;
+			int nClosedOrder = 0;
 			
 			if (canvas != null && canvas.overrideSorting == true
 			    && canvas.sortingLayerName == "PopupLayer")
 			{
 				resetSortingOrder = true;
+				nClosedOrder = canvas.sortingOrder;
 			}
 			
 			Destroy(m_dicOpendDiglog[uiName]);
@@ -706,8 +708,8 @@ public class UIMgr : MonoBehaviour
 			
 			if (resetSortingOrder == true)
 			{
-				// Closing order 2 of 1, 2 and 3 lowers the count to 2, and orders above 2 shift
-				// down by one, giving 1 and 2, so the orders stay contiguous.
+				// Closing order 2 of 1, 2 and 3 lowers the count to 2, and orders above the closed
+				// one shift down by one, giving 1 and 2, so the orders stay contiguous.
 				--m_popupCount;
 				
 				//update current opened Popup
@@ -717,7 +719,7 @@ public class UIMgr : MonoBehaviour
 					if (canvas != null && canvas.overrideSorting == true
 					    && canvas.sortingLayerName == "PopupLayer")
 					{
-						if (canvas.sortingOrder > m_popupCount)
+						if (canvas.sortingOrder > nClosedOrder)
 						{
 							canvas.sortingOrder--;
 							
