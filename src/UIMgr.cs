@@ -91,6 +91,8 @@ public class UIMgr : MonoBehaviour
 	private Dictionary<eUIClassName, GameObject> m_dicDontDestroyPanel;
 	private Dictionary<eUIClassName, GameObject> m_dicOpendPanel;
 	private List<eUIClassName> m_listOpenPanels;
+	// Panels sliding out: a second close of one of them is ignored.
+	private List<GameObject> m_listClosingPanels = new List<GameObject>();
 	private Dictionary<eUIClassName, GameObject> m_dicOpendDiglog;
 
 	/// <summary>
@@ -515,7 +517,7 @@ public class UIMgr : MonoBehaviour
 		if (m_listOpenPanels.Count > 0)
 		{
 			// Closes from the top of the stack. Without force, the entry stays in the list until
-			// the tween ends, so a second call within 0.3 s targets the same panel.
+			// the tween ends, so a second call within 0.3 s targets the same panel and is ignored.
 			CloseUIPanel(m_listOpenPanels[m_listOpenPanels.Count - 1],false);
 			return true;
 		}
@@ -567,6 +569,11 @@ public class UIMgr : MonoBehaviour
 
 	private void DoRemovePanelAction(eUIClassName uiName,float duration, bool bForceRemove = false)
 	{
+		if (m_listClosingPanels.Contains(m_dicOpendPanel[uiName]))
+		{
+			return;
+		}
+
 		TriggerBlockPanel(true);
 		
 		// If no panel sits below the one closing, this was the last one, so the top menu comes
@@ -594,9 +601,11 @@ public class UIMgr : MonoBehaviour
 		{
 			// Dictionary lookups inside the callback run after the tween, so the entry must still
 			// exist when the tween ends.
+			m_listClosingPanels.Add(m_dicOpendPanel[uiName]);
 			m_dicOpendPanel[uiName].transform.DOLocalMoveX(Utils.GetCanvasSize().x, MOVE_PANEL_DURATION, false).OnComplete(() => {
 				TSingleton<EventSystem>.S.Send<eUICommonMessage>(eUICommonMessage.ExitPanelOver);
 				TriggerBlockPanel(false);
+				m_listClosingPanels.Remove(m_dicOpendPanel[uiName]);
 				Destroy(m_dicOpendPanel[uiName]);
 				m_dicOpendPanel.Remove(uiName);
 				m_listOpenPanels.Remove(uiName);

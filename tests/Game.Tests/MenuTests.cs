@@ -50,6 +50,11 @@ public class MenuTests
                 game.Run("click TopPanel/m_buttonClose", "wait 0.5");
                 Assert.Null(Part(game, panel));
             }
+
+            // A second close during the slide closes the panel once.
+            game.Run("click m_buttonTrophy", "wait 0.5", "click TopPanel/m_buttonClose", "click TopPanel/m_buttonClose", "wait 0.5");
+            Assert.Null(Part(game, "TrophyPanel"));
+            Assert.Null(Part(game, "BlockPanel"));
             Assert.Empty(EngineLoop.Errors);
         });
     }
