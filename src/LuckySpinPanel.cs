@@ -126,6 +126,7 @@ public class LuckySpinPanel : MonoBehaviour
     void OnDestroy( )
     {
         CancelInvoke("AutoCloseSelf");
+        DOTween.Kill(kLampTweenerId, false);
     }
 
     private const float wheelMaxSpeed = 180.0f;
@@ -418,7 +419,7 @@ public class LuckySpinPanel : MonoBehaviour
                     lampImage.sprite = m_allLampSprites[(topIndex == 2) ? 0 : 1];
                 }
             }
-        }, 0, 8, 1.2f).SetEase(Ease.Linear).SetLoops(-1).SetDelay(0.2f);
+        }, 0, 8, 1.2f).SetEase(Ease.Linear).SetLoops(-1).SetDelay(0.2f).SetId(kLampTweenerId);
     }
 
     private void OnMainButtonClicked()

@@ -291,10 +291,15 @@ public class ShopTests
             Assert.Contains("m_buttonText text=\"Claim\"", game.Show());
             Transform wheel = UnityEngine.Object.FindObjectOfType<LuckySpinPanel>().transform.Find("m_wheelObject");
             int nSlot = Mathf.RoundToInt(wheel.localRotation.eulerAngles.z / 72f) % 5;
+            UnityEngine.UI.Image lamp = wheel.parent.Find("m_allLampImages0").GetComponent<UnityEngine.UI.Image>();
 
             game.Run("click LuckySpinPanel/m_mainButton", "wait 3");
             Assert.Equal(prizes[nSlot], Coins());
             Assert.False(Shows(game, "LuckySpinPanel"));
+            // The lamps stop with the panel.
+            lamp.sprite = null;
+            game.Run("wait 1");
+            Assert.Null(lamp.sprite);
             Assert.Equal(3, PlayerStorageMgr.S.todayLuckySpinCount);
             Assert.False(Shows(game, "m_buttonLuckySpin"));
             Assert.False(LuckySpinPanel.IsLuckySpinOn());
