@@ -606,11 +606,10 @@ public class PlayerStorageMgr : TSingleton<PlayerStorageMgr>
         m_lastMessengerShareDay = PlayerPrefs.GetString(PLAYER_LAST_MESSENGER_SHARE_DAY);
         m_nMustWinCount = PlayerPrefs.GetInt(MUST_WIN_COUNT, 3);
 
-        // This block runs once per install. Clearing the flag saves the key, which makes the next
-        // launch skip the defaults below.
+        // This block runs once per install. Clearing the flag, after the defaults, saves them with
+        // the key, which makes the next launch skip them.
         if (isFirstOpenApplication)
         {
-            isFirstOpenApplication = false;
             //and reset
             for (int i = 0; i < 1; i++)
             {
@@ -623,6 +622,7 @@ public class PlayerStorageMgr : TSingleton<PlayerStorageMgr>
             PlayerPrefs.SetInt(keyChallengeHour, 7);
             PlayerPrefs.SetInt(keyChallengeMinute, 0);
 
+            isFirstOpenApplication = false;
         }
     }
 }

@@ -160,7 +160,7 @@ public class SaPush
         // cancel last notification
         DDJni.CancelNotification((int)Noti.ReminderChallenge);
 
-        int isOn = PlayerPrefs.GetInt("keyChallengeNotify");
+        int isOn = PlayerPrefs.GetInt("keyChallengeNotify", 1);
         // Today's challenge won: GameManager keeps its score under the challenge's date, unpadded.
         int isScored = PlayerPrefs.GetInt("keyChallengeScore_" + year + "-" + month + "-" + day);
         if (isOn > 0 && isScored == 0)
