@@ -521,6 +521,11 @@ public class BagPanel : SaDialog
             item.status = ShopItem.ItemStatus.Normal;
             PlayerPrefs.SetInt("keyAnimSelect_" + index.ToString(), 0);
             PlayerPrefs.Save();
+            // A deselected animation is no longer forced to play.
+            if (PlayerStorageMgr.S.forcedWinAnimation == item.index)
+            {
+                PlayerStorageMgr.S.forcedWinAnimation = -1;
+            }
             EventSystem.S.Send(ePropertyMessage.ChangeWinAnimation);
             ReloadData();
         }

@@ -20,6 +20,9 @@ public class CardLimit : MonoBehaviour
         set { mCardInfo = value; RefreshInfo(); }
     }
     private int mSortingOrder;
+    // Where the prefab places the pips, which the large-text option offsets from.
+    private Vector3 m_vecSuitPos;
+    private Vector3 m_vecNumPos;
     public int SortingOrder
     {
         get { return mSortingOrder; }
@@ -37,6 +40,8 @@ public class CardLimit : MonoBehaviour
     {
         // Starts from the serialized background order, so the setter skips an unchanged value.
         mSortingOrder = cardSR.sortingOrder;
+        m_vecSuitPos = suitSR1.transform.localPosition;
+        m_vecNumPos = numSR.transform.localPosition;
     }
 
     void Start()
@@ -54,23 +59,25 @@ public class CardLimit : MonoBehaviour
         suitSR1.sprite = CardHelper.GetCardSuitSprite(info, false);
         suitSR2.sprite = CardHelper.GetCardSuitSprite(info, true);
 
-		// The large-text option adjusts the offsets relative to the current position, so calling
-		// this again moves the sprites further.
+		// The large-text option offsets the pips from the prefab's positions, so calling this
+		// again leaves them in place.
 		if(Ixberex.TSingleton<PlayerStorageMgr>.S.isLargerTextCard) {
 			suitSR1.transform.localScale = new Vector3(0.62f, 0.62f, 1);
 			suitSR1.transform.localPosition = new Vector3 (
-				suitSR1.transform.localPosition.x - 0.01f,
-				suitSR1.transform.localPosition.y - 0.01f,
-				suitSR1.transform.localPosition.z
+				m_vecSuitPos.x - 0.01f,
+				m_vecSuitPos.y - 0.01f,
+				m_vecSuitPos.z
 			);
 			numSR.transform.localPosition = new Vector3 (
-				numSR.transform.localPosition.x,
-				numSR.transform.localPosition.y - 0.01f,
-				numSR.transform.localPosition.z
+				m_vecNumPos.x,
+				m_vecNumPos.y - 0.01f,
+				m_vecNumPos.z
 			);
 
 		} else {
 			suitSR1.transform.localScale = new Vector3(0.5f, 0.5f, 1);
+			suitSR1.transform.localPosition = m_vecSuitPos;
+			numSR.transform.localPosition = m_vecNumPos;
 		}
     }
 

@@ -49,9 +49,8 @@ public class DailyChallengeSucceedDialog : MonoBehaviour
     {
         dailyChallengeRecord = TMonoSingleton<DataManager>.S.challengeDateStr.Split('-');
         todayTime = System.DateTime.Now;
-        // Field 1 of challengeDateStr is read as the month and field 2 as the day, unlike
-        // DailyChallengeDialog, which reads fields 0 and 1 as year and month.
-        if(int.Parse(dailyChallengeRecord[1]) == todayTime.Month && int.Parse(dailyChallengeRecord[2]) == todayTime.Day)
+        // Fields 0, 1 and 2 of challengeDateStr are read as the year, month and day.
+        if(int.Parse(dailyChallengeRecord[0]) == todayTime.Year && int.Parse(dailyChallengeRecord[1]) == todayTime.Month && int.Parse(dailyChallengeRecord[2]) == todayTime.Day)
         {
             m_SpriteCrown.GetComponent<Image>().sprite = m_ImageCrown[1];
         }else{
@@ -106,7 +105,7 @@ public class DailyChallengeSucceedDialog : MonoBehaviour
 
     void FlyCrownToBar()
     {
-        if(int.Parse(dailyChallengeRecord[1]) == todayTime.Month && int.Parse(dailyChallengeRecord[2]) == todayTime.Day){
+        if(int.Parse(dailyChallengeRecord[0]) == todayTime.Year && int.Parse(dailyChallengeRecord[1]) == todayTime.Month && int.Parse(dailyChallengeRecord[2]) == todayTime.Day){
             m_scriptChallengeDialog.SetDayState(target, true);
         }else{
             m_scriptChallengeDialog.SetDayState(target, false);

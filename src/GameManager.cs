@@ -490,6 +490,11 @@ public class GameManager : MonoBehaviour
 				TMonoSingleton<Timer>.S.Cancel(m_nRefreshGiftTimer);
 				m_nRefreshGiftTimer = -1;
 			}
+			if (m_nGameTimer != -1)
+			{
+				TMonoSingleton<Timer>.S.Cancel(m_nGameTimer);
+				m_nGameTimer = -1;
+			}
 		}
 	}
 

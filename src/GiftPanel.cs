@@ -48,8 +48,8 @@ public class GiftPanel : SaDialog
         boxAnim.state.AddAnimation(0, "gift_box_open_idle", true, 0f);
 
         // giftCoins and giftNames are paired by index, so both arrays must keep the same length
-        // and order. For example, index 2 shows "gift_gold_150" and adds 30 coins.
-        int[] giftCoins = new int[] { 10, 15, 30, 25, 20 };
+        // and order. For example, index 2 shows "gift_gold_150" and adds 20 coins.
+        int[] giftCoins = new int[] { 10, 15, 20, 25, 30 };
         string[] giftNames = new string[] { "gift_gold_50", "gift_gold_100", "gift_gold_150", "gift_gold_200", "gift_gold_250" };
         int giftIndex = UnityEngine.Random.Range(0, giftNames.Length);
         SkeletonAnimation giftAnim = gift.GetComponent<SkeletonAnimation>();

@@ -28,6 +28,11 @@ public class GuideDialog : MonoBehaviour {
             TMonoSingleton<Timer>.S.Cancel(m_nTimerID);
             m_nTimerID = -1;
         }
+        // A target left under the overlay keeps no pulse.
+        if (null != m_actions)
+        {
+            m_actions.Kill();
+        }
     }
 
     /// <summary>

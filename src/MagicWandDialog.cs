@@ -79,6 +79,7 @@ public class MagicWandDialog : SaDialog {
     {
     	UIMgr.Current.PlayButtonSound();	
 
+        m_buttonUse.interactable = false;
         UIMgr.Current.CloseUIDialog(eUIClassName.MagicWandDialog);
         TSingleton<EventSystem>.S.Send(eGameMessage.UseMagicWand, true);
     }

@@ -365,6 +365,11 @@ public class ShopPanel : MonoBehaviour
             animation.status = ShopItem.ItemStatus.Normal;
             PlayerPrefs.SetInt("keyAnimSelect_" + index, 0);
             PlayerPrefs.Save();
+            // A deselected animation is no longer forced to play.
+            if (TSingleton<PlayerStorageMgr>.S.forcedWinAnimation == animation.index)
+            {
+                TSingleton<PlayerStorageMgr>.S.forcedWinAnimation = -1;
+            }
             ReloadData();
         }
     }
