@@ -178,7 +178,7 @@ public class MedalRoomDialog : MonoBehaviour {
 				nextLevelNum = dayCountInMonth - num;
                 m_imageMedalIcon.sprite = TMonoSingleton<ResMgr>.S.GetMedalSmallSprite (2);
 			} else if (num >= 10) {
-				nextLevelName = "Silver";
+				nextLevelName = "Sliver";
 				nextLevelNum = 20 - num;
                 m_imageMedalIcon.sprite = TMonoSingleton<ResMgr>.S.GetMedalSmallSprite (1);
 			} else {
@@ -187,7 +187,7 @@ public class MedalRoomDialog : MonoBehaviour {
                 m_imageMedalIcon.sprite = TMonoSingleton<ResMgr>.S.GetMedalSmallSprite (0);
 			}
 
-			m_textContent.text = string.Format (ScriptLocalization.Get ("More Medal"),num,dayCountInMonth,nextLevelNum,nextLevelName);
+			m_textContent.text = string.Format (ScriptLocalization.Get ("More Medal"),num,dayCountInMonth,nextLevelNum,ScriptLocalization.Get (nextLevelName));
 		}
 		m_imageLight.gameObject.SetActive (num != 0);
 
