@@ -643,12 +643,10 @@ public class TopPanel : MonoBehaviour
     {
         if (dealType == DealType.Challenge)
         {
-            // challengeDateStr is split on '-' and read as month at index 1 and day at index 2. It
-            // needs at least three numeric parts, or Split or int.Parse throws.
+            // challengeDateStr is split on '-' and read as year, month and day at indexes 0, 1 and 2.
+            // It needs at least three numeric parts, or Split or int.Parse throws.
             string[] dateArray = DataManager.S.challengeDateStr.Split('-');
-            // The year is not compared, so the same month and day in another year also count as a
-            // match.
-            bool bHalf = int.Parse(dateArray[1]) == DateTime.Now.Month;
+            bool bHalf = int.Parse(dateArray[0]) == DateTime.Now.Year && int.Parse(dateArray[1]) == DateTime.Now.Month;
             if (bHalf)
             {
                 bHalf = int.Parse(dateArray[2]) == DateTime.Now.Day;
