@@ -290,8 +290,10 @@ public class PlayTests
         }
     }
 
-    [Fact]
-    public void ResultClosedBeforeTheRewardBoxPopsUpKeepsItAway()
+    [Theory]
+    [InlineData("m_buttonDones1")]
+    [InlineData("m_buttonFreeCoins1")]
+    public void ResultClosedOrItsVideoWatchedBeforeTheRewardBoxPopsUpKeepsItAway(string strButton)
     {
         using (TestGame game = new TestGame(null, "CheatWin"))
         {
@@ -300,7 +302,7 @@ public class PlayTests
             Until("LevelUpDialog", 30f);
             game.Run("wait 0.5", "click LevelUpDialog/m_buttonDone");
             Until("ResultDialog", 10f);
-            game.Run("wait 0.3", "click ResultDialog/m_buttonDones1", "wait 2");
+            game.Run("wait 0.5", "click ResultDialog/" + strButton, "wait 2");
             Assert.DoesNotContain("ResultRewardDialog", game.Show());
             Assert.Empty(EngineLoop.Errors);
         }
